@@ -17,7 +17,7 @@ namespace BoltConfig
 					return;
 				}
 				channelList.Items.Clear();
-				foreach(ExtendedDevice entry in deviceRegistry.mDeviceList)
+				foreach(ExtendedDevice entry in deviceRegistry.Values)
 				{
 					if(entry.Kind!=DeviceType.Charger)
 						continue;
@@ -120,7 +120,7 @@ namespace BoltConfig
 					return;
 				}
 				channelGrid2.Rows.Clear();
-				foreach(ExtendedDevice entry in deviceRegistry.mDeviceList)
+				foreach(ExtendedDevice entry in deviceRegistry.Values)
 				{
 					if(entry.Kind!=DeviceType.Multichannel&&entry.Kind!=DeviceType.Stationary)
 						continue;
@@ -232,7 +232,7 @@ namespace BoltConfig
 					comboBoxText=deviceTypeFilter.SelectedItem.ToString();
 
 				//Loop through all the devices in the network:
-				foreach(ExtendedDevice D in deviceRegistry.mDeviceList)
+				foreach(ExtendedDevice D in deviceRegistry.Values)
 				{
 					if(D.Kind==DeviceType.Charger)
 					{
@@ -387,7 +387,7 @@ namespace BoltConfig
 					ItemList.Select();
 					return;
 				}
-				if(!deviceRegistry.Find(boundaryID,out ExtendedDevice found))
+				if(!deviceRegistry.TryGetDevice(boundaryID,out ExtendedDevice found))
 				{
 					MessageBox.Show(ResourceStrings.LookupString(2199)+boundaryID+ResourceStrings.LookupString(2203),
 						ResourceStrings.LookupString(2191),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -491,7 +491,7 @@ namespace BoltConfig
 					ChannelList.Select();
 					return;
 				}
-				if(!deviceRegistry.Find(boundaryID,out ExtendedDevice found))
+				if(!deviceRegistry.TryGetDevice(boundaryID,out ExtendedDevice found))
 				{
 					MessageBox.Show(ResourceStrings.LookupString(3906)+boundaryID+ResourceStrings.LookupString(3910),
 						ResourceStrings.LookupString(4026),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -632,7 +632,7 @@ namespace BoltConfig
 					SixthColumnList.Select();
 					return;
 				}
-				if(!deviceRegistry.Find(boundaryID,out ExtendedDevice found))
+				if(!deviceRegistry.TryGetDevice(boundaryID,out ExtendedDevice found))
 				{
 					MessageBox.Show(ResourceStrings.LookupString(3698)+boundaryID+ResourceStrings.LookupString(3702),
 						ResourceStrings.LookupString(3690),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -664,12 +664,12 @@ namespace BoltConfig
 				Code4Box.Text="";
 				for(int i=0; i<8;i++)
 				{
-					if(station.Matrix[i,0].Value==station.ownerName)
+					if(station.Matrix[i,0].Label==station.ownerName)
 					{
-						Code1Box.Text=station.Matrix[i,0].String.TrimEnd();
-						Code2Box.Text=station.Matrix[i,1].String.TrimEnd();
-						Code3Box.Text=station.Matrix[i,2].String.TrimEnd();
-						Code4Box.Text=station.Matrix[i,3].String.TrimEnd();
+						Code1Box.Text=station.Matrix[i,0].Group.TrimEnd();
+						Code2Box.Text=station.Matrix[i,1].Group.TrimEnd();
+						Code3Box.Text=station.Matrix[i,2].Group.TrimEnd();
+						Code4Box.Text=station.Matrix[i,3].Group.TrimEnd();
 					}
 				}
 				CountUpDown.Text=station.ChannelCount.ToString();

@@ -161,9 +161,9 @@ namespace BoltConfig
                             continue; // it must not have had a value, so move on to the next one
                         }
                         device.InputChannels[channelIndex].Name = ReadStringValue(ResourceStrings.LookupString(181569) + inputId.ToString());
-                        device.InputChannels[channelIndex].Label = ReadStringValue(ResourceStrings.LookupString(181603) + inputId.ToString());
-                        device.InputChannels[channelIndex].Trim = ReadShort(ResourceStrings.LookupString(181629) + inputId.ToString());
-                        device.InputChannels[channelIndex].Status = ReadUShort(ResourceStrings.LookupString(181535) + inputId.ToString());
+                        device.InputChannels[channelIndex].Description = ReadStringValue(ResourceStrings.LookupString(181603) + inputId.ToString());
+                        device.InputChannels[channelIndex].Level = ReadShort(ResourceStrings.LookupString(181629) + inputId.ToString());
+                        device.InputChannels[channelIndex].Flags = ReadUShort(ResourceStrings.LookupString(181535) + inputId.ToString());
                         channelIndex++;
                     }
 
@@ -179,9 +179,9 @@ namespace BoltConfig
                             continue; // it must not have had a value, so move on to the next one
                         }
                         device.OutputChannels[channelIndex].Name = ReadStringValue(ResourceStrings.LookupString(181467) + outputId.ToString());
-                        device.OutputChannels[channelIndex].Label = ReadStringValue(ResourceStrings.LookupString(181493) + outputId.ToString());
-                        device.OutputChannels[channelIndex].Trim = ReadShort(ResourceStrings.LookupString(181399) + outputId.ToString());
-                        device.OutputChannels[channelIndex].Status = ReadUShort(ResourceStrings.LookupString(181425) + outputId.ToString());
+                        device.OutputChannels[channelIndex].Description = ReadStringValue(ResourceStrings.LookupString(181493) + outputId.ToString());
+                        device.OutputChannels[channelIndex].Level = ReadShort(ResourceStrings.LookupString(181399) + outputId.ToString());
+                        device.OutputChannels[channelIndex].Flags = ReadUShort(ResourceStrings.LookupString(181425) + outputId.ToString());
                         channelIndex++;
                     }
 
@@ -198,8 +198,8 @@ namespace BoltConfig
                             {
                                 continue;
                             }
-                            device.Matrix[row - 1, column - 1].HexValue = MultichannelDevice.BytesToHexString(ReadBytesValue(ResourceStrings.LookupString(181363) + row.ToString() + ResourceStrings.LookupString(181357) + column.ToString()));
-                            device.Matrix[row - 1, column - 1].Name = ReadStringValue(ResourceStrings.LookupString(181261) + row.ToString() + ResourceStrings.LookupString(181357) + column.ToString());
+                            device.Matrix[row - 1, column - 1].Group = MultichannelDevice.BytesToHexString(ReadBytesValue(ResourceStrings.LookupString(181363) + row.ToString() + ResourceStrings.LookupString(181357) + column.ToString()));
+                            device.Matrix[row - 1, column - 1].Label = ReadStringValue(ResourceStrings.LookupString(181261) + row.ToString() + ResourceStrings.LookupString(181357) + column.ToString());
                         }
                     }
 
@@ -566,15 +566,15 @@ namespace BoltConfig
                     unit.Remark = ReadStringValue(ResourceStrings.LookupString(195343));
                     unit.Flags = ReadUShort(ResourceStrings.LookupString(195370));
                     unit.Level = ReadUShort(ResourceStrings.LookupString(195269));
-                    unit.Header.Value1 = ReadShort(ResourceStrings.LookupString(195296));
-                    unit.Header.Value2 = ReadShort(ResourceStrings.LookupString(195203));
-                    unit.Header.Value3 = ReadShort(ResourceStrings.LookupString(195230));
-                    unit.Header.Value4 = ReadShort(ResourceStrings.LookupString(195257));
-                    unit.Header.Value5 = ReadShort(ResourceStrings.LookupString(195156));
-                    unit.Header.Value6 = ReadShort(ResourceStrings.LookupString(195191));
-                    unit.Header.Value7 = ReadShort(ResourceStrings.LookupString(195090));
-                    unit.Header.Value8 = ReadShort(ResourceStrings.LookupString(195117));
-                    unit.Header.Value9 = ReadShort(ResourceStrings.LookupString(195016));
+                    unit.Header.Id = ReadShort(ResourceStrings.LookupString(195296));
+                    unit.Header.Count = ReadShort(ResourceStrings.LookupString(195203));
+                    unit.Header.Flags = ReadShort(ResourceStrings.LookupString(195230));
+                    unit.Header.Spare = ReadShort(ResourceStrings.LookupString(195257));
+                    unit.Header.Mode = ReadShort(ResourceStrings.LookupString(195156));
+                    unit.Header.Status = ReadShort(ResourceStrings.LookupString(195191));
+                    unit.Header.Reserved = ReadShort(ResourceStrings.LookupString(195090));
+                    unit.Header.Pad = ReadShort(ResourceStrings.LookupString(195117));
+                    unit.Header.Checksum = ReadShort(ResourceStrings.LookupString(195016));
 
                     if (!deviceRegistry.Contains(deviceIp))     //If we don't have it, need to add it.
                     {

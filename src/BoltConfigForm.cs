@@ -51,55 +51,55 @@ namespace BoltConfig
                 Device cgr = (Device)d;
 
                 //Set the check boxes
-                if (cgr.Header.lockoutCX == 2) { authAdminCheckBox.Checked = true; } else { authAdminCheckBox.Checked = false; }
-                if (cgr.Header.lockoutMB == 2) { authNotifyCheckBox.Checked = true; } else { authNotifyCheckBox.Checked = false; }
-                if (cgr.Header.lockoutDB == 2) { authWriteCheckBox.Checked = true; } else { authWriteCheckBox.Checked = false; }
-                if (cgr.Header.lockoutIR == 2) { authReadCheckBox.Checked = true; } else { authReadCheckBox.Checked = false; }
-                if (cgr.Header.lockoutUV == 2) { authTrapCheckBox.Checked = true; } else { authTrapCheckBox.Checked = false; }
-                if (cgr.Header.lockoutPB == 2) { authSecurityCheckBox.Checked = true; } else { authSecurityCheckBox.Checked = false; }
-                if (cgr.Header.lockoutSA == 2) { authEngineCheckBox.Checked = true; } else { authEngineCheckBox.Checked = false; }
-                if (cgr.Header.lockoutAB == 2) { authPrivacyCheckBox.Checked = true; } else { authPrivacyCheckBox.Checked = false; }
-                if (cgr.Header.lockoutEP == 2) { authLogCheckBox.Checked = true; } else { authLogCheckBox.Checked = false; }
+                if (cgr.Header.Mode == 2) { authAdminCheckBox.Checked = true; } else { authAdminCheckBox.Checked = false; }
+                if (cgr.Header.Id == 2) { authNotifyCheckBox.Checked = true; } else { authNotifyCheckBox.Checked = false; }
+                if (cgr.Header.Count == 2) { authWriteCheckBox.Checked = true; } else { authWriteCheckBox.Checked = false; }
+                if (cgr.Header.Flags == 2) { authReadCheckBox.Checked = true; } else { authReadCheckBox.Checked = false; }
+                if (cgr.Header.Spare == 2) { authTrapCheckBox.Checked = true; } else { authTrapCheckBox.Checked = false; }
+                if (cgr.Header.Checksum == 2) { authSecurityCheckBox.Checked = true; } else { authSecurityCheckBox.Checked = false; }
+                if (cgr.Header.Reserved == 2) { authEngineCheckBox.Checked = true; } else { authEngineCheckBox.Checked = false; }
+                if (cgr.Header.Pad == 2) { authPrivacyCheckBox.Checked = true; } else { authPrivacyCheckBox.Checked = false; }
+                if (cgr.Header.Status == 2) { authLogCheckBox.Checked = true; } else { authLogCheckBox.Checked = false; }
 
                 //Set the radio buttons
-                if (cgr.Header.lockoutCX == 2) { readWriteRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutCX == 1) { noAccessRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutCX == 0) { readOnlyRadioButton.Checked = true; }
+                if (cgr.Header.Mode == 2) { readWriteRadioButton.Checked = true; }
+                else if (cgr.Header.Mode == 1) { noAccessRadioButton.Checked = true; }
+                else if (cgr.Header.Mode == 0) { readOnlyRadioButton.Checked = true; }
 
-                if (cgr.Header.lockoutMB == 2) { channelRadio14.Checked = true; }
-                else if (cgr.Header.lockoutMB == 1) { channelRadio15.Checked = true; }
-                else if (cgr.Header.lockoutMB == 0) { boolRadioButton.Checked = true; }
+                if (cgr.Header.Id == 2) { channelRadio14.Checked = true; }
+                else if (cgr.Header.Id == 1) { channelRadio15.Checked = true; }
+                else if (cgr.Header.Id == 0) { boolRadioButton.Checked = true; }
 
-                if (cgr.Header.lockoutDB == 2) { channelRadio11.Checked = true; }
-                else if (cgr.Header.lockoutDB == 1) { channelRadio12.Checked = true; }
-                else if (cgr.Header.lockoutDB == 0) { channelRadio10.Checked = true; }
+                if (cgr.Header.Count == 2) { channelRadio11.Checked = true; }
+                else if (cgr.Header.Count == 1) { channelRadio12.Checked = true; }
+                else if (cgr.Header.Count == 0) { channelRadio10.Checked = true; }
 
-                if (cgr.Header.lockoutIR == 2) { channelRadio8.Checked = true; }
-                else if (cgr.Header.lockoutIR == 1) { channelRadio9.Checked = true; }
-                else if (cgr.Header.lockoutIR == 0) { channelRadio7.Checked = true; }
+                if (cgr.Header.Flags == 2) { channelRadio8.Checked = true; }
+                else if (cgr.Header.Flags == 1) { channelRadio9.Checked = true; }
+                else if (cgr.Header.Flags == 0) { channelRadio7.Checked = true; }
 
-                if (cgr.Header.lockoutUV == 2) { channelRadio5.Checked = true; }
-                else if (cgr.Header.lockoutUV == 1) { channelRadio6.Checked = true; }
-                else if (cgr.Header.lockoutUV == 0) { channelRadio4.Checked = true; }
+                if (cgr.Header.Spare == 2) { channelRadio5.Checked = true; }
+                else if (cgr.Header.Spare == 1) { channelRadio6.Checked = true; }
+                else if (cgr.Header.Spare == 0) { channelRadio4.Checked = true; }
 
-                if (cgr.Header.lockoutPB == 2) { channelRadio2.Checked = true; }
-                else if (cgr.Header.lockoutPB == 1) { channelRadio3.Checked = true; }
-                else if (cgr.Header.lockoutPB == 0) { channelRadio1.Checked = true; }
+                if (cgr.Header.Checksum == 2) { channelRadio2.Checked = true; }
+                else if (cgr.Header.Checksum == 1) { channelRadio3.Checked = true; }
+                else if (cgr.Header.Checksum == 0) { channelRadio1.Checked = true; }
 
-                if (cgr.Header.lockoutSA == 3) { lockRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutSA == 2) { setting7Level2RadioButton.Checked = true; }
-                else if (cgr.Header.lockoutSA == 1) { errorRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutSA == 0) { infoRadioButton.Checked = true; }
+                if (cgr.Header.Reserved == 3) { lockRadioButton.Checked = true; }
+                else if (cgr.Header.Reserved == 2) { setting7Level2RadioButton.Checked = true; }
+                else if (cgr.Header.Reserved == 1) { errorRadioButton.Checked = true; }
+                else if (cgr.Header.Reserved == 0) { infoRadioButton.Checked = true; }
 
-                if (cgr.Header.lockoutAB == 2) { setting8Level2RadioButton.Checked = true; }
-                else if (cgr.Header.lockoutAB == 1) { debugRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutAB == 0) { notifyRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutAB == 3) { setting8Level3RadioButton.Checked = true; }
+                if (cgr.Header.Pad == 2) { setting8Level2RadioButton.Checked = true; }
+                else if (cgr.Header.Pad == 1) { debugRadioButton.Checked = true; }
+                else if (cgr.Header.Pad == 0) { notifyRadioButton.Checked = true; }
+                else if (cgr.Header.Pad == 3) { setting8Level3RadioButton.Checked = true; }
 
-                if (cgr.Header.lockoutEP == 3) { objectIdRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutEP == 2) { fatalRadioButton.Checked = true; }
-                else if (cgr.Header.lockoutEP == 1) { setting9Level1RadioButton.Checked = true; }
-                else if (cgr.Header.lockoutEP == 0) { criticalRadioButton.Checked = true; }
+                if (cgr.Header.Status == 3) { objectIdRadioButton.Checked = true; }
+                else if (cgr.Header.Status == 2) { fatalRadioButton.Checked = true; }
+                else if (cgr.Header.Status == 1) { setting9Level1RadioButton.Checked = true; }
+                else if (cgr.Header.Status == 0) { criticalRadioButton.Checked = true; }
             }
             catch (Exception ex)
             {
@@ -168,15 +168,15 @@ namespace BoltConfig
                             //Update cached settings, only if the updates succeeded
                             if (snmpSuccess && deviceRegistry.TryGetCharger(t, out Device d))
                             {
-                                d.Header.lockoutCX = (short)cxValue;
-                                d.Header.lockoutMB = (short)mbValue;
-                                d.Header.lockoutIR = (short)irValue;
-                                d.Header.lockoutPB = (short)pbValue;
-                                d.Header.lockoutEP = (short)epValue;
-                                d.Header.lockoutUV = (short)uvValue;
-                                d.Header.lockoutDB = (short)dbValue;
-                                d.Header.lockoutSA = (short)saValue;
-                                d.Header.lockoutAB = (short)abValue;
+                                d.Header.Mode = (short)cxValue;
+                                d.Header.Id = (short)mbValue;
+                                d.Header.Flags = (short)irValue;
+                                d.Header.Checksum = (short)pbValue;
+                                d.Header.Status = (short)epValue;
+                                d.Header.Spare = (short)uvValue;
+                                d.Header.Count = (short)dbValue;
+                                d.Header.Reserved = (short)saValue;
+                                d.Header.Pad = (short)abValue;
                             }
                         }
                         else
@@ -348,15 +348,15 @@ namespace BoltConfig
                                         if (match)
                                         {
                                             Device cgr = d as Device;
-                                            cgr.Header.lockoutCX = cx;
-                                            cgr.Header.lockoutMB = mb;
-                                            cgr.Header.lockoutIR = ir;
-                                            cgr.Header.lockoutPB = pb;
-                                            cgr.Header.lockoutEP = ep;
-                                            cgr.Header.lockoutUV = uv;
-                                            cgr.Header.lockoutDB = db;
-                                            cgr.Header.lockoutSA = sa;
-                                            cgr.Header.lockoutAB = ab;
+                                            cgr.Header.Mode = cx;
+                                            cgr.Header.Id = mb;
+                                            cgr.Header.Flags = ir;
+                                            cgr.Header.Checksum = pb;
+                                            cgr.Header.Status = ep;
+                                            cgr.Header.Spare = uv;
+                                            cgr.Header.Count = db;
+                                            cgr.Header.Reserved = sa;
+                                            cgr.Header.Pad = ab;
                                         }
                                     }
                                 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using nsoftware.IPWorksSNMP;
 using BoltConfig.Devices;
+using ConfiguredDevice = ExtendedDevice;
 
 namespace BoltConfig
 {

@@ -11,6 +11,10 @@ namespace BoltConfig
     using nsoftware.IPWorksSNMP;
     using nsoftware.IPWorksZip;
     using nsoftware.IPWorksEncrypt;
+    using ChannelDevice = Device;
+    using Channel = DeviceRecord;
+    using ConfiguredDevice = ExtendedDevice;
+    using StringTable = ResourceStrings;
 
     public partial class BoltConfigForm : System.Windows.Forms.Form
     {

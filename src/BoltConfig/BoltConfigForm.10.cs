@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BoltConfig;
 using System.Net.Sockets;
-using UniteResource;
-using ConfigType;
 using IPWorksSNMP = nsoftware.IPWorksSNMP;
 
 namespace BoltConfig
@@ -257,7 +255,7 @@ namespace BoltConfig
                 {
                     for (ushort iSubCh = 1; iSubCh <= iPortCount; iSubCh++)
                     {
-                        if (device.Matrix[iFreqPage - 1, iSubCh - 1].ownerName == device.ownerName && iNameIndex < 4)
+                        if (device.Matrix[iFreqPage - 1, iSubCh - 1].Label == device.ownerName && iNameIndex < 4)
                         {
                             snmpManager.Objects.Add(new IPWorksSNMP.SNMPObject
                             {

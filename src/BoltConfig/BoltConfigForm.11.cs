@@ -551,12 +551,12 @@ namespace BoltConfig
 
         private string GetLockPin2()
         {
-            return PocketGUIData.GetGUI_LockPin(lockPinBox);
+            return PocketGUIData.GetGUI_LockPin(transmitterLockPinBox);
         }
 
         private void SetLockPin2(string LockPin)
         {
-            PocketGUIData.SetGUI_LockPin(lockPinBox, LockPin);
+            PocketGUIData.SetGUI_LockPin(transmitterLockPinBox, LockPin);
         }
 
         private ushort GetButtonLock2()

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BoltConfig.Utilities;
 using BoltConfig.Properties;
 using BoltConfig.Devices;
 

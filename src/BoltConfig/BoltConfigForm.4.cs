@@ -99,7 +99,7 @@ namespace BoltConfig
 						}
 						MultichannelDevice multichannel=( MultichannelDevice )device;
 						for( int channel = 0; channel < 4; channel++ ) {
-							channelGrid.Rows.Add( new Object[]{ multichannel.Id, serial, multichannel.Matrix[ item, channel ].ChannelValue, item.ToString( ), channel.ToString( ), multichannel.Matrix[ item, channel ].ChannelName} );
+							channelGrid.Rows.Add( new Object[]{ multichannel.Id, serial, multichannel.Matrix[ item, channel ].Group, item.ToString( ), channel.ToString( ), multichannel.Matrix[ item, channel ].Label} );
 						}
 					}
 				}
@@ -158,10 +158,10 @@ namespace BoltConfig
 									int index = 0;
 									for( ushort group = 1; group <= 8; group++ ) {
 										for( ushort channel = 1; channel <= 4; channel++ ) {
-											multichannel.Matrix[ group - 1, channel - 1 ].ChannelName = channelNames[ index ];
-											multichannel.Matrix[ group - 1, channel - 1 ].ChannelValue = channelValues[ index ];
-											if( multichannel.Matrix[ group - 1, channel - 1 ].ChannelName == "" ) {
-												multichannel.Matrix[ group - 1, channel - 1 ].ChannelValue = 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) );
+											multichannel.Matrix[ group - 1, channel - 1 ].Label = channelNames[ index ];
+											multichannel.Matrix[ group - 1, channel - 1 ].Group = channelValues[ index ];
+											if( multichannel.Matrix[ group - 1, channel - 1 ].Label == "" ) {
+												multichannel.Matrix[ group - 1, channel - 1 ].Group = 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) ) + ResourceStrings.LookupString( 1010 ) + 255.ToString( ResourceStrings.LookupString( 1005 ) );
 											}
 											index++;
 										}

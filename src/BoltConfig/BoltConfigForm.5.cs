@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using StringTable = ResourceStrings;
 
 namespace BoltConfig
 {
@@ -228,14 +229,14 @@ namespace BoltConfig
                                         target.Matrix[group - 1, channel - 1].Label =
                                             labels
                                                 [index];
-                                        target.Matrix[group - 1, channel - 1].Values =
+                                        target.Matrix[group - 1, channel - 1].Group =
                                             settings
                                                 [index];
                                         if (target.Matrix[group - 1, channel - 1]
                                                 .Label == "")
                                         {
                                             target.Matrix[group - 1, channel - 1]
-                                                    .Values =
+                                                    .Group =
                                                 255
                                                     .ToString(
                                                         StringTable.LookupString(9238)) +

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 using BoltConfig.Devices;
-using Utilities;
 
 namespace BoltConfig
 {
@@ -143,11 +142,11 @@ namespace BoltConfig
                                 {
                                     for (ushort col = (ushort)(1); col <= 4; col++)
                                     {
-                                        bankDevice.Matrix[row - 1, col - 1].SerialNumber = barcode[stringIdx];
-                                        bankDevice.Matrix[row - 1, col - 1].idStr = serials[stringIdx];
-                                        if (bankDevice.Matrix[row - 1, col - 1].SerialNumber == "")
+                                        bankDevice.Matrix[row - 1, col - 1].Label = barcode[stringIdx];
+                                        bankDevice.Matrix[row - 1, col - 1].Group = serials[stringIdx];
+                                        if (bankDevice.Matrix[row - 1, col - 1].Label == "")
                                         {
-                                            bankDevice.Matrix[row - 1, col - 1].idStr = ((byte)(255)).ToString(ResourceStrings.LookupString(11883)) + ResourceStrings.LookupString(11880) +
+                                            bankDevice.Matrix[row - 1, col - 1].Group = ((byte)(255)).ToString(ResourceStrings.LookupString(11883)) + ResourceStrings.LookupString(11880) +
                                                 ((byte)(255)).ToString(ResourceStrings.LookupString(11883)) + ResourceStrings.LookupString(11880) +
                                                 ((byte)(255)).ToString(ResourceStrings.LookupString(11883)) + ResourceStrings.LookupString(11880) +
                                                 ((byte)(255)).ToString(ResourceStrings.LookupString(11883)) + ResourceStrings.LookupString(11880) +

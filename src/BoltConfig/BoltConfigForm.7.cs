@@ -407,7 +407,7 @@ namespace BoltConfig
 					else
 						StatusLabel2.Text = ResourceStrings.LookupString(18848);
 					deviceList2.SelectedItems[0].SubItems[1].Text = name;
-					SaveDeviceSettings(deviceName, device);
+					ConfigureDevice(deviceName, device);
 					MessageBox.Show(ResourceStrings.LookupString(18862), ResourceStrings.LookupString(18766), MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 				Cursor.Current = Cursors.Default;

@@ -5,8 +5,14 @@ using System.Data;
 
 
 using BoltConfig.Devices;
+using ChannelDevice = Device;
+using Channel = DeviceRecord;
+using UnknownChannel = AuxiliaryDevice;
+using SwitchDevice = StationaryDevice;
+using DeviceFault = LabeledDevice;
+using ConfiguredDevice = ExtendedDevice;
+using StringTable = ResourceStrings;
 
-using Utilities;
 
 namespace BoltConfig
 {
@@ -212,15 +218,15 @@ namespace BoltConfig
                         {
                             for (int x = 0; x < 4; x++)
                             {
-                                if (multi.Matrix[w, x].Owner == multi.ownerName)
+                                if (multi.Matrix[w, x].Label == multi.ownerName)
                                 {
                                     if (combinedCodeBox.Text == "")
                                     {
-                                        combinedCodeBox.Text = multi.Matrix[w, x].Frequency;
+                                        combinedCodeBox.Text = multi.Matrix[w, x].Group;
                                     }
                                     else
                                     {
-                                        combinedCodeBox.Text = combinedCodeBox.Text + StringTable.LookupString(48192) + multi.Matrix[w, x].Frequency;
+                                        combinedCodeBox.Text = combinedCodeBox.Text + StringTable.LookupString(48192) + multi.Matrix[w, x].Group;
                                     }
                                 }
                             }
@@ -304,10 +310,10 @@ namespace BoltConfig
                     }
                     else if (szDeviceType.Contains(DeviceTypeName.PocketReceiver))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
                         AppUtils.RemoveFromParent(ReceiverTab);
-                        deviceInfoGroup.Parent = this.detailTabs;
-                        deviceInfoGroup.Text = StringTable.LookupString(48197);
+                        deviceInfoTab.Parent = this.detailTabs;
+                        deviceInfoTab.Text = StringTable.LookupString(48197);
                         infoNameLabel.Text = szFriendlyName;
                         UnitIdLabel.Text = szDeviceModel;
                         firmwareLabel.Text = szBoltReference;
@@ -362,10 +368,10 @@ namespace BoltConfig
                     }
                     else if (szDeviceType.Contains(DeviceTypeName.PocketTransmitter))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
                         AppUtils.RemoveFromParent(TransmitterTab);
-                        deviceInfoGroup.Parent = this.detailTabs;
-                        deviceInfoGroup.Text = StringTable.LookupString(48244);
+                        deviceInfoTab.Parent = this.detailTabs;
+                        deviceInfoTab.Text = StringTable.LookupString(48244);
                         infoNameLabel.Text = szFriendlyName;
                         UnitIdLabel.Text = szDeviceModel;
                         firmwareLabel.Text = szBoltReference;
@@ -418,10 +424,10 @@ namespace BoltConfig
                     }
                     else if (szDeviceType.Contains(DeviceTypeName.Handheld))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
                         AppUtils.RemoveFromParent(HandheldTab);
-                        deviceInfoGroup.Parent = this.detailTabs;
-                        deviceInfoGroup.Text = StringTable.LookupString(48149);
+                        deviceInfoTab.Parent = this.detailTabs;
+                        deviceInfoTab.Text = StringTable.LookupString(48149);
                         infoNameLabel.Text = szFriendlyName;
                         UnitIdLabel.Text = szDeviceModel;
                         firmwareLabel.Text = szBoltReference;
@@ -474,7 +480,7 @@ namespace BoltConfig
                     }
                     else if (szDeviceType.Contains(DeviceTypeName.MicrophoneUnit))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
 
                         AppUtils.RemoveFromParent(microphoneUnitTab);
 
@@ -486,7 +492,7 @@ namespace BoltConfig
                     }
                     else if (szDeviceType.Contains(DeviceTypeName.Boundary))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
 
                         AppUtils.RemoveFromParent(boundaryTab);
 
@@ -520,7 +526,7 @@ namespace BoltConfig
                     }
                     else if(szDeviceType.Contains(StringTable.LookupString(41943)))
                     {
-                        AppUtils.RemoveFromParent(deviceInfoGroup);
+                        AppUtils.RemoveFromParent(deviceInfoTab);
 
                         szdt = szdt.Replace(StringTable.LookupString(48225), "");
 

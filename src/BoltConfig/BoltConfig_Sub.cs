@@ -294,7 +294,7 @@ namespace BoltConfig
 
                 string oid = this.snmpManager.Objects[0].Oid;
                 if(this.snmpManager.ErrorStatus == 0) {
-                    byte[] bytes = this.snmpManager.Objects[0].Value;
+                    byte[] bytes = this.snmpManager.Objects[0].ValueB;
                 }
 
                 Invoke(new MethodInvoker(context.LogSourceAddress));

@@ -201,7 +201,7 @@ namespace BoltConfig
                                     MessageBoxIcon.Warning);
                         return false;
                     }
-                    if (!(nCommPort > 0 && nCommPort <= dt.MappedCode || nCommPort == dt.MappedCode))
+                    if (!(nCommPort > 0 && nCommPort <= ((Device)dt).MappedCode || nCommPort == ((Device)dt).MappedCode))
                     {
                         MessageBox.Show(ResourceStrings.LookupString(165548) + nCommPort.ToString(),
                             ResourceStrings.LookupString(165633), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -368,7 +368,7 @@ namespace BoltConfig
                     return false;
                 }
                 int ntemp = 1;
-                foreach (DeviceRecord lsot in dt.Entries.Values)
+                foreach (DeviceRecord lsot in ((Device)dt).Entries.Values)
                 {
                     ntemp = lsot.Level;
                     snmpManager.Objects.Add(new nsoftware.IPWorksSNMP.SNMPObject

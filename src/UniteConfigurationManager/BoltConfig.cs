@@ -46,7 +46,7 @@ namespace BoltConfig
 					deviceList2.Items.Clear();
 					detailsGrid.Rows.Clear();
 				}
-				ResetDetailTabs(detailTabs);
+				ClearDetailTabs(detailTabs);
 				multichannelStatus.Text = "";
 				stationaryStatus.Text = "";
 				chargerStatus.Text = "";

@@ -2,6 +2,18 @@ using System;
 using System.Windows.Forms;
 using BoltConfig.Devices;
 using MyEventlogForm;
+using ChannelDevice = Device;
+using Channel = DeviceRecord;
+using RelayChannel = PocketTransmitterDevice;
+using DimmerChannel = PocketReceiverDevice;
+using CounterChannel = HandheldDevice;
+using TimerChannel = MicrophoneUnitDevice;
+using SensorChannel = BoundaryDevice;
+using UnknownChannel = AuxiliaryDevice;
+using SwitchDevice = StationaryDevice;
+using DeviceFault = LabeledDevice;
+using ConfiguredDevice = ExtendedDevice;
+using StringTable = ResourceStrings;
 
 namespace BoltConfig
 {
@@ -187,9 +199,9 @@ namespace BoltConfig
                             continue;
                         }
                         devMCInfo.InputChannels[nIndex].Name = ReadStringValue(StringTable.LookupString(196016) + usInput.ToString());
-                        devMCInfo.InputChannels[nIndex].Label = ReadStringValue(StringTable.LookupString(195922) + usInput.ToString());
-                        devMCInfo.InputChannels[nIndex].Gain = ReadShort(StringTable.LookupString(195948) + usInput.ToString());
-                        devMCInfo.InputChannels[nIndex].Mode = ReadUShort(StringTable.LookupString(195854) + usInput.ToString());
+                        devMCInfo.InputChannels[nIndex].Description = ReadStringValue(StringTable.LookupString(195922) + usInput.ToString());
+                        devMCInfo.InputChannels[nIndex].Level = ReadShort(StringTable.LookupString(195948) + usInput.ToString());
+                        devMCInfo.InputChannels[nIndex].Flags = ReadUShort(StringTable.LookupString(195854) + usInput.ToString());
                         nIndex++;
                     }
 
@@ -205,9 +217,9 @@ namespace BoltConfig
                             continue;
                         }
                         devMCInfo.OutputChannels[nIndex].Name = ReadStringValue(StringTable.LookupString(195786) + usOutput.ToString());
-                        devMCInfo.OutputChannels[nIndex].Label = ReadStringValue(StringTable.LookupString(195812) + usOutput.ToString());
-                        devMCInfo.OutputChannels[nIndex].Gain = ReadShort(StringTable.LookupString(195718) + usOutput.ToString());
-                        devMCInfo.OutputChannels[nIndex].Mode = ReadUShort(StringTable.LookupString(195744) + usOutput.ToString());
+                        devMCInfo.OutputChannels[nIndex].Description = ReadStringValue(StringTable.LookupString(195812) + usOutput.ToString());
+                        devMCInfo.OutputChannels[nIndex].Level = ReadShort(StringTable.LookupString(195718) + usOutput.ToString());
+                        devMCInfo.OutputChannels[nIndex].Flags = ReadUShort(StringTable.LookupString(195744) + usOutput.ToString());
                         nIndex++;
                     }
 
@@ -223,7 +235,7 @@ namespace BoltConfig
                             {
                                 continue;
                             }
-                            devMCInfo.Matrix[usRow - 1, usColumn - 1].Mask = MultichannelDevice.BytesToHexString(
+                            devMCInfo.Matrix[usRow - 1, usColumn - 1].Group = MultichannelDevice.BytesToHexString(
                                 ReadBytesValue(StringTable.LookupString(195682) + usRow.ToString() + StringTable.LookupString(195676) + usColumn.ToString()));
                             devMCInfo.Matrix[usRow - 1, usColumn - 1].Label =
                                 ReadStringValue(StringTable.LookupString(195708) + usRow.ToString() + StringTable.LookupString(195676) + usColumn.ToString());
@@ -573,15 +585,15 @@ namespace BoltConfig
                     devChgInfo.Index = ReadUShort(StringTable.LookupString(192422));
                     devChgInfo.Flags = ReadUShort(StringTable.LookupString(192321));
                     devChgInfo.Level = ReadUShort(StringTable.LookupString(192348));
-                    devChgInfo.Header.Param1 = ReadShort(StringTable.LookupString(192383));
-                    devChgInfo.Header.Param2 = ReadShort(StringTable.LookupString(192282));
-                    devChgInfo.Header.Param3 = ReadShort(StringTable.LookupString(192309));
-                    devChgInfo.Header.Param4 = ReadShort(StringTable.LookupString(192208));
-                    devChgInfo.Header.Param5 = ReadShort(StringTable.LookupString(192243));
-                    devChgInfo.Header.Param6 = ReadShort(StringTable.LookupString(192142));
-                    devChgInfo.Header.Param7 = ReadShort(StringTable.LookupString(192169));
-                    devChgInfo.Header.Param8 = ReadShort(StringTable.LookupString(192068));
-                    devChgInfo.Header.Param9 = ReadShort(StringTable.LookupString(192103));
+                    devChgInfo.Header.Id = ReadShort(StringTable.LookupString(192383));
+                    devChgInfo.Header.Count = ReadShort(StringTable.LookupString(192282));
+                    devChgInfo.Header.Flags = ReadShort(StringTable.LookupString(192309));
+                    devChgInfo.Header.Spare = ReadShort(StringTable.LookupString(192208));
+                    devChgInfo.Header.Mode = ReadShort(StringTable.LookupString(192243));
+                    devChgInfo.Header.Status = ReadShort(StringTable.LookupString(192142));
+                    devChgInfo.Header.Reserved = ReadShort(StringTable.LookupString(192169));
+                    devChgInfo.Header.Pad = ReadShort(StringTable.LookupString(192068));
+                    devChgInfo.Header.Checksum = ReadShort(StringTable.LookupString(192103));
 
                     // check if the map has the node
                     if (!deviceRegistry.Contains(strIPAddress))

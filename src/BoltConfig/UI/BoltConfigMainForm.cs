@@ -6,6 +6,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using nsoftware.IPWorksZip;
+using ChannelDevice = Device;
+using Channel = DeviceRecord;
+using ConfiguredDevice = ExtendedDevice;
 namespace BoltConfig
 {
     public partial class BoltConfigForm : Form
@@ -319,7 +322,7 @@ namespace BoltConfig
                     {
                         if (d.Kind == Devices.DeviceType.Charger)
                         {
-                            foreach (Device sub_d in ((ChannelDevice)(object)d).Entries.Values)
+                            foreach (Channel sub_d in ((ChannelDevice)(object)d).Entries.Values)
                             {
                                 if (sub_d.Kind == Devices.DeviceType.PocketReceiver)
                                 {

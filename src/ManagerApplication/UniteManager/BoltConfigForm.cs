@@ -54,17 +54,17 @@ namespace BoltConfig
                                 ushort i = 0;
                                 foreach (ushort channel in MultichannelDevice.InputChannelIds)
                                 {
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191602) + channel.ToString(), Value = dev.InputChannels[i].Naming, ObjectType = SNMPObjectTypes.otOctetString });
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191500) + channel.ToString(), Value = dev.InputChannels[i].FrequencyGenerationMode.ToString(), ObjectType = SNMPObjectTypes.otInteger });
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191534) + channel.ToString(), Value = dev.InputChannels[i].Format.ToString(), ObjectType = SNMPObjectTypes.otInteger });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191602) + channel.ToString(), Value = dev.InputChannels[i].Description, ObjectType = SNMPObjectTypes.otOctetString });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191500) + channel.ToString(), Value = dev.InputChannels[i].Level.ToString(), ObjectType = SNMPObjectTypes.otInteger });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(191534) + channel.ToString(), Value = dev.InputChannels[i].Flags.ToString(), ObjectType = SNMPObjectTypes.otInteger });
                                     i++;
                                 }
                                 i = 0;
                                 foreach (ushort channel in MultichannelDevice.OutputChannelIds)
                                 {
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136136) + channel.ToString(), Value = dev.OutputChannels[i].Naming, ObjectType = SNMPObjectTypes.otOctetString });
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136170) + channel.ToString(), Value = dev.OutputChannels[i].Format.ToString(), ObjectType = SNMPObjectTypes.otInteger });
-                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136068) + channel.ToString(), Value = dev.OutputChannels[i].Directional.ToString(), ObjectType = SNMPObjectTypes.otInteger });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136136) + channel.ToString(), Value = dev.OutputChannels[i].Description, ObjectType = SNMPObjectTypes.otOctetString });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136170) + channel.ToString(), Value = dev.OutputChannels[i].Flags.ToString(), ObjectType = SNMPObjectTypes.otInteger });
+                                    snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136068) + channel.ToString(), Value = dev.OutputChannels[i].Level.ToString(), ObjectType = SNMPObjectTypes.otInteger });
                                     i++;
                                 }
                                 ushort noOfOutputs = 4;
@@ -72,8 +72,8 @@ namespace BoltConfig
                                 {
                                     for (ushort y = 1; y <= noOfOutputs; y++)
                                     {
-                                        snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136102) + x.ToString() + ResourceStrings.LookupString(136000) + y.ToString(), ValueB = MultichannelDevice.HexStringToBytes(dev.Matrix[x - 1, y - 1].Phase), ObjectType = SNMPObjectTypes.otOctetString });
-                                        snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136006) + x.ToString() + ResourceStrings.LookupString(136000) + y.ToString(), Value = dev.Matrix[x - 1, y - 1].Amplitude, ObjectType = SNMPObjectTypes.otOctetString });
+                                        snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136102) + x.ToString() + ResourceStrings.LookupString(136000) + y.ToString(), ValueB = MultichannelDevice.HexStringToBytes(dev.Matrix[x - 1, y - 1].Group), ObjectType = SNMPObjectTypes.otOctetString });
+                                        snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136006) + x.ToString() + ResourceStrings.LookupString(136000) + y.ToString(), Value = dev.Matrix[x - 1, y - 1].Label, ObjectType = SNMPObjectTypes.otOctetString });
                                     }
                                 }
                                 snmpManager.Objects.Add(new SNMPObject() { Oid = ResourceStrings.LookupString(136032), Value = dev.channelCount.ToString(), ObjectType = SNMPObjectTypes.otInteger });

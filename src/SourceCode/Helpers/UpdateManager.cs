@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 
-internal class FileLogger
+internal class FileLogger : Form
 {
     #region Variables
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using nsoftware.IPWorks;
 using nsoftware.IPWorksSSH;
 using nsoftware.IPWorksZip;
+using StringTable = ResourceStrings;
 
 namespace BoltConfig
 {

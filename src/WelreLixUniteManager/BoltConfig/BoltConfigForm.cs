@@ -36,7 +36,7 @@ namespace BoltConfig
                     return false;
                 }
 
-                if (zcharger.Entries.Count == 0)
+                if (((Device)zcharger).Entries.Count == 0)
                 {
                     MessageBox.Show("There are no devices at this station. Will not set Timed Request. House number = " + xhost, "No Station Found", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
@@ -58,7 +58,7 @@ namespace BoltConfig
 
                 int xvar;
 
-                foreach(DeviceRecord zdevice in zcharger.Entries.Values)
+                foreach(DeviceRecord zdevice in ((Device)zcharger).Entries.Values)
                 {
                     xvar = zdevice.Level;
 
@@ -398,7 +398,7 @@ namespace BoltConfig
                     return false;
                 }
 
-                if ((nindex <= 0 || nindex > zcharger.MappedCode) && nindex != zcharger.MappedCode)
+                if ((nindex <= 0 || nindex > ((Device)zcharger).MappedCode) && nindex != ((Device)zcharger).MappedCode)
                 {
                     MessageBox.Show(ResourceStrings.LookupString(186516) + nindex.ToString(), ResourceStrings.LookupString(186614), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
@@ -476,7 +476,7 @@ namespace BoltConfig
                     return false;
                 }
 
-                if ((xadmode <= 0 || xadmode > zcharger.MappedCode) && xadmode != zcharger.MappedCode)
+                if ((xadmode <= 0 || xadmode > ((Device)zcharger).MappedCode) && xadmode != ((Device)zcharger).MappedCode)
                 {
                     MessageBox.Show("Selected device out of range: " + xadmode.ToString(), "Incorrect Base Station Type", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
@@ -560,13 +560,13 @@ namespace BoltConfig
                     return false;
                 }
 
-                if (zcharger.Entries.Count == 0)
+                if (((Device)zcharger).Entries.Count == 0)
                 {
                     MessageBox.Show("There are no configured devices at this station: " + xhost, "Incorrect Base Station Type", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
 
-                foreach(DeviceRecord zdevice in zcharger.Entries.Values)
+                foreach(DeviceRecord zdevice in ((Device)zcharger).Entries.Values)
                 {
                     if (zdevice.Kind == DeviceType.PocketTransmitter || zdevice.Kind == DeviceType.Handheld)
                     {
@@ -615,13 +615,13 @@ namespace BoltConfig
                     return false;
                 }
 
-                if (zcharger.Entries.Count == 0)
+                if (((Device)zcharger).Entries.Count == 0)
                 {
                     MessageBox.Show("There are no configured devices at this station: " + xhost, "Incorrect Base Station Type", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
 
-                foreach (DeviceRecord zdevice in zcharger.Entries.Values)
+                foreach (DeviceRecord zdevice in ((Device)zcharger).Entries.Values)
                 {
                     ushort zindex = zdevice.Level;
 

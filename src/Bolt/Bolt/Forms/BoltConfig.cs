@@ -2,6 +2,13 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using BoltConfig.Devices;
+using ChannelDevice = Device;
+using Channel = DeviceRecord;
+using RelayChannel = PocketTransmitterDevice;
+using DimmerChannel = PocketReceiverDevice;
+using TimerChannel = MicrophoneUnitDevice;
+using SwitchDevice = StationaryDevice;
+using StringTable = ResourceStrings;
 
 
 namespace BoltConfig
@@ -576,7 +583,7 @@ namespace BoltConfig
 			device.Id = StringTable.LookupString(82507);
 			device.Code = 10;
 
-			if( device.Kind != DeviceType.ChannelDevice )
+			if( device.Kind != DeviceType.Charger )
 				MessageBox.Show( StringTable.LookupString(82513) );
 
 			Channel firstChannel = new DimmerChannel( StringTable.LookupString(82539), 1, device.Title, device.Id );

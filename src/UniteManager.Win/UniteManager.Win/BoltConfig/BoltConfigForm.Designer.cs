@@ -135,7 +135,7 @@ namespace BoltConfig
                 }
                 found = false;
                 record = null;
-                foreach (DeviceRecord candidate in device.Entries.Values)
+                foreach (DeviceRecord candidate in ((Device)device).Entries.Values)
                 {
                     if (candidate.Id == channelId)
                     {
@@ -170,7 +170,7 @@ namespace BoltConfig
                 }
                 found = false;
                 record = null;
-                foreach (DeviceRecord candidate in device.Entries.Values)
+                foreach (DeviceRecord candidate in ((Device)device).Entries.Values)
                 {
                     if (candidate.Id == channelId)
                     {
@@ -205,7 +205,7 @@ namespace BoltConfig
                 }
                 found = false;
                 record = null;
-                foreach (DeviceRecord candidate in device.Entries.Values)
+                foreach (DeviceRecord candidate in ((Device)device).Entries.Values)
                 {
                     if (candidate.Id == channelId)
                     {

@@ -549,7 +549,7 @@ namespace BoltConfig
 
         private void OnClearLogClick(object sender, EventArgs e)
         {
-            qq.Text = "";
+            logBox.Text = "";
         }
 
         private void OnPollButtonClick(object sender, EventArgs e)
@@ -610,7 +610,7 @@ namespace BoltConfig
         {
             try
             {
-                if (ank.Checked)
+                if (lockButton.Checked)
                     return;
 
                 aon.Focus();
@@ -623,7 +623,7 @@ namespace BoltConfig
 
                 kc = false;
 
-                foreach (ListViewItem lvi in aju.Items)
+                foreach (ListViewItem lvi in SecondaryColumnList.Items)
                 {
                     lvi.UseItemStyleForSubItems = true;
 
@@ -676,8 +676,8 @@ namespace BoltConfig
         {
             try
             {
-                if (aju.SelectedItems.Count > 0)
-                    aju.SelectedItems[0].Selected = false; // clear selection
+                if (SecondaryColumnList.SelectedItems.Count > 0)
+                    SecondaryColumnList.SelectedItems[0].Selected = false; // clear selection
             }
             catch (Exception ex)
             {
@@ -689,19 +689,19 @@ namespace BoltConfig
         {
             try
             {
-                TabPage ps = kl.SelectedTab;
+                TabPage ps = mainTabs.SelectedTab;
 
                 if (ps != null)
                 {
-                    if (kl.SelectedTab.Name == ns.Name)
+                    if (mainTabs.SelectedTab.Name == ns.Name)
                     {
                         RefreshView(true);
                     }
-                    else if (kl.SelectedTab.Name == km.Name)
+                    else if (mainTabs.SelectedTab.Name == devicesTab.Name)
                     {
-                        if (vm.SelectedTab != null)
+                        if (detailTabs.SelectedTab != null)
                         {
-                            if (vm.SelectedTab.Name == vy.Name)
+                            if (detailTabs.SelectedTab.Name == detailTab.Name)
                             {
                                 ScanDevices(true);
                             }
@@ -721,7 +721,7 @@ namespace BoltConfig
             {
                 amj.Enabled = true;
 
-                if (ank.Checked)
+                if (lockButton.Checked)
                 {
                     nt.Items.Clear();
                     amd.Text = ResourceStrings.LookupString(57856);
@@ -803,16 +803,16 @@ namespace BoltConfig
 
             try
             {
-                if (ank.Checked)
+                if (lockButton.Checked)
                     return;
 
-                string serial = vb.Text;
-                string newName = aly.Text;
-                string oldName = ve.SelectedItems[0].SubItems[1].Text;
+                string serial = deviceNameLabel.Text;
+                string newName = deviceNameBox.Text;
+                string oldName = deviceList2.SelectedItems[0].SubItems[1].Text;
 
                 if (!SetChargerDeviceName(serial, newName))
                 {
-                    aly.Text = oldName;
+                    deviceNameBox.Text = oldName;
                 }
                 else
                 {
@@ -826,12 +826,12 @@ namespace BoltConfig
 
                     MessageBox.Show(ResourceStrings.LookupString(57763), ResourceStrings.LookupString(57781), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
-                    vz.Text = newName;
-                    wk.Text = newName;
-                    aiv.Text = newName;
-                    ve.SelectedItems[0].SubItems[1].Text = newName;
+                    headerNameLabel.Text = newName;
+                    summaryNameLabel.Text = newName;
+                    currentValueLabel.Text = newName;
+                    deviceList2.SelectedItems[0].SubItems[1].Text = newName;
 
-                    foreach (ExtendedDevice device in jx.Values)
+                    foreach (ExtendedDevice device in deviceRegistry.Values)
                     {
                         if (device.Kind == DeviceType.Charger)
                         {
@@ -852,7 +852,7 @@ namespace BoltConfig
                         }
                     }
 
-                    SaveDeviceRegistry();
+                    RefreshDeviceViews();
                 }
             }
             catch (Exception ex)
@@ -865,13 +865,13 @@ namespace BoltConfig
         {
             try
             {
-                if (ank.Checked)
+                if (lockButton.Checked)
                     return;
 
                 Application.UseWaitCursor = true;
                 Cursor.Current = Cursors.WaitCursor;
 
-                string tk = vb.Text;
+                string tk = deviceNameLabel.Text;
 
                 bool ok = ResetDeviceState(tk);
 
@@ -899,13 +899,13 @@ namespace BoltConfig
                     ResourceStrings.LookupString(57585), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
                     return;
 
-                if (ank.Checked)
+                if (lockButton.Checked)
                     return;
 
                 Application.UseWaitCursor = true;
                 Cursor.Current = Cursors.WaitCursor;
 
-                string tk = vb.Text;
+                string tk = deviceNameLabel.Text;
 
                 bool ok = SetChargerFlag(tk);
 

@@ -53,14 +53,14 @@ namespace BoltConfig {
                                       MessageBoxIcon.Warning);
                                     return;
                                 }
-                                if (item.Name.EndsWith("AudioIn0Checkbox")) { srv.InputChannels[4].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn1Checkbox")) { srv.InputChannels[5].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn2Checkbox")) { srv.InputChannels[6].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn3Checkbox")) { srv.InputChannels[7].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioIn0Checkbox")) { srv.InputChannels[8].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioIn1Checkbox")) { srv.InputChannels[9].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioIn2Checkbox")) { srv.InputChannels[10].InputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { srv.InputChannels[11].InputEnabled = (ushort)value; }
+                                if (item.Name.EndsWith("AudioIn0Checkbox")) { srv.InputChannels[4].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn1Checkbox")) { srv.InputChannels[5].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn2Checkbox")) { srv.InputChannels[6].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn3Checkbox")) { srv.InputChannels[7].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioIn0Checkbox")) { srv.InputChannels[8].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioIn1Checkbox")) { srv.InputChannels[9].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioIn2Checkbox")) { srv.InputChannels[10].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { srv.InputChannels[11].Flags = (ushort)value; }
 
                                 AudioPathSetValue(serverHostname, srv);
                             }
@@ -96,14 +96,14 @@ namespace BoltConfig {
                                       MessageBoxIcon.Warning);
                                     return;
                                 }
-                                if (item.Name.EndsWith("AudioOut0Checkbox")) { srv.OutputChannels[4].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut1Checkbox")) { srv.OutputChannels[5].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut2Checkbox")) { srv.OutputChannels[6].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut3Checkbox")) { srv.OutputChannels[7].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioOut0Checkbox")) { srv.OutputChannels[8].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioOut1Checkbox")) { srv.OutputChannels[9].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioOut2Checkbox")) { srv.OutputChannels[10].OutputEnabled = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { srv.OutputChannels[11].OutputEnabled = (ushort)value; }
+                                if (item.Name.EndsWith("AudioOut0Checkbox")) { srv.OutputChannels[4].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut1Checkbox")) { srv.OutputChannels[5].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut2Checkbox")) { srv.OutputChannels[6].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut3Checkbox")) { srv.OutputChannels[7].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioOut0Checkbox")) { srv.OutputChannels[8].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioOut1Checkbox")) { srv.OutputChannels[9].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioOut2Checkbox")) { srv.OutputChannels[10].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { srv.OutputChannels[11].Flags = (ushort)value; }
 
                                 AudioPathSetValue(serverHostname, srv);
                             }
@@ -170,14 +170,14 @@ namespace BoltConfig {
                                   MessageBoxIcon.Warning);
                                 return false;
                             }
-                            if (item.Name.EndsWith("AudioIn0Trackbar")) { srv.InputChannels[4].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn1Trackbar")) { srv.InputChannels[5].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn2Trackbar")) { srv.InputChannels[6].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn3Trackbar")) { srv.InputChannels[7].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioIn0Trackbar")) { srv.InputChannels[8].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioIn1Trackbar")) { srv.InputChannels[9].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioIn2Trackbar")) { srv.InputChannels[10].InputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { srv.InputChannels[11].InputLevel = (short)valueInt; }
+                            if (item.Name.EndsWith("AudioIn0Trackbar")) { srv.InputChannels[4].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn1Trackbar")) { srv.InputChannels[5].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn2Trackbar")) { srv.InputChannels[6].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn3Trackbar")) { srv.InputChannels[7].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioIn0Trackbar")) { srv.InputChannels[8].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioIn1Trackbar")) { srv.InputChannels[9].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioIn2Trackbar")) { srv.InputChannels[10].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { srv.InputChannels[11].Level = (short)valueInt; }
 
                             AudioPathSetValue(serverHostname, srv);
                         }
@@ -212,14 +212,14 @@ namespace BoltConfig {
                                   MessageBoxIcon.Warning);
                                 return false;
                             }
-                            if (item.Name.EndsWith("AudioOut0Trackbar")) { srv.OutputChannels[4].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut1Trackbar")) { srv.OutputChannels[5].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut2Trackbar")) { srv.OutputChannels[6].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut3Trackbar")) { srv.OutputChannels[7].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioOut0Trackbar")) { srv.OutputChannels[8].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioOut1Trackbar")) { srv.OutputChannels[9].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioOut2Trackbar")) { srv.OutputChannels[10].OutputLevel = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { srv.OutputChannels[11].OutputLevel = (short)valueInt; }
+                            if (item.Name.EndsWith("AudioOut0Trackbar")) { srv.OutputChannels[4].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut1Trackbar")) { srv.OutputChannels[5].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut2Trackbar")) { srv.OutputChannels[6].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut3Trackbar")) { srv.OutputChannels[7].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioOut0Trackbar")) { srv.OutputChannels[8].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioOut1Trackbar")) { srv.OutputChannels[9].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioOut2Trackbar")) { srv.OutputChannels[10].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { srv.OutputChannels[11].Level = (short)valueInt; }
 
                             AudioPathSetValue(serverHostname, srv);
                         }

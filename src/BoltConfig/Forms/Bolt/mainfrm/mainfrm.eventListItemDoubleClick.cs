@@ -18,7 +18,7 @@ namespace BoltConfig
 					return;
 				if (deviceList2.SelectedItems.Count == 0)
 				{
-					clearOpts(detailTabs);
+					ClearDetailTabs(detailTabs);
 					return;
 				}
 				ListViewItem item = deviceList2.SelectedItems[0];
@@ -49,11 +49,11 @@ namespace BoltConfig
 					deviceNameLabel.Text = ResourceStrings.LookupString(76676);
 				}
 
-				clearOpts(detailTabs);
+				ClearDetailTabs(detailTabs);
 
 				if (typeName.Contains(DeviceTypeName.Charger) || Device.DumpConstants().ToUpper().Contains(typeName.ToUpper()) == true)
 				{
-					InputValidator.ParentRemove(settingsTab);
+					InputValidator.ParentRemove(generalTab);
 					InputValidator.ParentRemove(chargerTab);
 					chargerTab.Parent = detailTabs;
 					deviceNameBox.Text = model;
@@ -63,7 +63,7 @@ namespace BoltConfig
 					PrimaryColumnList.Items.Clear();
 					resultCountTextBox.Text = ResourceStrings.LookupString(76684);
 					scanCountTextBox.Text = ResourceStrings.LookupString(76684);
-					chargerSummaryTab.Parent = detailTabs;
+					summaryTab.Parent = detailTabs;
 					summaryNameLabel.Text = model;
 					chargerModelLabel.Text = firmware;
 					ChannelIdBox.Text = ResourceStrings.LookupString(76690);
@@ -74,10 +74,10 @@ namespace BoltConfig
 					if (currentMode == "")
 					{
 						detailTab.Parent = null;
-						chargerSummaryTab.Parent = null;
+						summaryTab.Parent = null;
 					}
 
-					settingsTab.Parent = detailTabs;
+					generalTab.Parent = detailTabs;
 					currentValueLabel.Text = model;
 					currentValueLabel.Text = "";
 
@@ -143,25 +143,25 @@ namespace BoltConfig
 				else if (typeName.Contains(DeviceTypeName.Multichannel))
 				{
 
-					InputValidator.ParentRemove(settingsTab);
+					InputValidator.ParentRemove(generalTab);
 					InputValidator.ParentRemove(multichannelTab);
-					InputValidator.ParentRemove(multichannelAdvancedTab);
+					InputValidator.ParentRemove(matrixTab);
 					InputValidator.ParentRemove(valuesTab);
 
 					multichannelTab.Parent = detailTabs;
 					multichannelSerialLabel.Text = detail;
 					multichannelFirmwareLabel.Text = firmware;
 					multichannelTypeLabel.Text = ResourceStrings.LookupString(76411);
-					multichannelAdvancedTab.Parent = detailTabs;
+					matrixTab.Parent = detailTabs;
 
 					valuesTab.Parent = detailTabs;
 					LabelTextBox.Text = model;
 					nameLabel.Text = model;
 
-					multichannelSummaryTab.Parent = detailTabs;
+					multichannelFirmwareTab.Parent = detailTabs;
 					nameValueLabel.Text = model;
 					multichannelModelLabel.Text = firmware;
-					settingsTab.Parent = detailTabs;
+					generalTab.Parent = detailTabs;
 					currentValueLabel.Text = model;
 					detailsGrid.Rows.Clear();
 					secondaryGrid.Rows.Clear();
@@ -169,8 +169,8 @@ namespace BoltConfig
 
 					if (currentMode == "")
 					{
-						multichannelAdvancedTab.Parent = null;
-						multichannelSummaryTab.Parent = null;
+						matrixTab.Parent = null;
+						multichannelFirmwareTab.Parent = null;
 					}
 
 					multichannelCodeLabel.Text = ResourceStrings.LookupString(76414);
@@ -323,30 +323,30 @@ namespace BoltConfig
 				}
 				else if (typeName.Contains(DeviceTypeName.Stationary))
 				{
-					InputValidator.ParentRemove(settingsTab);
+					InputValidator.ParentRemove(generalTab);
 					InputValidator.ParentRemove(multichannelTab);
-					InputValidator.ParentRemove(multichannelAdvancedTab);
+					InputValidator.ParentRemove(matrixTab);
 					InputValidator.ParentRemove(valuesTab);
 					multichannelTab.Parent = detailTabs;
 					multichannelSerialLabel.Text = detail;
 					multichannelFirmwareLabel.Text = firmware;
 					multichannelTypeLabel.Text = ResourceStrings.LookupString(76411);
-					multichannelAdvancedTab.Parent = detailTabs;
+					matrixTab.Parent = detailTabs;
 					valuesTab.Parent = detailTabs;
 					LabelTextBox.Text = model;
 					nameLabel.Text = model;
-					multichannelSummaryTab.Parent = detailTabs;
+					multichannelFirmwareTab.Parent = detailTabs;
 					nameValueLabel.Text = model;
 					multichannelModelLabel.Text = firmware;
-					settingsTab.Parent = detailTabs;
+					generalTab.Parent = detailTabs;
 					currentValueLabel.Text = model;
 					detailsGrid.Rows.Clear();
 					secondaryGrid.Rows.Clear();
 					matrixGrid.Rows.Clear();
 					if (currentMode == "")
 					{
-						multichannelAdvancedTab.Parent = null;
-						multichannelSummaryTab.Parent = null;
+						matrixTab.Parent = null;
+						multichannelFirmwareTab.Parent = null;
 					}
 
 					deviceList2.Select();
@@ -447,32 +447,32 @@ namespace BoltConfig
 					TransmitterAddressBox.Text = ResourceStrings.LookupString(76531);
 					TransmitterIdBox.Text = ResourceStrings.LookupString(76690);
 
-					transmitterMicLevelXlrCombo.SelectedIndex = 0;
-					transmitterHeadphoneInitialLevelCombo.SelectedIndex = 12;
-					transmitterVolumeSideToneCombo.SelectedIndex = 6;
-					transmitterMicLevelInternalCombo.SelectedIndex = 6;
-					transmitterMicLevelHeadsetCombo.SelectedIndex = 6;
+					micLevelXlrBox.SelectedIndex = 0;
+					headphoneInitialLevelBox.SelectedIndex = 12;
+					sideToneVolumeBox.SelectedIndex = 6;
+					micLevelInternalBox.SelectedIndex = 6;
+					micLevelHeadsetBox.SelectedIndex = 6;
 					transmitterInputGainCombo.SelectedIndex = 1;
-					transmitterAutoLevelControlCombo.SelectedIndex = 0;
-					transmitterInputHpFilterCombo.SelectedIndex = 1;
-					transmitterInputEqPresetCombo.SelectedIndex = 0;
-					transmitterNoiseGateBox.Checked = false;
-					transmitterNoiseGateThresholdCombo.SelectedIndex = 4;
-					transmitterAutoEchoCancellerCheck.Checked = false;
-					transmitterNoiseSuppressionCombo.SelectedIndex = 0;
-					transmitterInputCompressorCombo.SelectedIndex = 0;
-					transmitterDuckerCombo.SelectedIndex = 0;
-					transmitterOutputHpFilterCombo.SelectedIndex = 0;
+					autoLevelControlCheckBox.SelectedIndex = 0;
+					inputHpFilterBox.SelectedIndex = 1;
+					inputEqPresetBox.SelectedIndex = 0;
+					inputNoiseGateCheckBox.Checked = false;
+					noiseGateThresholdBox.SelectedIndex = 4;
+					inputAutoEchoCancellerCheckBox.Checked = false;
+					noiseSuppressionCheckBox.SelectedIndex = 0;
+					inputCompressorCheckBox.SelectedIndex = 0;
+					duckerCheckBox.SelectedIndex = 0;
+					outputHpFilterBox.SelectedIndex = 0;
 					eqPresetBox.SelectedIndex = 0;
 					transmitterLockEnabledCheck.Checked = false;
 					transmitterLockPinBox.Text = "";
-					transmitterDisplayBrightnessCombo.SelectedIndex = 9;
-					transmitterDisplayDimLevelCombo.SelectedIndex = 5;
-					transmitterDisplayDimTimeCombo.SelectedIndex = 4;
-					transmitterBatteryLevelLabel.Text = ResourceStrings.LookupString(75946);
-					transmitterBatteryHealthLabel.Text = ResourceStrings.LookupString(75948);
-					transmitterChargingCyclesLabel.Text = ResourceStrings.LookupString(75959);
-					transmitterFirmwareVersionLabel.Text = ResourceStrings.LookupString(75963);
+					displayBrightnessBox.SelectedIndex = 9;
+					displayDimLevelBox.SelectedIndex = 5;
+					displayDimTimeBox.SelectedIndex = 4;
+					batteryLevelBox.Text = ResourceStrings.LookupString(75946);
+					batteryHealthBox.Text = ResourceStrings.LookupString(75948);
+					chargingCyclesBox.Text = ResourceStrings.LookupString(75959);
+					firmwareVersionBox.Text = ResourceStrings.LookupString(75963);
 					transmitterHardwareVersionLabel.Text = ResourceStrings.LookupString(75966);
 					transmitterChannelComboBox.SelectedIndex = 6;
 					transmitterPrimaryFlagBox.Checked = false;
@@ -521,32 +521,32 @@ namespace BoltConfig
 					HandheldAddressBox.Text = ResourceStrings.LookupString(76531);
 					HandheldIdBox.Text = ResourceStrings.LookupString(76690);
 
-					handheldMicLevelXlrCombo.SelectedIndex = 0;
-					handheldHeadphoneInitialLevelCombo.SelectedIndex = 12;
-					handheldVolumeSideToneCombo.SelectedIndex = 6;
-					handheldMicLevelInternalCombo.SelectedIndex = 6;
-					handheldMicLevelHeadsetCombo.SelectedIndex = 6;
+					cb_Antenna_MicLevel.SelectedIndex = 0;
+					cb_Kopfhoerer_Lautstaerke.SelectedIndex = 12;
+					cb_Kopfhoerer_SideTone.SelectedIndex = 6;
+					cb_Antenna_MicLevel_Internal.SelectedIndex = 6;
+					cb_Antenna_MicLevel_Headset.SelectedIndex = 6;
 					handheldInputGainCombo.SelectedIndex = 1;
-					handheldAutoLevelControlCombo.SelectedIndex = 0;
-					handheldInputHpFilterCombo.SelectedIndex = 1;
-					handheldInputEqPresetCombo.SelectedIndex = 0;
-					handheldNoiseGateBox.Checked = false;
-					handheldNoiseGateThresholdCombo.SelectedIndex = 4;
-					handheldAutoEchoCancellerCheck.Checked = false;
-					handheldNoiseSuppressionCombo.SelectedIndex = 0;
-					handheldInputCompressorCombo.SelectedIndex = 0;
-					handheldDuckerCombo.SelectedIndex = 0;
-					handheldOutputHpFilterCombo.SelectedIndex = 0;
-					handheldOutputEqPresetCombo.SelectedIndex = 0;
+					cb_Antenna_LevelControl.SelectedIndex = 0;
+					cb_Antenna_HP_GrundEinstellung.SelectedIndex = 1;
+					cb_Antenna_EQ_GrundEinstellung.SelectedIndex = 0;
+					cb_Antenna_NoiseGate.Checked = false;
+					cb_Antenna_NG_Schwellwert.SelectedIndex = 4;
+					cb_Antenna_AutoEchoCanceller.Checked = false;
+					cb_Antenna_NoiseSuppression.SelectedIndex = 0;
+					cb_Antenna_DeEsser.SelectedIndex = 0;
+					cb_Antenna_Ducker.SelectedIndex = 0;
+					cb_OutputHpFilterGrundEinstellung.SelectedIndex = 0;
+					cb_OutputEqGrundEinstellung.SelectedIndex = 0;
 					handheldLockEnabledCheck.Checked = false;
-					handheldLockPinBox.Text = "";
-					handheldDisplayBrightnessCombo.SelectedIndex = 9;
-					handheldDisplayDimLevelCombo.SelectedIndex = 5;
-					handheldDisplayDimTimeCombo.SelectedIndex = 4;
-					handheldBatteryLevelLabel.Text = ResourceStrings.LookupString(75946);
-					handheldBatteryHealthLabel.Text = ResourceStrings.LookupString(75948);
-					handheldChargingCyclesLabel.Text = ResourceStrings.LookupString(75959);
-					handheldFirmwareVersionLabel.Text = ResourceStrings.LookupString(75963);
+					cb_lockpin.Text = "";
+					cb_Display_Helligkeit.SelectedIndex = 9;
+					cb_Display_DimmHelligkeit.SelectedIndex = 5;
+					cb_Display_DimmTimeout.SelectedIndex = 4;
+					txt_VolumesBatteryLevelPercent.Text = ResourceStrings.LookupString(75946);
+					txt_VolumesBatteryHealthPercent.Text = ResourceStrings.LookupString(75948);
+					txt_VolumesBatteryChargeCycles.Text = ResourceStrings.LookupString(75959);
+					textBox_status_firmware.Text = ResourceStrings.LookupString(75963);
 					handheldHardwareVersionLabel.Text = ResourceStrings.LookupString(75966);
 					channelComboBox.SelectedIndex = 6;
 					primaryFlagBox.Checked = false;
@@ -562,9 +562,9 @@ namespace BoltConfig
 				else if (typeName.Contains(DeviceTypeName.MicrophoneUnit))
 				{
 					InputValidator.ParentRemove(deviceInfoTab);
-					InputValidator.ParentRemove(microphoneTab);
+					InputValidator.ParentRemove(microphoneUnitTab);
 
-					microphoneTab.Parent = detailTabs;
+					microphoneUnitTab.Parent = detailTabs;
 					microphoneModelLabel.Text = model;
 					microphoneUnitIdLabel.Text = unitId;
 				}

@@ -6,6 +6,7 @@ namespace BoltConfig
     using System.Windows.Forms.VisualStyles;
     using BoltConfig.Devices;
     using nsoftware.IPWorksSNMP;
+    using ConfiguredDevice = ExtendedDevice;
 
     public partial class BoltConfigForm : System.Windows.Forms.Form
     {

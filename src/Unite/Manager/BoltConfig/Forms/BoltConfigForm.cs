@@ -2,6 +2,9 @@ using nsoftware.IPWorksSNMP;
 using System;
 using System.Windows.Forms;
 using BoltConfig.Devices;
+using Channel = DeviceRecord;
+using ConfiguredDevice = ExtendedDevice;
+using StringTable = ResourceStrings;
 
 namespace BoltConfig
 {
@@ -378,7 +381,7 @@ namespace BoltConfig
 					MessageBox.Show(StringTable.LookupString(186061) + deviceIP, StringTable.LookupString(186053), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
 				}
-				if ((channel <= 0 || channel > device.MappedCode) && channel != device.MappedCode)
+				if ((channel <= 0 || channel > ((Device)device).MappedCode) && channel != ((Device)device).MappedCode)
 				{
 					MessageBox.Show(StringTable.LookupString(186091) + channel.ToString(), StringTable.LookupString(186053), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
@@ -434,7 +437,7 @@ namespace BoltConfig
 					MessageBox.Show(StringTable.LookupString(185856) + deviceIP, StringTable.LookupString(185976), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
 				}
-				if ((slot <= 0 || slot > device.MappedCode) && slot != device.MappedCode)
+				if ((slot <= 0 || slot > ((Device)device).MappedCode) && slot != ((Device)device).MappedCode)
 				{
 					MessageBox.Show(StringTable.LookupString(185886) + slot.ToString(), StringTable.LookupString(185976), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
@@ -484,7 +487,7 @@ namespace BoltConfig
 					MessageBox.Show(StringTable.LookupString(185783) + deviceIP, StringTable.LookupString(185775), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
 				}
-				if (device.Entries.Count == 0)
+				if (((Device)device).Entries.Count == 0)
 				{
 					MessageBox.Show(StringTable.LookupString(185677) + deviceIP, StringTable.LookupString(185775), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
@@ -498,7 +501,7 @@ namespace BoltConfig
 					return false;
 				}
 				this.snmpManager.Objects.Clear();
-				foreach (Channel current in device.Entries.Values)
+				foreach (Channel current in ((Device)device).Entries.Values)
 				{
 					int level = current.Level;
 					this.snmpManager.Objects.Add(new SNMPObject
@@ -556,7 +559,7 @@ namespace BoltConfig
 					MessageBox.Show(StringTable.LookupString(185584) + deviceIP, StringTable.LookupString(185576), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
 				}
-				if ((slot <= 0 || slot > device.MappedCode) && slot != device.MappedCode)
+				if ((slot <= 0 || slot > ((Device)device).MappedCode) && slot != ((Device)device).MappedCode)
 				{
 					MessageBox.Show(StringTable.LookupString(185486) + slot.ToString(), StringTable.LookupString(185576), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;

@@ -2,6 +2,11 @@
 using System;
 using System.Windows.Forms;
 using BoltConfig.Devices;
+using ChannelDevice = Device;
+using RelayChannel = PocketTransmitterDevice;
+using DimmerChannel = PocketReceiverDevice;
+using CounterChannel = HandheldDevice;
+using StringTable = ResourceStrings;
 #endregion
 
 namespace BoltConfig
@@ -107,17 +112,17 @@ namespace BoltConfig
                 for (int idx = 0; idx < detailsGrid.Rows.Count; idx++)
                 {
                     device.InputChannels[idx].Name      = detailsGrid.Rows[idx].Cells[0].Value.ToString();
-                    device.InputChannels[idx].Address   = detailsGrid.Rows[idx].Cells[1].Value.ToString();
-                    device.InputChannels[idx].Scale     = Convert.ToInt16(detailsGrid.Rows[idx].Cells[2].Value.ToString());
-                    device.InputChannels[idx].Type      = Convert.ToUInt16(detailsGrid.Rows[idx].Cells[3].Value);
+                    device.InputChannels[idx].Description   = detailsGrid.Rows[idx].Cells[1].Value.ToString();
+                    device.InputChannels[idx].Level     = Convert.ToInt16(detailsGrid.Rows[idx].Cells[2].Value.ToString());
+                    device.InputChannels[idx].Flags      = Convert.ToUInt16(detailsGrid.Rows[idx].Cells[3].Value);
                 }
 
                 for (int idx = 0; idx < secondaryGrid.Rows.Count; idx++)
                 {
                     device.OutputChannels[idx].Name     = secondaryGrid.Rows[idx].Cells[0].Value.ToString();
-                    device.OutputChannels[idx].Address  = secondaryGrid.Rows[idx].Cells[1].Value.ToString();
-                    device.OutputChannels[idx].Scale    = Convert.ToInt16(secondaryGrid.Rows[idx].Cells[2].Value.ToString());
-                    device.OutputChannels[idx].Type     = Convert.ToUInt16(secondaryGrid.Rows[idx].Cells[3].Value);
+                    device.OutputChannels[idx].Description  = secondaryGrid.Rows[idx].Cells[1].Value.ToString();
+                    device.OutputChannels[idx].Level    = Convert.ToInt16(secondaryGrid.Rows[idx].Cells[2].Value.ToString());
+                    device.OutputChannels[idx].Flags     = Convert.ToUInt16(secondaryGrid.Rows[idx].Cells[3].Value);
                 }
 
                 int currentRow = 0;
@@ -131,8 +136,8 @@ namespace BoltConfig
                         }
 
                         string commandString = matrixGrid.Rows[currentRow].Cells[2].Value.ToString();
-                        device.Matrix[x, y].Command = commandString;
-                        device.Matrix[x, y].Rate = matrixGrid.Rows[currentRow].Cells[3].Value.ToString();
+                        device.Matrix[x, y].Group = commandString;
+                        device.Matrix[x, y].Label = matrixGrid.Rows[currentRow].Cells[3].Value.ToString();
                         currentRow++;
                     }
                 }
@@ -173,7 +178,7 @@ namespace BoltConfig
                     return;
                 }
 
-                if (device.Kind != DeviceType.Standard)
+                if (device.Kind != DeviceType.Charger)
                 {
                     MessageBox.Show(StringTable.LookupString(55236), StringTable.LookupString(55279), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
