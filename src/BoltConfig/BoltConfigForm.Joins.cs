@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BoltConfig.Devices;
+using nsoftware.IPWorksSNMP;
+
+namespace BoltConfig
+{
+	/// <summary>
+	/// The steps that the other parts of the form call but that were not written: each one hands on to the
+	/// existing method that does the work.
+	/// </summary>
+	public partial class BoltConfigForm : Form
+	{
+		/// <summary>Root of the device objects; ReadDeviceOids walks it before PollDevice/ProbeDevice read a device</summary>
+		private const string DeviceWalkOid = "1.3.6.1.4.1.4991";
+
+		#region Discovery
+
+		/// <summary>
+		/// A device found by mDNS, a broadcast GET or SNMPv3 discovery: enters the host lists (the reverse of
+		/// RemoveHost) and reads the device into the cache.
+		/// </summary>
+		private void AddDiscoveredHost(string xhost, DeviceType type)
+		{
+			if (!knownHosts.Contains(xhost))
+			{
+				knownHosts.Add(xhost);
+				channelListView.Items.Add(xhost, type.ToString(), "").SubItems.Add(xhost);
+			}
+			if (!channelNames.Contains(xhost))
+			{
+				channelNames.Add(xhost);
+				deviceListView.Items.Add(xhost, xhost, "");
+			}
+			ShowListTooltip();
+			ReadDeviceOids(xhost, DeviceWalkOid);
+			RefreshDeviceViews();
+		}
+
+		private void UpdateDeviceList_DiscoveryResponse(SnmpmgrDiscoveryResponseEventArgs e, DeviceType deviceType)
+		{
+			AddDiscoveredHost(e.SourceAddress, deviceType);
+		}
+
+		private void OnDiscoveryRequested(object sender, EventArgs e)
+		{
+			RefreshView(true);
+			dataLoaded = true;
+		}
+
+		/// <summary>
+		/// Refills the device views from the cache; with rereadHosts the known hosts are read again first
+		/// </summary>
+		private void RefreshView(bool rereadHosts)
+		{
+			if (rereadHosts)
+			{
+				foreach (string xhost in channelNames.ToArray())
+				{
+					ReadDeviceOids(xhost, DeviceWalkOid);
+				}
+			}
+			RefreshDeviceViews();
+		}
+
+		/// <summary>
+		/// Refills every list that shows devices of the cache
+		/// </summary>
+		private void RefreshDeviceViews()
+		{
+			RefreshDeviceLists();
+			RefreshDeviceLists2();
+			RefreshDeviceLists3();
+			RefreshDeviceListView();
+			RefreshChargerList();
+			RefreshChargerDetailList();
+			RefreshTransmitterList();
+			RefreshMultichannelList();
+			RefreshStationaryList();
+			RefreshStationaryGrid();
+		}
+
+		#endregion
+
+		#region Detail tabs
+
+		/// <summary>
+		/// Takes all pages off a tab control; the callers put back the pages of the selected device
+		/// </summary>
+		private void ClearDetailTabs(TabControl tabs)
+		{
+			tabs.TabPages.Clear();
+		}
+
+		/// <summary>
+		/// Shows a charger in the form: all of it, or only the notice when the detail pages are hidden (mode "")
+		/// </summary>
+		private void BuildDevice(string downloadPath, ExtendedDevice device)
+		{
+			if (device.Kind != DeviceType.Charger)
+			{
+				return;
+			}
+			if (currentMode == "")
+			{
+				ConfirmDeviceExists(downloadPath, (Device)device);
+			}
+			else
+			{
+				LoadConfigToForm(downloadPath, (Device)device);
+			}
+		}
+
+		/// <summary>
+		/// Shows a slot device in the form: all settings, or only the basic ones when its settings page is hidden (mode "")
+		/// </summary>
+		private void BuildDevice(string downloadPath, DeviceRecord record)
+		{
+			bool brief = currentMode == "";
+			switch (record.Kind)
+			{
+				case DeviceType.PocketTransmitter:
+					if (brief) { LoadDeviceFormBrief(downloadPath, (PocketTransmitterDevice)record); }
+					else { LoadDeviceForm(downloadPath, (PocketTransmitterDevice)record); }
+					break;
+				case DeviceType.PocketReceiver:
+					if (brief) { LoadDeviceFormV2Brief(downloadPath, (PocketReceiverDevice)record); }
+					else { LoadDeviceFormV2(downloadPath, (PocketReceiverDevice)record); }
+					break;
+				case DeviceType.Handheld:
+					if (brief) { LoadPocketDeviceForm(downloadPath, (HandheldDevice)record); }
+					else { LoadDeviceFormV3(downloadPath, (HandheldDevice)record); }
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Copies the form into the device before it is written (multichannel base stations)
+		/// </summary>
+		private void FetchAllChannelStates(string uploadPath, ExtendedDevice device)
+		{
+			if (device.Kind == DeviceType.Multichannel)
+			{
+				SaveConfigFromForm(uploadPath, (MultichannelDevice)device);
+			}
+		}
+
+		/// <summary>
+		/// Shows the charger settings just written (now in the cache) again
+		/// </summary>
+		private void UpdateRFStatus()
+		{
+			Device charger;
+			if (deviceRegistry.TryGetCharger(deviceNameLabel.Text, out charger))
+			{
+				LoadConfigToForm(deviceNameLabel.Text, charger);
+			}
+			RefreshDeviceViews();
+		}
+
+		/// <summary>
+		/// Shows the audio path values just written (now in the cache) in the channel grids of the shown base station,
+		/// so that a later SaveConfigFromForm takes them over; grid row n is channel n, cell 2 its level, cell 3 its on/off flag.
+		/// </summary>
+		private void AudioPathSetValue(string serverHostname, MultichannelDevice srv)
+		{
+			if (serverHostname != deviceNameLabel.Text)
+			{
+				return;
+			}
+			for (int idx = 0; idx < detailsGrid.Rows.Count && idx < srv.InputChannels.Length; idx++)
+			{
+				detailsGrid.Rows[idx].Cells[2].Value = srv.InputChannels[idx].Level.ToString();
+				detailsGrid.Rows[idx].Cells[3].Value = srv.InputChannels[idx].Flags != 0;
+			}
+			for (int idx = 0; idx < secondaryGrid.Rows.Count && idx < srv.OutputChannels.Length; idx++)
+			{
+				secondaryGrid.Rows[idx].Cells[2].Value = srv.OutputChannels[idx].Level.ToString();
+				secondaryGrid.Rows[idx].Cells[3].Value = srv.OutputChannels[idx].Flags != 0;
+			}
+		}
+
+		#endregion
+
+		#region Read-back checks (pairs of written and read-back values)
+
+		private static string[] SplitLines(string text)
+		{
+			return text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+		}
+
+		private bool ValidateRecord(string name, string index, string readIndex, string[] labels, string readLabels, string address, string readAddress, string secondary, string readSecondary, string[] groups, string readGroups, string solo, string readSolo, string mode, string readMode)
+		{
+			return ValidateStringTables(name, name, 0, 0, 0, 0, 0, 0,
+				new string[] { readIndex, readAddress, readSecondary, readSolo, readMode }, new string[] { index, address, secondary, solo, mode },
+				SplitLines(readLabels).Concat(SplitLines(readGroups)).ToArray(), labels.Concat(groups).ToArray(),
+				new ushort[0], new ushort[0], new short[0], new short[0], new ushort[0], new ushort[0], new short[0], new short[0]);
+		}
+
+		private bool ValidateEntry(string name, string number, string readNumber, string comment, string readComment, string address, string readAddress, string secondary, string readSecondary)
+		{
+			return ValidateStringTables(name, name, 0, 0, 0, 0, 0, 0,
+				new string[] { readNumber, readComment, readAddress, readSecondary }, new string[] { number, comment, address, secondary },
+				new string[0], new string[0],
+				new ushort[0], new ushort[0], new short[0], new short[0], new ushort[0], new ushort[0], new short[0], new short[0]);
+		}
+
+		private bool ValidateDevice(string name, string number, string readNumber, string comment, string readComment, string address, string readAddress, string secondary, string readSecondary, ushort level, ushort readLevel)
+		{
+			return ValidateStringTables(name, name, 0, 0, 0, 0, 0, 0,
+				new string[] { readNumber, readComment, readAddress, readSecondary, readLevel.ToString() }, new string[] { number, comment, address, secondary, level.ToString() },
+				new string[0], new string[0],
+				new ushort[0], new ushort[0], new short[0], new short[0], new ushort[0], new ushort[0], new short[0], new short[0]);
+		}
+
+		private bool ValidateLines(string name, string[] firstLines, string readFirstLines, string[] secondLines, string readSecondLines)
+		{
+			return ValidateStringTables(name, name, 0, 0, 0, 0, 0, 0,
+				SplitLines(readFirstLines), firstLines, SplitLines(readSecondLines), secondLines,
+				new ushort[0], new ushort[0], new short[0], new short[0], new ushort[0], new ushort[0], new short[0], new short[0]);
+		}
+
+		/// <summary>
+		/// A checked channel has no name: true when the user wants to enter it first (the write is not started)
+		/// </summary>
+		private bool ConfirmAddressEntry(string address)
+		{
+			return MessageBox.Show("A checked channel has no name ('" + address + "'). Enter the name before the configuration is written?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+		}
+
+		#endregion
+
+		#region Other steps
+
+		/// <summary>
+		/// Appends to the output box, as every other writer of that box does
+		/// </summary>
+		private void AppendText(string text)
+		{
+			if (!suppressOutput)
+			{
+				outputBox.AppendText(text);
+			}
+		}
+
+		/// <summary>
+		/// Lock (demo) mode: stops the scan and auto refresh timers; the demo rows are filled by the caller
+		/// </summary>
+		private void ApplyLockState()
+		{
+			refreshTimer.Stop();
+			isStopped = true;
+			jl = true;
+			alv.Stop();
+		}
+
+		/// <summary>
+		/// Leaving lock (demo) mode: the lists show the devices of the cache again instead of the demo rows
+		/// </summary>
+		private void OnLockReleased(object sender, EventArgs e)
+		{
+			if (lockButton.Checked)
+			{
+				return;
+			}
+			RefreshDeviceViews();
+		}
+
+		/// <summary>
+		/// Clears the fields of the second (RX) pairing file, the counterpart of ClearFileFields
+		/// </summary>
+		private void ClearFields()
+		{
+			try
+			{
+				toolTip.SetToolTip(ManualLabel, "");
+				ManualLabel.Text = "";
+				ImportPathText.Text = "";
+				AddressText.Text = "";
+				ManualPrimaryText.Text = "";
+				ManualSecondaryText.Text = "";
+			}
+			catch (Exception exp)
+			{
+				MessageBox.Show(ResourceStrings.LookupString(28825) + exp.Message, ResourceStrings.LookupString(28861),
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		/// <summary>
+		/// The running data (the dump data is FetchSecondStringAsync)
+		/// </summary>
+		private string DownloadText()
+		{
+			return FetchFirstStringAsync().Result;
+		}
+
+		/// <summary>
+		/// Resets the slot board before a walk
+		/// </summary>
+		private void byr()
+		{
+			ResetGridColors(this, null);
+		}
+
+		#endregion
+	}
+}
