@@ -304,6 +304,39 @@ namespace BoltConfig
 			ResetGridColors(this, null);
 		}
 
+		/// <summary>
+		/// Tick of the slot scan (refreshTimer): one more scan; ScanDevices starts the timer again unless stopped
+		/// </summary>
+		private void OnRefreshTimerTick(object sender, EventArgs e)
+		{
+			ScanDevices(true);
+		}
+
+		/// <summary>
+		/// Tick of the automatic refresh (alv): re-reads the devices each interval until Stop sets jl;
+		/// jn tells Stop that a round is still running
+		/// </summary>
+		private void OnAutoRefreshTick(object sender, EventArgs e)
+		{
+			if (jl)
+			{
+				alv.Stop();
+				return;
+			}
+			jn = true;
+			try
+			{
+				RefreshView(true);
+				jm++;
+				amd.Text = jm.ToString();
+				amb.Text = deviceRegistry.Count.ToString();
+			}
+			finally
+			{
+				jn = false;
+			}
+		}
+
 		#endregion
 	}
 }
