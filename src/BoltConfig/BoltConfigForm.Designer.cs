@@ -1329,8 +1329,6 @@ namespace BoltConfig
 			this.addressOutput = new TextBox();
 			this.secondaryBoxCaption = new Label();
 			this.secondaryBox = new TextBox();
-			this.secondaryInputBoxCaption = new Label();
-			this.secondaryInputBox = new TextBox();
 			this.CodeBoxCaption = new Label();
 			this.CodeBox = new TextBox();
 			this.NameBoxCaption = new Label();
@@ -1351,6 +1349,8 @@ namespace BoltConfig
 			this.bufCaption = new Label();
 			this.buf = new TextBox();
 			this.backupCheck = new CheckBox();
+			this.saveSystemFileButton = new Button();
+			this.exportSystemFileButton = new Button();
 			this.stationaryTab = new TabPage();
 			this.selectAllCheckBox = new CheckBox();
 			this.channelGrid2 = new DataGridView();
@@ -8660,8 +8660,6 @@ namespace BoltConfig
 			this.systemKeysGroup.Controls.Add(this.addressOutput);
 			this.systemKeysGroup.Controls.Add(this.secondaryBoxCaption);
 			this.systemKeysGroup.Controls.Add(this.secondaryBox);
-			this.systemKeysGroup.Controls.Add(this.secondaryInputBoxCaption);
-			this.systemKeysGroup.Controls.Add(this.secondaryInputBox);
 			this.systemKeysGroup.Controls.Add(this.CodeBoxCaption);
 			this.systemKeysGroup.Controls.Add(this.CodeBox);
 			this.systemKeysGroup.Controls.Add(this.NameBoxCaption);
@@ -8686,13 +8684,6 @@ namespace BoltConfig
 			this.secondaryBox.Location = new Point(127, 47);
 			this.secondaryBox.Name = "secondaryBox";
 			this.secondaryBox.Size = new Size(330, 20);
-			this.secondaryInputBoxCaption.AutoSize = true;
-			this.secondaryInputBoxCaption.Location = new Point(12, 75);
-			this.secondaryInputBoxCaption.Name = "secondaryInputBoxCaption";
-			this.secondaryInputBoxCaption.Text = "Loaded secondary:";
-			this.secondaryInputBox.Location = new Point(127, 72);
-			this.secondaryInputBox.Name = "secondaryInputBox";
-			this.secondaryInputBox.Size = new Size(330, 20);
 			this.CodeBoxCaption.AutoSize = true;
 			this.CodeBoxCaption.Location = new Point(12, 100);
 			this.CodeBoxCaption.Name = "CodeBoxCaption";
@@ -8727,6 +8718,8 @@ namespace BoltConfig
 			this.systemFileGroup.Controls.Add(this.bufCaption);
 			this.systemFileGroup.Controls.Add(this.buf);
 			this.systemFileGroup.Controls.Add(this.backupCheck);
+			this.systemFileGroup.Controls.Add(this.saveSystemFileButton);
+			this.systemFileGroup.Controls.Add(this.exportSystemFileButton);
 			this.systemFileGroup.Location = new Point(760, 462);
 			this.systemFileGroup.Name = "systemFileGroup";
 			this.systemFileGroup.Size = new Size(485, 250);
@@ -8780,6 +8773,16 @@ namespace BoltConfig
 			this.backupCheck.Name = "backupCheck";
 			this.backupCheck.Size = new Size(189, 17);
 			this.backupCheck.Text = "Save a protected backup";
+			this.saveSystemFileButton.Location = new Point(12, 212);
+			this.saveSystemFileButton.Name = "saveSystemFileButton";
+			this.saveSystemFileButton.Size = new Size(140, 23);
+			this.saveSystemFileButton.Text = "Save to file...";
+			this.saveSystemFileButton.UseVisualStyleBackColor = true;
+			this.exportSystemFileButton.Location = new Point(158, 212);
+			this.exportSystemFileButton.Name = "exportSystemFileButton";
+			this.exportSystemFileButton.Size = new Size(140, 23);
+			this.exportSystemFileButton.Text = "Export to file...";
+			this.exportSystemFileButton.UseVisualStyleBackColor = true;
 			// page stationaryTab (Stationary)
 			this.stationaryTab.Controls.Add(this.selectAllCheckBox);
 			this.stationaryTab.Controls.Add(this.channelGrid2);
@@ -9437,8 +9440,6 @@ namespace BoltConfig
 			this.Name = "BoltConfigForm";
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Unite Manager";
-			this.saveFileDialog.FileOk += new CancelEventHandler(this.OnPrimaryFileChanged);
-			this.openFileDialog.FileOk += new CancelEventHandler(this.OnSecondaryFileChanged);
 			this.columnsMenu.Opening += new CancelEventHandler(this.OnColumnsMenuOpening);
 			this.devicesMenu.Opening += new CancelEventHandler(this.OnDevicesMenuOpening);
 			this.primaryMenu.Opening += new CancelEventHandler(this.OnPrimaryMenuOpening);
@@ -9701,6 +9702,8 @@ namespace BoltConfig
 			this.changeIdButton.Click += new EventHandler(this.ChangeIdOfSelected);
 			this.openOneButton.Click += new EventHandler(this.OnBrowseFileOneClick);
 			this.confirmCheck.CheckedChanged += new EventHandler(this.UpdateOptionOneState);
+			this.saveSystemFileButton.Click += new EventHandler(this.OnSecondaryFileChanged);
+			this.exportSystemFileButton.Click += new EventHandler(this.OnPrimaryFileChanged);
 			this.selectAllCheckBox.CheckedChanged += new EventHandler(this.OnSelectAllCheckedChanged2);
 			this.channelGrid2.CellClick += new DataGridViewCellEventHandler(this.OnSelectionGridCellClick);
 			this.channelGrid2.CellMouseDown += new DataGridViewCellMouseEventHandler(this.OnSelectionGridMouseDown);
@@ -11369,8 +11372,6 @@ namespace BoltConfig
 		private TextBox addressOutput;
 		private Label secondaryBoxCaption;
 		private TextBox secondaryBox;
-		private Label secondaryInputBoxCaption;
-		private TextBox secondaryInputBox;
 		private Label CodeBoxCaption;
 		private TextBox CodeBox;
 		private Label NameBoxCaption;
@@ -11380,6 +11381,8 @@ namespace BoltConfig
 		private GroupBox systemFileGroup;
 		private CheckBox confirmCheck;
 		private Button openOneButton;
+		private Button saveSystemFileButton;
+		private Button exportSystemFileButton;
 		private Label fileOneInfoLabelCaption;
 		private Label fileOneInfoLabel;
 		private Label newValueBoxCaption;
