@@ -602,7 +602,10 @@ namespace BoltConfig
                 }
 
                 GridView.Rows[e.RowIndex].Cells[5].Style.BackColor = System.Drawing.Color.White;
-                GridView.Rows[e.RowIndex].Cells[7].Value = (e.RowIndex + 1).ToString();
+                if (!object.Equals(GridView.Rows[e.RowIndex].Cells[7].Value, (e.RowIndex + 1).ToString()))
+                {
+                    GridView.Rows[e.RowIndex].Cells[7].Value = (e.RowIndex + 1).ToString();
+                }
             }
             catch (Exception err)
             {

@@ -9680,6 +9680,7 @@ namespace BoltConfig
 			this.IdNumeric.KeyDown += new KeyEventHandler(this.ClampLevel);
 			this.IdNumeric.ValueChanged += new EventHandler(this.UpdateLevelStatus);
 			this.sourceList.ColumnClick += new ColumnClickEventHandler(this.SortByColumn);
+			this.sourceList.ItemChecked += new ItemCheckedEventHandler(this.OnSourceItemChecked);
 			this.channelList.DrawSubItem += new DrawListViewSubItemEventHandler(this.OnDrawSubItem);
 			this.channelList.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(this.OnDrawColumnHeader2);
 			this.channelList.MouseDown += new MouseEventHandler(this.OnChannelListMouseDown);

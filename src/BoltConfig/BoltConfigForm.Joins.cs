@@ -183,6 +183,69 @@ namespace BoltConfig
 
 		#endregion
 
+		#region System configuration grid
+
+		/// <summary>
+		/// A base station checked in the system list brings its four channels into the pairing grid (the demo rows in
+		/// lock mode); unchecked, its rows leave the grid again
+		/// </summary>
+		private void OnSourceItemChecked(object sender, ItemCheckedEventArgs e)
+		{
+			if (e.Item.SubItems.Count <= 2)
+			{
+				return;
+			}
+			string deviceId = e.Item.SubItems[2].Text;
+			if (!e.Item.Checked)
+			{
+				RemoveMatchingRows(deviceId);
+			}
+			else if (lockButton.Checked)
+			{
+				AddOidRows(deviceId);
+			}
+			else if (!AddMatchingRows(deviceId))
+			{
+				e.Item.Checked = false;
+			}
+		}
+
+		/// <summary>
+		/// The four pairing grid rows of a base station, as TryAddDeviceRow builds the matrix grid's: station, address,
+		/// group, block, channel, label; the first block is the solo one (as RemoveMatchingRows marks it)
+		/// </summary>
+		private bool AddMatchingRows(string deviceId)
+		{
+			for (int row = 0; row < GridView.Rows.Count; row++)
+			{
+				if (GridView.Rows[row].Cells[1].Value.ToString() == deviceId)
+				{
+					MessageBox.Show(ResourceStrings.LookupString(7625) + deviceId + ResourceStrings.LookupString(7629), ResourceStrings.LookupString(7659), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					return false;
+				}
+			}
+			if (GridView.Rows.Count >= 32)
+			{
+				MessageBox.Show(ResourceStrings.LookupString(7862), ResourceStrings.LookupString(7783), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+			MultichannelDevice multichannel;
+			if (!deviceRegistry.TryGetMultichannel(deviceId, out multichannel))
+			{
+				MessageBox.Show(ResourceStrings.LookupString(7625) + deviceId + ResourceStrings.LookupString(7667), ResourceStrings.LookupString(7659), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return false;
+			}
+			int block = GridView.Rows.Count / 4;
+			string[] names = multichannel.FindChannelNames();
+			for (int channel = 0; channel < 4; channel++)
+			{
+				GridView.Rows.Add(new object[] { multichannel.Id, deviceId, multichannel.ownerName, block.ToString(), channel.ToString(), names[channel], block == 0 ? ResourceStrings.LookupString(9912) : "", "" });
+			}
+			return true;
+		}
+
+		#endregion
+
 		#region Read-back checks (pairs of written and read-back values)
 
 		private static string[] SplitLines(string text)

@@ -240,7 +240,7 @@ namespace BoltConfig
 					{
 						resultValues[i] = MultichannelDevice.BytesToHexString(ReadBytesValue("1.3.6.1.4.1.4991.2.1.2.6"));
 					}
-					else if (oidValues[i].StartsWith("1.3.6.1.4.1.4991.2.12.17.1"))
+					else if (oidValues[i].StartsWith("1.3.6.1.4.1.4991.2.12.17.1") || oidValues[i].StartsWith("1.3.6.1.4.1.44061.2.1.0.2.1."))
 					{
 						resultValues[i] = MultichannelDevice.BytesToHexString(ReadBytesValue(oidValues[i]));	
 					}

@@ -66,8 +66,9 @@ internal static class CryptoHelper
 	}
 
 	/// <summary>
-	/// The two keys of a system, derived from its system ID: the key (64 hexadecimal digits, SHA-256 of the ID) and
-	/// the key check (0-65535, from SHA-256 of the key)
+	/// The two keys of a system, derived from its system ID: the key (a pass phrase of 32 hexadecimal digits, from
+	/// SHA-256 of the ID; the devices keep a pass phrase as the text written, so the pairing write reads it back as
+	/// such) and the key check (0-65535, from SHA-256 of the key)
 	/// </summary>
 	public static bool TryCreateSessionKey(string systemId, out string key, out string keyCheck)
 	{
@@ -83,7 +84,7 @@ internal static class CryptoHelper
 		{
 			byte[] keyBytes = sha.ComputeHash(Encoding.UTF8.GetBytes("Unite system " + id));
 			byte[] checkBytes = sha.ComputeHash(keyBytes);
-			key = string.Concat(keyBytes.Select(b => b.ToString("X2")));
+			key = string.Concat(keyBytes.Take(16).Select(b => b.ToString("X2")));
 			keyCheck = ((checkBytes[0] << 8) | checkBytes[1]).ToString();
 		}
 		return true;
