@@ -835,7 +835,7 @@ namespace BoltConfig
                 openFileDialog.Multiselect = false;
                 openFileDialog.FileName = "";
                 openFileDialog.InitialDirectory = ExportDirectory;
-                openFileDialog.Filter = "配对参数文件|*.ini";
+                openFileDialog.Filter = "配对参数文件|*.ini;*.3nm";
 
                 if (this.openFileDialog.ShowDialog() != DialogResult.OK)
                 {

@@ -4736,8 +4736,8 @@ namespace BoltConfig
 			this.audioQualityBoxCaption.Name = "audioQualityBoxCaption";
 			this.audioQualityBoxCaption.Text = "Audio quality:";
 			this.audioQualityBox.Items.AddRange(new object[] {
-				"Standard",
-				"High quality"});
+				"0",
+				"1"});
 			this.audioQualityBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.audioQualityBox.Location = new Point(150, 445);
 			this.audioQualityBox.Name = "audioQualityBox";
@@ -4747,9 +4747,9 @@ namespace BoltConfig
 			this.micSourceBoxCaption.Name = "micSourceBoxCaption";
 			this.micSourceBoxCaption.Text = "Mic source:";
 			this.micSourceBox.Items.AddRange(new object[] {
-				"Internal",
-				"Headset",
-				"XLR"});
+				"0",
+				"1",
+				"2"});
 			this.micSourceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.micSourceBox.Location = new Point(150, 470);
 			this.micSourceBox.Name = "micSourceBox";
@@ -5610,8 +5610,8 @@ namespace BoltConfig
 			this.firstChoiceBoxCaption.Name = "firstChoiceBoxCaption";
 			this.firstChoiceBoxCaption.Text = "Audio quality:";
 			this.firstChoiceBox.Items.AddRange(new object[] {
-				"Standard",
-				"High quality"});
+				"0",
+				"1"});
 			this.firstChoiceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.firstChoiceBox.Location = new Point(150, 445);
 			this.firstChoiceBox.Name = "firstChoiceBox";
@@ -5621,9 +5621,9 @@ namespace BoltConfig
 			this.secondChoiceBoxCaption.Name = "secondChoiceBoxCaption";
 			this.secondChoiceBoxCaption.Text = "Mic source:";
 			this.secondChoiceBox.Items.AddRange(new object[] {
-				"Internal",
-				"Headset",
-				"XLR"});
+				"0",
+				"1",
+				"2"});
 			this.secondChoiceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.secondChoiceBox.Location = new Point(150, 470);
 			this.secondChoiceBox.Name = "secondChoiceBox";
