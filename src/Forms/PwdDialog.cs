@@ -31,11 +31,18 @@ namespace BoltConfig.Forms
 			return true;
 		}
 
+		/// <summary>
+		/// OK closes the dialog only when the password is accepted (set here, not by the button, so that a refused
+		/// password keeps the dialog open on every WinForms)
+		/// </summary>
 		private void okButton_Click(object sender, EventArgs e)
 		{
-			if (!this.CheckPassword())
+			if (this.CheckPassword())
 			{
-				this.DialogResult = DialogResult.None;
+				this.DialogResult = DialogResult.OK;
+			}
+			else
+			{
 				this.passwordBox.Focus();
 			}
 		}
@@ -82,7 +89,6 @@ namespace BoltConfig.Forms
 			this.confirmBox.TabIndex = 3;
 			this.confirmBox.UseSystemPasswordChar = true;
 			this.confirmBox.Visible = false;
-			this.okButton.DialogResult = DialogResult.OK;
 			this.okButton.Location = new Point(144, 76);
 			this.okButton.Name = "okButton";
 			this.okButton.Size = new Size(75, 23);
