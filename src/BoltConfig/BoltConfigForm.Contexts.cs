@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using BoltConfig.Devices;
 using MyEventlogForm;
@@ -38,7 +39,7 @@ namespace BoltConfig
 			}
 		}
 
-		/// <summary>A received trap: the full text goes to the output box, the event to the event log</summary>
+		/// <summary>A received trap: the full text goes to the output box and, on one line, to the event log</summary>
 		private sealed class SnmpEventContext
 		{
 			public BoltConfigForm Owner;
@@ -52,7 +53,8 @@ namespace BoltConfig
 			public void WriteEventLog()
 			{
 				Owner.AppendText(LogText);
-				Owner.eventLog.Add(EventLogForm.EventlogType.Information, (EventText + " " + Channel + " " + Detail).Trim(), EventLogForm.EventlogSource.SNMP, Host, Address);
+				string[] lines = LogText.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+				Owner.eventLog.Add(EventLogForm.EventlogType.Information, string.Join("  ", lines.Select(line => line.Trim())), EventLogForm.EventlogSource.SNMP, Host, Address);
 			}
 		}
 

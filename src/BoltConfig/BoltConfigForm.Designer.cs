@@ -79,6 +79,8 @@ namespace BoltConfig
 			this.snmpV3DiscoveryMenuItem = new ToolStripMenuItem();
 			this.toolsMenu = new ToolStripMenuItem();
 			this.checkForUpdatesMenuItem = new ToolStripMenuItem();
+			this.settingsMenuItem = new ToolStripMenuItem();
+			this.eventLogMenuItem = new ToolStripMenuItem();
 			this.testMenu = new ToolStripMenuItem();
 			this.fillDeviceListMenuItem = new ToolStripMenuItem();
 			this.fillReceiverListMenuItem = new ToolStripMenuItem();
@@ -1757,11 +1759,17 @@ namespace BoltConfig
 			this.snmpV3DiscoveryMenuItem.Name = "snmpV3DiscoveryMenuItem";
 			this.snmpV3DiscoveryMenuItem.Text = "SNMP v3 discovery";
 			this.toolsMenu.DropDownItems.AddRange(new ToolStripItem[] {
-				this.checkForUpdatesMenuItem});
+				this.checkForUpdatesMenuItem,
+				this.settingsMenuItem,
+				this.eventLogMenuItem});
 			this.toolsMenu.Name = "toolsMenu";
 			this.toolsMenu.Text = "&Tools";
 			this.checkForUpdatesMenuItem.Name = "checkForUpdatesMenuItem";
 			this.checkForUpdatesMenuItem.Text = "Check for updates...";
+			this.settingsMenuItem.Name = "settingsMenuItem";
+			this.settingsMenuItem.Text = "Settings...";
+			this.eventLogMenuItem.Name = "eventLogMenuItem";
+			this.eventLogMenuItem.Text = "Event log";
 			this.testMenu.DropDownItems.AddRange(new ToolStripItem[] {
 				this.fillDeviceListMenuItem,
 				this.fillReceiverListMenuItem,
@@ -9461,13 +9469,15 @@ namespace BoltConfig
 			this.exitMenuItem.Click += new EventHandler(this.OnExitClick);
 			this.snmpV3DiscoveryMenuItem.Click += new EventHandler(this.OnBroadcastV3GetMenuClick);
 			this.checkForUpdatesMenuItem.Click += new EventHandler(this.BrowseForFile);
+			this.settingsMenuItem.Click += new EventHandler(this.OnSettingsClick);
+			this.eventLogMenuItem.Click += new EventHandler(this.OnEventLogClick);
 			this.fillDeviceListMenuItem.Click += new EventHandler(this.OnFirstMenuClick);
 			this.fillReceiverListMenuItem.Click += new EventHandler(this.OnSecondMenuClick);
 			this.moveReceiversMenuItem.Click += new EventHandler(this.OnThirdMenuClick);
 			this.fillPocketReceiversMenuItem.Click += new EventHandler(this.OnFourthMenuClick);
 			this.helpMenuItem.Click += new EventHandler(this.OnDefaultsClick);
-			this.versionMenuItem.Click += new EventHandler(this.OnAboutClick);
-			this.aboutMenuItem.Click += new EventHandler(this.OnVerifyClick);
+			this.versionMenuItem.Click += new EventHandler(this.OnVerifyClick);
+			this.aboutMenuItem.Click += new EventHandler(this.OnAboutClick);
 			this.mainTabs.Selecting += new TabControlCancelEventHandler(this.MainTabSelecting);
 			this.mainTabs.Selecting += new TabControlCancelEventHandler(this.MainTabSelectingGuard);
 			this.mainTabs.Selected += new TabControlEventHandler(this.MainTabSelected);
@@ -9755,6 +9765,7 @@ namespace BoltConfig
 			this.traceOutputButton.Click += new EventHandler(this.OnTransmitClicked);
 			this.Load += new EventHandler(this.OnFormLoad);
 			this.Load += new EventHandler(this.HandleFormLoad);
+			this.Load += new EventHandler(this.ApplyStartSettings);
 			this.Activated += new EventHandler(this.OnActivatedBringForward);
 			this.refreshTimer.Tick += new EventHandler(this.OnRefreshTimerTick);
 			this.alv.Tick += new EventHandler(this.OnAutoRefreshTick);
@@ -10132,6 +10143,8 @@ namespace BoltConfig
 		private ToolStripMenuItem snmpV3DiscoveryMenuItem;
 		private ToolStripMenuItem toolsMenu;
 		private ToolStripMenuItem checkForUpdatesMenuItem;
+		private ToolStripMenuItem settingsMenuItem;
+		private ToolStripMenuItem eventLogMenuItem;
 		private ToolStripMenuItem testMenu;
 		private ToolStripMenuItem fillDeviceListMenuItem;
 		private ToolStripMenuItem fillReceiverListMenuItem;

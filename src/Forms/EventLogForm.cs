@@ -9,7 +9,7 @@ namespace MyEventlogForm
 	/// <summary>
 	/// The event log window: one row per entry (time, type, source, text, name, address). Its EventlogType and
 	/// EventlogSource are those of FileLogger, its base; when file logging is on in the settings, each entry is
-	/// also written to the log file. Closing the window hides it.
+	/// also written to the log file. Clear empties the list; closing the window hides it.
 	/// </summary>
 	internal class EventLogForm : FileLogger
 	{
@@ -75,6 +75,11 @@ namespace MyEventlogForm
 			this.eventList.EndUpdate();
 		}
 
+		private void clearButton_Click(object sender, EventArgs e)
+		{
+			this.Clear();
+		}
+
 		private void EventLogForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			if (e.CloseReason == CloseReason.UserClosing)
@@ -102,6 +107,7 @@ namespace MyEventlogForm
 			this.textColumn = new ColumnHeader();
 			this.nameColumn = new ColumnHeader();
 			this.addressColumn = new ColumnHeader();
+			this.clearButton = new Button();
 			this.SuspendLayout();
 			this.eventList.Columns.AddRange(new ColumnHeader[]
 			{
@@ -118,7 +124,7 @@ namespace MyEventlogForm
 			this.eventList.HideSelection = false;
 			this.eventList.Location = new Point(0, 0);
 			this.eventList.Name = "eventList";
-			this.eventList.Size = new Size(884, 361);
+			this.eventList.Size = new Size(884, 338);
 			this.eventList.TabIndex = 0;
 			this.eventList.UseCompatibleStateImageBehavior = false;
 			this.eventList.View = View.Details;
@@ -134,10 +140,19 @@ namespace MyEventlogForm
 			this.nameColumn.Width = 110;
 			this.addressColumn.Text = "Address";
 			this.addressColumn.Width = 110;
+			this.clearButton.Dock = DockStyle.Bottom;
+			this.clearButton.Location = new Point(0, 338);
+			this.clearButton.Name = "clearButton";
+			this.clearButton.Size = new Size(884, 23);
+			this.clearButton.TabIndex = 1;
+			this.clearButton.Text = "Clear";
+			this.clearButton.UseVisualStyleBackColor = true;
+			this.clearButton.Click += new EventHandler(this.clearButton_Click);
 			this.AutoScaleDimensions = new SizeF(6f, 13f);
 			this.AutoScaleMode = AutoScaleMode.Font;
 			this.ClientSize = new Size(884, 361);
 			this.Controls.Add(this.eventList);
+			this.Controls.Add(this.clearButton);
 			this.Name = "EventLogForm";
 			this.ShowIcon = false;
 			this.StartPosition = FormStartPosition.CenterParent;
@@ -161,5 +176,7 @@ namespace MyEventlogForm
 		private ColumnHeader nameColumn;
 
 		private ColumnHeader addressColumn;
+
+		private Button clearButton;
 	}
 }
