@@ -53,10 +53,13 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// At start: the log file and the event log window as the settings say
+		/// At start: the log file and the event log window as the settings say; the community boxes show the
+		/// communities in use
 		/// </summary>
 		private void ApplyStartSettings(object sender, EventArgs e)
 		{
+			readCommunityBox.Text = Globals.SNMPCommunity_Read;
+			writeCommunityBox.Text = Globals.SNMPCommunity_Write;
 			FileLogger.SetEnabled(Settings.Default.WriteEventlogFile);
 			if (Settings.Default.ShowEventlogAtStartup)
 			{

@@ -810,7 +810,7 @@ internal class UpdateForm : Form
 				DialogResult dialogResult = MessageBox.Show("Download new driver config : " + this.driverConfigName, "Download New Driver Config", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 				if (dialogResult == DialogResult.OK)
 				{
-					string text = InputValidator.cq() + "\\Configuration\\" + Path.GetFileName(this.driverConfigName);
+					string text = InputValidator.cq() + "\\" + Path.GetFileName(this.driverConfigName);
 					if (!File.Exists(text))
 					{
 						MessageBox.Show("New driver config file not found : " + text + ".\r\r\rPlease download from the server manually.", "File Not Found", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -843,7 +843,7 @@ internal class UpdateForm : Form
 			{
 				return "";
 			}
-			string text = InputValidator.cq() + "\\Configuration\\" + Path.GetFileName(this.driverConfigName);
+			string text = InputValidator.cq() + "\\" + Path.GetFileName(this.driverConfigName);
 			if (File.Exists(text))
 			{
 				return text;

@@ -3,8 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using BoltConfig.Properties;
 using System.Windows.Forms;
+using BoltConfig.Properties;
 using Xunit;
 
 namespace BoltConfig.Tests
@@ -26,28 +26,30 @@ namespace BoltConfig.Tests
 
 		/// <summary>
 		/// Runs the click that opens a modal dialog of type TDialog; act is called for the open dialog every 50 ms
-		/// until it returns true (or 30 s pass, then the dialog is closed)
+		/// until it returns true. A dialog still open after 30 s is closed.
 		/// </summary>
 		private static void DriveDialog<TDialog>(ToolStripMenuItem opener, Func<TDialog, bool> act) where TDialog : Form
 		{
 			Stopwatch watch = Stopwatch.StartNew();
+			bool done = false;
 			using (Timer timer = new Timer { Interval = 50 })
 			{
 				timer.Tick += delegate
 				{
 					TDialog dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault(f => f.Visible);
-					if (dialog != null && (act(dialog) || watch.ElapsedMilliseconds > 30000))
+					if (dialog != null && watch.ElapsedMilliseconds > 30000)
 					{
-						timer.Stop();
-						if (watch.ElapsedMilliseconds > 30000)
-						{
-							dialog.Dispose();
-						}
+						dialog.Dispose();
+					}
+					else if (dialog != null && !done)
+					{
+						done = act(dialog);
 					}
 				};
 				timer.Start();
 				opener.PerformClick();
 			}
+			Assert.True(done && watch.ElapsedMilliseconds < 30000, typeof(TDialog).Name + " did not finish in time");
 		}
 
 		private static ListView EventList(FormHarness h)
@@ -100,6 +102,7 @@ namespace BoltConfig.Tests
 					Assert.True(h.Get<MyEventlogForm.EventLogForm>("eventLog").Visible);
 					((Button)h.Get<MyEventlogForm.EventLogForm>("eventLog").Controls["clearButton"]).PerformClick();
 					Assert.Empty(EventList(h).Items);
+					h.Get<MyEventlogForm.EventLogForm>("eventLog").Hide();
 
 					h.Get<TextBox>("readCommunityBox").Text = "unite-ro";
 					h.Get<TextBox>("writeCommunityBox").Text = Globals.SNMPCommunity_Write;
@@ -158,6 +161,7 @@ namespace BoltConfig.Tests
 					string[] logs = Directory.GetFiles(Path.Combine(folder, "log"), "*_Uniteevents.log");
 					Assert.Contains("Warning,", File.ReadAllText(logs.Single()));
 					Assert.Contains("settings test entry,,127.0.0.21,Application,", File.ReadAllText(logs.Single()));
+					eventLog.Dispose();
 				}
 			}
 			finally
@@ -180,7 +184,7 @@ namespace BoltConfig.Tests
 		[Fact]
 		public void UpdateCheckOffersTheNewerVersionAndDownloadsIt()
 		{
-			string package = Path.Combine(Root, "stubs/update-site/www/unite/UniteManager-1.7.0.0.zip");
+			string package = Path.Combine(Root, ".run/standins/www/unite/UniteManager-1.7.0.0.exe");
 			string download = Path.Combine(InputValidator.GetMyTempPath(), Globals.localDownloadPath, Path.GetFileName(package));
 			File.Delete(download);
 			using (FormHarness h = new FormHarness())
@@ -215,6 +219,50 @@ namespace BoltConfig.Tests
 				Assert.Single(h.Boxes.Shown, box => box.StartsWith("Download Complete: Download complete.\r") && box.EndsWith(Path.GetFileName(package)));
 			}
 			File.Delete(download);
+		}
+
+		/// <summary>
+		/// The driver configuration and its extra files offered by the update site are downloaded; Use Config puts the
+		/// configuration package into the firmware update tab.
+		/// </summary>
+		[Fact]
+		public void DriverConfigFromTheUpdateSiteGoesToTheFirmwareUpdate()
+		{
+			string[] before = Directory.GetFiles(InputValidator.GetMyTempPath(), "*", SearchOption.AllDirectories);
+			try
+			{
+				using (FormHarness h = new FormHarness())
+				{
+					bool downloading = false;
+					DriveDialog<UpdateForm>(h.Get<ToolStripMenuItem>("checkForUpdatesMenuItem"), dialog =>
+					{
+						if (!downloading)
+						{
+							Field<Button>(dialog, "configDownloadButton").PerformClick();
+							downloading = true;
+							return false;
+						}
+						if (!Field<Button>(dialog, "applyConfigButton").Enabled)
+						{
+							return false;
+						}
+						Field<Button>(dialog, "applyConfigButton").PerformClick();
+						return true;
+					});
+					Assert.Equal(h.Get<TabPage>("browseTab"), h.Get<TabControl>("mainTabs").SelectedTab);
+					string package = h.Get<TextBox>("firmwarePathBox").Text;
+					Assert.EndsWith("UniteDrivers-12.zip", package);
+					Assert.Equal(File.ReadAllBytes(Path.Combine(Root, "stubs/update-site/www/unite/UniteDrivers-12.zip")), File.ReadAllBytes(package));
+					Assert.Equal(3, h.Boxes.Shown.Count(box => box.StartsWith("Download Complete:")));
+				}
+			}
+			finally
+			{
+				foreach (string file in Directory.GetFiles(InputValidator.GetMyTempPath(), "Unite*", SearchOption.AllDirectories).Except(before))
+				{
+					File.Delete(file);
+				}
+			}
 		}
 
 		/// <summary>Help, Version information and About show their texts</summary>
