@@ -36,6 +36,7 @@ namespace BoltConfig
 				Settings.Default.ShowEventlogAtStartup = settingsForm.GetShowEventlogAtStartupSettings();
 				Settings.Default.UserSettingsFolder = settingsForm.GetUserSettingsFolder();
 				Settings.Default.Save();
+				// the log file goes to the folder now set
 				FileLogger.SetEnabled(Settings.Default.WriteEventlogFile);
 			}
 		}
@@ -53,14 +54,13 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// At start: the log file and the event log window as the settings say; the community boxes show the
-		/// communities in use
+		/// At start: the event log window as the settings say (the event log writes the log file when they say so);
+		/// the community boxes show the communities in use
 		/// </summary>
 		private void ApplyStartSettings(object sender, EventArgs e)
 		{
 			readCommunityBox.Text = Globals.SNMPCommunity_Read;
 			writeCommunityBox.Text = Globals.SNMPCommunity_Write;
-			FileLogger.SetEnabled(Settings.Default.WriteEventlogFile);
 			if (Settings.Default.ShowEventlogAtStartup)
 			{
 				eventLog.Show(this);
