@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace BoltConfig.Tests
+{
+	/// <summary>
+	/// System pairing (write system ID, keys and channel matrix, read back and compare, protected backup), the
+	/// password-protected pairing file and the XML profiles of the device pages, driven as a user does against the
+	/// device stand-ins. File and password dialogs are answered by ModalDialogs.
+	/// </summary>
+	public class PairingTests
+	{
+		private static void ShowPage(FormHarness h, string page)
+		{
+			h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>(page);
+			h.Pump(200);
+		}
+
+		private static string TempFile(string extension)
+		{
+			return Path.Combine(Path.GetTempPath(), "UnitePairingTest" + Guid.NewGuid().ToString("N") + extension);
+		}
+
+		/// <summary>
+		/// Broadcast GET finds the stand-ins; on the system page both base stations are checked (their channels fill the
+		/// grid) and the charger; the write with a protected backup reaches all three devices, every value read back
+		/// matches, and the backup loads back into the pairing-file fields with the keys written.
+		/// </summary>
+		[Fact]
+		public void PairingWriteReachesBaseStationsAndChargerAndVerifies()
+		{
+			string backup = TempFile(".ini");
+			using (FormHarness h = new FormHarness())
+			using (ModalDialogs dialogs = new ModalDialogs())
+			{
+				ShowPage(h, "ns");
+				h.Get<Button>("amk").PerformClick();
+				Assert.True(h.PumpUntil(() => h.Get<ListView>("sourceList").Items.Count == 2 && h.Get<ListView>("channelList").Items.Count == 1, 15000));
+				ShowPage(h, "systemTab");
+				h.Get<ComboBox>("modeCombo2").SelectedIndex = 0;
+				foreach (ListViewItem station in h.Get<ListView>("sourceList").Items)
+				{
+					station.Checked = true;
+				}
+				h.Get<ListView>("channelList").Items[0].Checked = true;
+				h.Get<NumericUpDown>("IdNumeric").Value = 200;
+				Assert.Equal(new[] { "MC-1", "MC-2", "MC-3", "MC-4", "ST-1", "ST-2", "ST-3", "ST-4" },
+					h.Get<DataGridView>("GridView").Rows.Cast<DataGridViewRow>().Select(row => row.Cells[5].Value));
+
+				h.Get<CheckBox>("backupCheck").Checked = true;
+				dialogs.Password("backup-pw");
+				dialogs.File(h.Get<SaveFileDialog>("saveFileDialog"), backup);
+				h.Boxes.Answer = DialogResult.Yes;
+				h.Get<Button>("extraActionButton").PerformClick();
+				h.Pump(200);
+
+				Assert.Equal(new[] { "Save: " + ResourceStrings.LookupString(22837), "Save: " + ResourceStrings.LookupString(23970), "Save: " + ResourceStrings.LookupString(23771) }, h.Boxes.Shown);
+				Assert.True(dialogs.Done);
+				string key = h.Get<TextBox>("addressOutput").Text;
+				string keyCheck = h.Get<TextBox>("secondaryBox").Text;
+
+				dialogs.File(h.Get<OpenFileDialog>("openFileDialog"), backup);
+				dialogs.Password("backup-pw");
+				h.Get<CheckBox>("confirmCheck").Checked = true;
+				h.Pump(200);
+				Assert.Equal(new[] { "200", key, keyCheck }, new[] { "newValueBox", "primaryBox", "buf" }.Select(box => h.Get<TextBox>(box).Text));
+			}
+			File.Delete(backup);
+		}
+
+		/// <summary>
+		/// The pairing file saved from the system page (password typed twice) loads back through its own open dialog:
+		/// the right password fills every field; a wrong one is refused, and cancelling then warns and clears the fields.
+		/// </summary>
+		[Fact]
+		public void ProtectedPairingFileLoadsBackOnlyWithItsPassword()
+		{
+			string file = TempFile(".ini");
+			using (FormHarness h = new FormHarness())
+			using (ModalDialogs dialogs = new ModalDialogs())
+			{
+				ShowPage(h, "systemTab");
+				h.Get<TextBox>("PathBox").Text = "STAGE";
+				h.Get<NumericUpDown>("IdNumeric").Value = 180;
+				h.Get<TextBox>("CodeBox").Text = "0F1E2D3C4B5A69788796A5B4C3D2E1F0";
+				h.Get<TextBox>("secondaryBox").Text = "4711";
+				dialogs.Password("secret");
+				dialogs.File(h.Get<SaveFileDialog>("saveFileDialog"), file);
+				h.Get<Button>("saveSystemFileButton").PerformClick();
+				h.Pump(100);
+
+				dialogs.File(h.Get<OpenFileDialog>("openFileDialog"), file);
+				dialogs.Password("secret");
+				h.Get<CheckBox>("confirmCheck").Checked = true;
+				h.Pump(100);
+				Assert.Equal(Path.GetFileName(file), h.Get<Label>("fileOneInfoLabel").Text);
+				Assert.Equal(new[] { "180", "STAGE", "0F1E2D3C4B5A69788796A5B4C3D2E1F0", "4711" },
+					new[] { "newValueBox", "channelTextBox2", "primaryBox", "buf" }.Select(box => h.Get<TextBox>(box).Text));
+				Assert.Equal(180, h.Get<NumericUpDown>("IdNumeric").Value);
+				Assert.Empty(h.Boxes.Shown);
+
+				dialogs.File(h.Get<OpenFileDialog>("openFileDialog"), file);
+				dialogs.Password("guess");
+				dialogs.Password(null);
+				h.Get<Button>("openOneButton").PerformClick();
+				h.Pump(100);
+				Assert.Equal(new[] { "File Password: The password is wrong. Type it again or cancel.", "Warning: 密码输入错误，登录取消。" }, h.Boxes.Shown);
+				Assert.False(h.Get<CheckBox>("confirmCheck").Checked);
+				Assert.All(new[] { "newValueBox", "channelTextBox2", "primaryBox", "buf" }, box => Assert.Equal("", h.Get<TextBox>(box).Text));
+				Assert.True(dialogs.Done);
+			}
+			File.Delete(file);
+		}
+
+		/// <summary>
+		/// File menu: the transmitter settings saved as an XML profile load back into the transmitter page after its
+		/// values were changed; saved again, the profile is the same file.
+		/// </summary>
+		[Fact]
+		public void TransmitterProfileLoadsBackIntoItsPage()
+		{
+			string first = TempFile(".xml");
+			string second = TempFile(".xml");
+			using (FormHarness h = new FormHarness())
+			using (ModalDialogs dialogs = new ModalDialogs())
+			{
+				string[] lists = { "audioQualityBox", "micSourceBox", "inputEqPresetBox", "displayBrightnessBox" };
+				h.Get<RadioButton>("talkbackButtonOption1").Checked = true;
+				foreach (string list in lists)
+				{
+					h.Get<ComboBox>(list).SelectedIndex = 1;
+				}
+				dialogs.File(h.Get<SaveFileDialog>("saveFileDialog"), first);
+				h.Get<ToolStripMenuItem>("saveTransmitterSettingsMenuItem").PerformClick();
+				foreach (string list in lists)
+				{
+					h.Get<ComboBox>(list).SelectedIndex = 0;
+				}
+
+				dialogs.File(h.Get<OpenFileDialog>("openFileDialog"), first);
+				h.Get<ToolStripMenuItem>("loadTransmitterSettingsMenuItem").PerformClick();
+				Assert.All(lists, list => Assert.Equal(1, h.Get<ComboBox>(list).SelectedIndex));
+				dialogs.File(h.Get<SaveFileDialog>("saveFileDialog"), second);
+				h.Get<ToolStripMenuItem>("saveTransmitterSettingsMenuItem").PerformClick();
+				Assert.Equal(File.ReadAllText(first), File.ReadAllText(second));
+				Assert.True(dialogs.Done);
+			}
+			File.Delete(first);
+			File.Delete(second);
+		}
+	}
+}
