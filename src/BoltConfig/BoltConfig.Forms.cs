@@ -747,9 +747,9 @@ namespace BoltConfig
                 Rectangle rctHit = itemHit.SubItems[4].Bounds;
                 if (m.X > rctHit.Left && m.X < rctHit.Right && m.Y > rctHit.Top && m.Y < rctHit.Bottom)
                 {
-                    inlineEditor.Parent = channelList;
+                    inlineEditor.Parent = channelList.Parent;
                     inlineEditor.Bounds = rctHit;
-                    inlineEditor.Location = new Point(rctHit.X, rctHit.Y);
+                    inlineEditor.Location = new Point(channelList.Left + rctHit.X, channelList.Top + rctHit.Y);
                     RefreshValueItems(itemHit.SubItems[4].Text);
                     inlineEditor.Show();
                     inlineEditor.BringToFront();
