@@ -24,18 +24,18 @@ namespace BoltConfig
 
                     if (e.Item.Selected && e.Item.ListView.Focused)
                     {
-                        e.SubItem.BackColor = SystemColors.Highlight;
-                        e.SubItem.ForeColor = e.Item.ListView.BackColor;
+                        if (e.SubItem.BackColor != SystemColors.Highlight) e.SubItem.BackColor = SystemColors.Highlight;
+                        if (e.SubItem.ForeColor != e.Item.ListView.BackColor) e.SubItem.ForeColor = e.Item.ListView.BackColor;
                     }
                     else if (e.Item.Selected && !e.Item.ListView.Focused)
                     {
-                        e.SubItem.BackColor = SystemColors.Control;
-                        e.SubItem.ForeColor = e.Item.ListView.ForeColor;
+                        if (e.SubItem.BackColor != SystemColors.Control) e.SubItem.BackColor = SystemColors.Control;
+                        if (e.SubItem.ForeColor != e.Item.ListView.ForeColor) e.SubItem.ForeColor = e.Item.ListView.ForeColor;
                     }
                     else
                     {
-                        e.SubItem.BackColor = e.Item.ListView.BackColor;
-                        e.SubItem.ForeColor = e.Item.ListView.ForeColor;
+                        if (e.SubItem.BackColor != e.Item.ListView.BackColor) e.SubItem.BackColor = e.Item.ListView.BackColor;
+                        if (e.SubItem.ForeColor != e.Item.ListView.ForeColor) e.SubItem.ForeColor = e.Item.ListView.ForeColor;
                     }
 
                     int imagePos = 0;
