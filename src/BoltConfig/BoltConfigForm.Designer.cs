@@ -11556,7 +11556,7 @@ namespace BoltConfig
 		private bool formReady;
 		private bool hx;
 		private bool isBasicDevice;
-		private bool isStopped;
+		private bool isStopped = true;
 		private bool jl;
 		private bool jn;
 		private bool kc;
