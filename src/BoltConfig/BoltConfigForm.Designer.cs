@@ -6385,6 +6385,8 @@ namespace BoltConfig
 			this.monitorTab.Controls.Add(this.hostComboBox2Caption);
 			this.monitorTab.Controls.Add(this.hostComboBox2);
 			this.monitorTab.Controls.Add(this.settingsButton);
+			this.monitorTab.Controls.Add(this.pollButton);
+			this.monitorTab.Controls.Add(this.walkStopButton);
 			this.monitorTab.Controls.Add(this.namesGroup);
 			this.monitorTab.Controls.Add(this.getGroup);
 			this.monitorTab.Controls.Add(this.walkGroup);
@@ -6438,7 +6440,6 @@ namespace BoltConfig
 			this.clearLogButton.Text = "Clear log";
 			this.clearLogButton.UseVisualStyleBackColor = true;
 			this.getGroup.Controls.Add(this.getButton);
-			this.getGroup.Controls.Add(this.pollButton);
 			this.getGroup.Controls.Add(this.stopOnChangeBox);
 			this.getGroup.Controls.Add(this.roundCountBoxCaption);
 			this.getGroup.Controls.Add(this.roundCountBox);
@@ -6454,7 +6455,7 @@ namespace BoltConfig
 			this.getButton.Size = new Size(90, 23);
 			this.getButton.Text = "Poll";
 			this.getButton.UseVisualStyleBackColor = true;
-			this.pollButton.Location = new Point(108, 22);
+			this.pollButton.Location = new Point(116, 402);
 			this.pollButton.Name = "pollButton";
 			this.pollButton.Size = new Size(90, 23);
 			this.pollButton.Text = "Stop";
@@ -6481,7 +6482,6 @@ namespace BoltConfig
 			this.resultTree.Name = "resultTree";
 			this.resultTree.Size = new Size(376, 275);
 			this.walkGroup.Controls.Add(this.walkButton);
-			this.walkGroup.Controls.Add(this.walkStopButton);
 			this.walkGroup.Controls.Add(this.resetSlotColorsButton);
 			this.walkGroup.Controls.Add(this.stopOnErrorBox);
 			this.walkGroup.Controls.Add(this.autoEnableCheck);
@@ -6497,7 +6497,7 @@ namespace BoltConfig
 			this.walkButton.Size = new Size(90, 23);
 			this.walkButton.Text = "Walk";
 			this.walkButton.UseVisualStyleBackColor = true;
-			this.walkStopButton.Location = new Point(108, 22);
+			this.walkStopButton.Location = new Point(528, 64);
 			this.walkStopButton.Name = "walkStopButton";
 			this.walkStopButton.Size = new Size(90, 23);
 			this.walkStopButton.Text = "Stop";
