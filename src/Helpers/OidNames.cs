@@ -48,7 +48,7 @@ internal static class OidNames
 		AddColumns(table, "UNITE-MIB", e + ".3.12.1", 11, "integer", "chgIndex", "chgStep");
 		AddColumns(table, "UNITE-MIB", e + ".3.12.1", 13, "octet string", "chgTag2", "chgRemark");
 		AddColumns(table, "UNITE-MIB", e + ".3.12.1", 15, "integer", "chgFlags", "chgLevel");
-		AddColumns(table, "UNITE-MIB", e + ".3.12.2", 10, "integer", "chgHeaderValue1", "chgHeaderValue2", "chgHeaderValue3", "chgHeaderValue4",
+		AddColumns(table, "UNITE-MIB", e + ".5.1.1.1", 1, "integer", "chgHeaderValue1", "chgHeaderValue2", "chgHeaderValue3", "chgHeaderValue4",
 			"chgHeaderValue5", "chgHeaderValue6", "chgHeaderValue7", "chgHeaderValue8", "chgHeaderValue9");
 		AddColumns(table, "UNITE-MIB", e + ".3.20.1.1", 1, "integer", "slotDeviceType");
 		AddColumns(table, "UNITE-MIB", e + ".3.20.1.1", 2, "octet string", "slotDeviceName", "slotDescription");
