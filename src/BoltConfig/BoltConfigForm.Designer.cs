@@ -2250,8 +2250,6 @@ namespace BoltConfig
 			this.chargerCommandsGroup.Controls.Add(this.setSlotLevelButton);
 			this.chargerCommandsGroup.Controls.Add(this.setSlotModeButton);
 			this.chargerCommandsGroup.Controls.Add(this.setChargerChannelButton);
-			this.chargerCommandsGroup.Controls.Add(this.dockModeButton);
-			this.chargerCommandsGroup.Controls.Add(this.stationaryModeButton);
 			this.chargerCommandsGroup.Controls.Add(this.setChargerFlagButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetDeviceButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetChargerButton);
@@ -2293,15 +2291,15 @@ namespace BoltConfig
 			this.setChargerChannelButton.Size = new Size(140, 23);
 			this.setChargerChannelButton.Text = "Set channel";
 			this.setChargerChannelButton.UseVisualStyleBackColor = true;
-			this.dockModeButton.Location = new Point(12, 198);
+			this.dockModeButton.Location = new Point(10, 420);
 			this.dockModeButton.Name = "dockModeButton";
 			this.dockModeButton.Size = new Size(140, 23);
-			this.dockModeButton.Text = "Dock mode";
+			this.dockModeButton.Text = "Start search";
 			this.dockModeButton.UseVisualStyleBackColor = true;
-			this.stationaryModeButton.Location = new Point(12, 227);
+			this.stationaryModeButton.Location = new Point(156, 420);
 			this.stationaryModeButton.Name = "stationaryModeButton";
 			this.stationaryModeButton.Size = new Size(140, 23);
-			this.stationaryModeButton.Text = "Stationary mode";
+			this.stationaryModeButton.Text = "Stop search";
 			this.stationaryModeButton.UseVisualStyleBackColor = true;
 			this.setChargerFlagButton.Location = new Point(12, 256);
 			this.setChargerFlagButton.Name = "setChargerFlagButton";
@@ -2588,6 +2586,8 @@ namespace BoltConfig
 			this.multichannelTab.Controls.Add(this.modelValueLabel);
 			this.multichannelTab.Controls.Add(this.multichannelGeneralGroup);
 			this.multichannelTab.Controls.Add(this.multichannelPairingGroup);
+			this.multichannelTab.Controls.Add(this.dockModeButton);
+			this.multichannelTab.Controls.Add(this.stationaryModeButton);
 			this.multichannelTab.Name = "multichannelTab";
 			this.multichannelTab.Text = "Multichannel";
 			this.multichannelTab.UseVisualStyleBackColor = true;
