@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using BoltConfig.Devices;
 using MyEventlogForm;
@@ -13,7 +14,7 @@ namespace BoltConfig
 	/// </summary>
 	public partial class BoltConfigForm : Form
 	{
-		/// <summary>An mDNS datagram holding "OPEN": the sender is a device</summary>
+		/// <summary>An mDNS datagram holding "OPEN": an answer of a device, whose address is in its A/AAAA record (else the sender's)</summary>
 		private sealed class DatagramContext
 		{
 			public BoltConfigForm Owner;
@@ -22,7 +23,7 @@ namespace BoltConfig
 
 			public void HandleDatagram()
 			{
-				Owner.AddDiscoveredHost(Args.SourceAddress, DeviceType.Unknown);
+				Owner.AddDiscoveredHost(DnsPacket.GetAddress(Payload) ?? Args.SourceAddress, DeviceType.Unknown);
 			}
 		}
 
@@ -38,7 +39,7 @@ namespace BoltConfig
 			}
 		}
 
-		/// <summary>A received trap: the full text goes to the output box, the event to the event log</summary>
+		/// <summary>A received trap: the full text goes to the output box and, on one line, to the event log</summary>
 		private sealed class SnmpEventContext
 		{
 			public BoltConfigForm Owner;
@@ -52,7 +53,8 @@ namespace BoltConfig
 			public void WriteEventLog()
 			{
 				Owner.AppendText(LogText);
-				Owner.eventLog.Add(EventLogForm.EventlogType.Information, (EventText + " " + Channel + " " + Detail).Trim(), EventLogForm.EventlogSource.SNMP, Host, Address);
+				string[] lines = LogText.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+				Owner.eventLog.Add(EventLogForm.EventlogType.Information, string.Join("  ", lines.Select(line => line.Trim())), EventLogForm.EventlogSource.SNMP, Host, Address);
 			}
 		}
 
