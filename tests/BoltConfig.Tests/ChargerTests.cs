@@ -25,6 +25,14 @@ namespace BoltConfig.Tests
 			h.Pump(200);
 		}
 
+		/// <summary>Selects the charger in the device list, which shows its pages</summary>
+		private static void SelectCharger(FormHarness h)
+		{
+			ShowPage(h, "mainTabs", "devicesTab");
+			h.Get<ListView>("deviceList2").Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == Charger).Selected = true;
+			h.Pump(300);
+		}
+
 		private static void ShowPage(FormHarness h, string tabs, string page)
 		{
 			h.Get<TabControl>(tabs).SelectedTab = h.Get<TabPage>(page);
@@ -76,6 +84,71 @@ namespace BoltConfig.Tests
 					}
 				};
 				timer.Start();
+			}
+		}
+
+		[Fact]
+		public void SlotScanListsTheSlotDevicesOnceOrUntilStopped()
+		{
+			using (FormHarness h = new FormHarness())
+			{
+				AddCharger(h);
+				SelectCharger(h);
+				ShowPage(h, "detailTabs", "detailTab");
+				string scanLog = Path.Combine(LogFolder(), "SlotStatusLog_" + DateTime.Now.ToString("yyyyMMdd") + ".csv");
+				File.Delete(scanLog);
+				h.Get<CheckBox>("autoCheck2").Checked = true;
+				h.Get<Button>("applyButton").PerformClick();
+				h.Pump(300);
+				ListView slots = h.Get<ListView>("PrimaryColumnList");
+				Assert.Equal(new[] { "Pocket Xmtr", "Pocket Rcvr", "Handheld", "Mic Unit", "Boundary" }, slots.Items.Cast<ListViewItem>().Select(i => i.Text));
+				Assert.Equal(new[] { "transmitter.png", "1", "3" }, new[] { slots.Items[0].ImageKey, slots.Items[0].SubItems[3].Text, slots.Items[2].SubItems[3].Text });
+				Assert.Equal("5", h.Get<TextBox>("resultCountTextBox").Text);
+				Assert.False(h.Get<Timer>("refreshTimer").Enabled);
+				string[] logLines = File.ReadAllLines(scanLog);
+				Assert.Equal(6, logLines.Length);
+				Assert.Contains(",Handheld,13," + Charger + ",", logLines[2]);
+
+				h.Get<CheckBox>("autoCheck2").Checked = false;
+				h.Get<TextBox>("intervalTextBox").Text = "1";
+				h.Get<Button>("scanButton2").PerformClick();
+				Assert.True(h.PumpUntil(() => h.Get<TextBox>("scanCountTextBox").Text == "3", 5000));
+				h.Get<Button>("stopScanButton").PerformClick();
+				h.Pump(1500);
+				Assert.Equal("3", h.Get<TextBox>("scanCountTextBox").Text);
+				Assert.Empty(h.Boxes.Shown);
+			}
+		}
+
+		[Fact]
+		public void RenameWritesTheChargersNewNameAndShowsIt()
+		{
+			using (FormHarness h = new FormHarness())
+			{
+				AddCharger(h);
+				SelectCharger(h);
+				string name = Held("1.3.6.1.4.1.4991.3.10.3.0");
+				try
+				{
+					h.Get<TextBox>("deviceNameBox").Text = "Rack 2 charger";
+					h.Get<Button>("renameChargerButton").PerformClick();
+					h.Pump(200);
+					Assert.Equal(new[] { "Info: Charger name changed." }, h.Boxes.Shown);
+					Assert.Equal("Rack 2 charger", Held("1.3.6.1.4.1.4991.3.10.3.0"));
+					Assert.Equal("Rack 2 charger", h.Get<ListView>("TertiaryColumnList").Items[0].SubItems[2].Text);
+
+					// the charger read again (the discovery page re-reads the known hosts) keeps the name
+					ShowPage(h, "mainTabs", "ns");
+					Assert.Contains(h.Get<ListView>("deviceList2").Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == "Rack 2 charger");
+				}
+				finally
+				{
+					using (Snmpmgr snmp = new Snmpmgr { RemoteHost = Charger, Community = "private" })
+					{
+						snmp.Objects.Add(new SNMPObject("1.3.6.1.4.1.4991.3.10.3.0") { Value = name, ObjectType = SNMPObjectTypes.otOctetString });
+						snmp.SendSetRequest();
+					}
+				}
 			}
 		}
 
