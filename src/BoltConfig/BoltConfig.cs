@@ -207,7 +207,10 @@ namespace BoltConfig
                     DrawListViewSubItemEventArgs e = m;
                     e.DrawBackground();
 
-                    m.SubItem.BackColor = Color.LightYellow;
+                    if (m.SubItem.BackColor != Color.LightYellow)
+                    {
+                        m.SubItem.BackColor = Color.LightYellow;
+                    }
 
                     const int x = 0;
 
