@@ -84,6 +84,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem = new ToolStripMenuItem();
 			this.moveReceiversMenuItem = new ToolStripMenuItem();
 			this.fillPocketReceiversMenuItem = new ToolStripMenuItem();
+			this.logStressTestMenuItem = new ToolStripMenuItem();
 			this.helpMenu = new ToolStripMenuItem();
 			this.helpMenuItem = new ToolStripMenuItem();
 			this.versionMenuItem = new ToolStripMenuItem();
@@ -1766,7 +1767,8 @@ namespace BoltConfig
 				this.fillDeviceListMenuItem,
 				this.fillReceiverListMenuItem,
 				this.moveReceiversMenuItem,
-				this.fillPocketReceiversMenuItem});
+				this.fillPocketReceiversMenuItem,
+				this.logStressTestMenuItem});
 			this.testMenu.Name = "testMenu";
 			this.testMenu.Text = "T&est";
 			this.fillDeviceListMenuItem.Name = "fillDeviceListMenuItem";
@@ -1777,6 +1779,8 @@ namespace BoltConfig
 			this.moveReceiversMenuItem.Text = "Move selected receivers";
 			this.fillPocketReceiversMenuItem.Name = "fillPocketReceiversMenuItem";
 			this.fillPocketReceiversMenuItem.Text = "Fill pocket receivers";
+			this.logStressTestMenuItem.Name = "logStressTestMenuItem";
+			this.logStressTestMenuItem.Text = "Output speed test";
 			this.helpMenu.DropDownItems.AddRange(new ToolStripItem[] {
 				this.helpMenuItem,
 				this.versionMenuItem,
@@ -9465,6 +9469,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem.Click += new EventHandler(this.OnSecondMenuClick);
 			this.moveReceiversMenuItem.Click += new EventHandler(this.OnThirdMenuClick);
 			this.fillPocketReceiversMenuItem.Click += new EventHandler(this.OnFourthMenuClick);
+			this.logStressTestMenuItem.Click += new EventHandler(this.OnLogStressTestClick);
 			this.helpMenuItem.Click += new EventHandler(this.OnDefaultsClick);
 			this.versionMenuItem.Click += new EventHandler(this.OnAboutClick);
 			this.aboutMenuItem.Click += new EventHandler(this.OnVerifyClick);
@@ -10137,6 +10142,7 @@ namespace BoltConfig
 		private ToolStripMenuItem fillReceiverListMenuItem;
 		private ToolStripMenuItem moveReceiversMenuItem;
 		private ToolStripMenuItem fillPocketReceiversMenuItem;
+		private ToolStripMenuItem logStressTestMenuItem;
 		private ToolStripMenuItem helpMenu;
 		private ToolStripMenuItem helpMenuItem;
 		private ToolStripMenuItem versionMenuItem;

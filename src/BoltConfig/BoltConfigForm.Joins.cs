@@ -337,6 +337,14 @@ namespace BoltConfig
 			}
 		}
 
+		/// <summary>
+		/// Test > Output speed test: times the output box's line writer (RunLogStressTest)
+		/// </summary>
+		private void OnLogStressTestClick(object sender, EventArgs e)
+		{
+			RunLogStressTest();
+		}
+
 		#endregion
 	}
 }
