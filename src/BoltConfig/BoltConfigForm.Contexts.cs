@@ -14,7 +14,7 @@ namespace BoltConfig
 	/// </summary>
 	public partial class BoltConfigForm : Form
 	{
-		/// <summary>An mDNS datagram holding "OPEN": the sender is a device</summary>
+		/// <summary>An mDNS datagram holding "OPEN": an answer of a device, whose address is in its A/AAAA record (else the sender's)</summary>
 		private sealed class DatagramContext
 		{
 			public BoltConfigForm Owner;
@@ -23,7 +23,7 @@ namespace BoltConfig
 
 			public void HandleDatagram()
 			{
-				Owner.AddDiscoveredHost(Args.SourceAddress, DeviceType.Unknown);
+				Owner.AddDiscoveredHost(DnsPacket.GetAddress(Payload) ?? Args.SourceAddress, DeviceType.Unknown);
 			}
 		}
 
