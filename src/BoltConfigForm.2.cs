@@ -305,6 +305,11 @@ namespace BoltConfig
 					boundaryStatus.Text=ResourceStrings.LookupString(2490)+countBoundary.ToString();
 					boundaryStatus.Visible=true;
 				}
+				if(countMics>0)
+				{
+					microphoneCountLabel.Text=ResourceStrings.LookupString(74852)+countMics.ToString();
+					microphoneCountLabel.Visible=true;
+				}
 				if(countMultichannels>0)
 				{
 					multichannelStatus.Text=ResourceStrings.LookupString(2375)+countMultichannels.ToString();

@@ -28,6 +28,8 @@ namespace BoltConfig
 			this.iq = new List<string>();
 			this.savedObjects = new List<nsoftware.IPWorksSNMP.SNMPObject>();
 			this.ajh = this.sshClient;
+			this.currentMode = Resource.Label_IP;
+			this.formReady = true;
 		}
 
 		private void InitializeComponent()
@@ -9768,6 +9770,8 @@ namespace BoltConfig
 			this.sendFFBlockButton.Click += new EventHandler(this.OnReloadRequested);
 			this.clearOutputButton.Click += new EventHandler(this.OnClearInputClicked);
 			this.traceOutputButton.Click += new EventHandler(this.OnTransmitClicked);
+			this.lockButton.CheckedChanged += new EventHandler(this.OnFormLoad);
+			this.autoCheck.CheckedChanged += new EventHandler(this.OnAutoLoadChanged);
 			this.Load += new EventHandler(this.OnFormLoad);
 			this.Load += new EventHandler(this.HandleFormLoad);
 			this.Load += new EventHandler(this.ApplyStartSettings);

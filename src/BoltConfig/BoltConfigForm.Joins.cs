@@ -35,7 +35,7 @@ namespace BoltConfig
 			}
 			ShowListTooltip();
 			ReadDeviceOids(xhost, DeviceWalkOid);
-			RefreshDeviceViews();
+			RefreshView(false);
 		}
 
 		private void UpdateDeviceList_DiscoveryResponse(SnmpmgrDiscoveryResponseEventArgs e, DeviceType deviceType)
@@ -50,11 +50,12 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Refills the device views from the cache; with rereadHosts the known hosts are read again first
+		/// Refills the device views from the cache: the lists of the pages, the device list and the list of the discovery
+		/// page; with rereadHosts the known hosts are read again first (not in lock mode, whose lists show demo rows)
 		/// </summary>
 		private void RefreshView(bool rereadHosts)
 		{
-			if (rereadHosts)
+			if (rereadHosts && !lockButton.Checked)
 			{
 				foreach (string xhost in channelNames.ToArray())
 				{
@@ -62,6 +63,93 @@ namespace BoltConfig
 				}
 			}
 			RefreshDeviceViews();
+			RefreshDeviceList(this, null);
+			ShowFoundDevices();
+		}
+
+		/// <summary>
+		/// The device list outside lock mode (RefreshDeviceList fills it with demo rows in lock mode): the devices of the
+		/// cache and the units in the chargers' slots, of the type chosen in the type filter (all for its first entry), in
+		/// the columns ShowSelectedDevice reads (the layout of RefreshDeviceList3); the status bar counts them
+		/// </summary>
+		private void ShowCachedDevices()
+		{
+			string selectedType = "";
+			if (deviceTypeFilter.SelectedItem != null)
+			{
+				selectedType = deviceTypeFilter.SelectedItem.ToString();
+			}
+			deviceList2.Items.Clear();
+			ClearDetailTabs(detailTabs);
+			foreach (string xhost in deviceRegistry.Keys)
+			{
+				ExtendedDevice device = deviceRegistry[xhost];
+				AddDeviceRow(selectedType, device.GetDeviceTypeName(), device.Id, xhost, "", device.Description, device.Title);
+				if (device.Kind == DeviceType.Charger)
+				{
+					foreach (DeviceRecord record in ((Device)device).Entries.Values)
+					{
+						AddDeviceRow(selectedType, record.GetDeviceTypeName(), record.Id, xhost + ResourceStrings.LookupString(48225), record.Level.ToString(), record.FullCode, record.Title);
+					}
+				}
+			}
+			UpdateDeviceCounts();
+		}
+
+		private void AddDeviceRow(string selectedType, string typeName, string name, string address, string unit, string firmware, string title)
+		{
+			if (deviceTypeFilter.SelectedIndex != 0 && selectedType != typeName)
+			{
+				return;
+			}
+			ListViewItem row = deviceList2.Items.Add(typeName);
+			row.SubItems.Add(name);
+			row.SubItems.Add(address);
+			row.SubItems.Add("");
+			row.SubItems.Add(unit);
+			row.SubItems.Add(firmware);
+			row.SubItems.Add(title);
+			row.SubItems.Add("");
+			row.SubItems.Add("");
+		}
+
+		/// <summary>
+		/// The list of the discovery page (PopulateDeviceList fills it with demo rows in lock mode): the devices of the
+		/// cache and the units in the chargers' slots, with the address and slot that BuildDeviceMenu reads
+		/// </summary>
+		private void ShowFoundDevices()
+		{
+			if (lockButton.Checked)
+			{
+				PopulateDeviceList(this, null);
+				return;
+			}
+			deviceList.Items.Clear();
+			foreach (string xhost in deviceRegistry.Keys)
+			{
+				ExtendedDevice device = deviceRegistry[xhost];
+				ListViewItem row = deviceList.Items.Add(device.GetDeviceTypeName());
+				row.SubItems.Add(device.Id);
+				row.SubItems.Add(xhost);
+				if (device.Kind == DeviceType.Charger)
+				{
+					foreach (DeviceRecord record in ((Device)device).Entries.Values)
+					{
+						row = deviceList.Items.Add(record.GetDeviceTypeName());
+						row.SubItems.Add(record.Id);
+						row.SubItems.Add(xhost);
+						row.SubItems.Add(record.Level.ToString());
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The option "load devices when this page opens" of the hosts page (MainTabSelected reads autoLoad)
+		/// </summary>
+		private void OnAutoLoadChanged(object sender, EventArgs e)
+		{
+			autoLoad = autoCheck.Checked;
 		}
 
 		/// <summary>
@@ -256,7 +344,8 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Leaving lock (demo) mode: the lists show the devices of the cache again instead of the demo rows
+		/// Leaving lock (demo) mode: the lists show the devices of the cache again instead of the demo rows, the device
+		/// list all types (as OnFormLoad selects the first filter entry for the demo rows)
 		/// </summary>
 		private void OnLockReleased(object sender, EventArgs e)
 		{
@@ -264,7 +353,11 @@ namespace BoltConfig
 			{
 				return;
 			}
-			RefreshDeviceViews();
+			if (deviceTypeFilter.Items.Count > 0)
+			{
+				deviceTypeFilter.SelectedIndex = 0;
+			}
+			RefreshView(false);
 		}
 
 		/// <summary>

@@ -36,6 +36,7 @@ namespace BoltConfig
 			{
 				if (!lockButton.Checked)
 				{
+					ShowCachedDevices();
 					return;
 				}
 				selectedType = "";
