@@ -88,6 +88,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem = new ToolStripMenuItem();
 			this.moveReceiversMenuItem = new ToolStripMenuItem();
 			this.fillPocketReceiversMenuItem = new ToolStripMenuItem();
+			this.logStressTestMenuItem = new ToolStripMenuItem();
 			this.helpMenu = new ToolStripMenuItem();
 			this.helpMenuItem = new ToolStripMenuItem();
 			this.versionMenuItem = new ToolStripMenuItem();
@@ -1776,7 +1777,8 @@ namespace BoltConfig
 				this.fillDeviceListMenuItem,
 				this.fillReceiverListMenuItem,
 				this.moveReceiversMenuItem,
-				this.fillPocketReceiversMenuItem});
+				this.fillPocketReceiversMenuItem,
+				this.logStressTestMenuItem});
 			this.testMenu.Name = "testMenu";
 			this.testMenu.Text = "T&est";
 			this.fillDeviceListMenuItem.Name = "fillDeviceListMenuItem";
@@ -1787,6 +1789,8 @@ namespace BoltConfig
 			this.moveReceiversMenuItem.Text = "Move selected receivers";
 			this.fillPocketReceiversMenuItem.Name = "fillPocketReceiversMenuItem";
 			this.fillPocketReceiversMenuItem.Text = "Fill pocket receivers";
+			this.logStressTestMenuItem.Name = "logStressTestMenuItem";
+			this.logStressTestMenuItem.Text = "Output speed test";
 			this.helpMenu.DropDownItems.AddRange(new ToolStripItem[] {
 				this.helpMenuItem,
 				this.versionMenuItem,
@@ -2257,11 +2261,6 @@ namespace BoltConfig
 			this.chargerCommandsGroup.Controls.Add(this.runDiagnosticsButton);
 			this.chargerCommandsGroup.Controls.Add(this.calibrateButton);
 			this.chargerCommandsGroup.Controls.Add(this.sendSlotTableButton);
-			this.chargerCommandsGroup.Controls.Add(this.setSlotLevelButton);
-			this.chargerCommandsGroup.Controls.Add(this.setSlotModeButton);
-			this.chargerCommandsGroup.Controls.Add(this.setChargerChannelButton);
-			this.chargerCommandsGroup.Controls.Add(this.dockModeButton);
-			this.chargerCommandsGroup.Controls.Add(this.stationaryModeButton);
 			this.chargerCommandsGroup.Controls.Add(this.setChargerFlagButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetDeviceButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetChargerButton);
@@ -2288,32 +2287,32 @@ namespace BoltConfig
 			this.sendSlotTableButton.Size = new Size(140, 23);
 			this.sendSlotTableButton.Text = "Send slot table";
 			this.sendSlotTableButton.UseVisualStyleBackColor = true;
-			this.setSlotLevelButton.Location = new Point(12, 111);
+			this.setSlotLevelButton.Location = new Point(10, 290);
 			this.setSlotLevelButton.Name = "setSlotLevelButton";
 			this.setSlotLevelButton.Size = new Size(140, 23);
 			this.setSlotLevelButton.Text = "Set slot level";
 			this.setSlotLevelButton.UseVisualStyleBackColor = true;
-			this.setSlotModeButton.Location = new Point(12, 140);
+			this.setSlotModeButton.Location = new Point(156, 290);
 			this.setSlotModeButton.Name = "setSlotModeButton";
 			this.setSlotModeButton.Size = new Size(140, 23);
 			this.setSlotModeButton.Text = "Set slot mode";
 			this.setSlotModeButton.UseVisualStyleBackColor = true;
-			this.setChargerChannelButton.Location = new Point(12, 169);
+			this.setChargerChannelButton.Location = new Point(302, 290);
 			this.setChargerChannelButton.Name = "setChargerChannelButton";
 			this.setChargerChannelButton.Size = new Size(140, 23);
 			this.setChargerChannelButton.Text = "Set channel";
 			this.setChargerChannelButton.UseVisualStyleBackColor = true;
-			this.dockModeButton.Location = new Point(12, 198);
+			this.dockModeButton.Location = new Point(10, 420);
 			this.dockModeButton.Name = "dockModeButton";
 			this.dockModeButton.Size = new Size(140, 23);
-			this.dockModeButton.Text = "Dock mode";
+			this.dockModeButton.Text = "Start search";
 			this.dockModeButton.UseVisualStyleBackColor = true;
-			this.stationaryModeButton.Location = new Point(12, 227);
+			this.stationaryModeButton.Location = new Point(156, 420);
 			this.stationaryModeButton.Name = "stationaryModeButton";
 			this.stationaryModeButton.Size = new Size(140, 23);
-			this.stationaryModeButton.Text = "Stationary mode";
+			this.stationaryModeButton.Text = "Stop search";
 			this.stationaryModeButton.UseVisualStyleBackColor = true;
-			this.setChargerFlagButton.Location = new Point(12, 256);
+			this.setChargerFlagButton.Location = new Point(12, 111);
 			this.setChargerFlagButton.Name = "setChargerFlagButton";
 			this.setChargerFlagButton.Size = new Size(140, 23);
 			this.setChargerFlagButton.Text = "Set charger flag";
@@ -2598,6 +2597,8 @@ namespace BoltConfig
 			this.multichannelTab.Controls.Add(this.modelValueLabel);
 			this.multichannelTab.Controls.Add(this.multichannelGeneralGroup);
 			this.multichannelTab.Controls.Add(this.multichannelPairingGroup);
+			this.multichannelTab.Controls.Add(this.dockModeButton);
+			this.multichannelTab.Controls.Add(this.stationaryModeButton);
 			this.multichannelTab.Name = "multichannelTab";
 			this.multichannelTab.Text = "Multichannel";
 			this.multichannelTab.UseVisualStyleBackColor = true;
@@ -3621,6 +3622,9 @@ namespace BoltConfig
 			this.deviceInfoTab.Controls.Add(this.resultLabel);
 			this.deviceInfoTab.Controls.Add(this.inputPanel);
 			this.deviceInfoTab.Controls.Add(this.unitPairingGroup);
+			this.deviceInfoTab.Controls.Add(this.setSlotLevelButton);
+			this.deviceInfoTab.Controls.Add(this.setSlotModeButton);
+			this.deviceInfoTab.Controls.Add(this.setChargerChannelButton);
 			this.deviceInfoTab.Name = "deviceInfoTab";
 			this.deviceInfoTab.Text = "Device info";
 			this.deviceInfoTab.UseVisualStyleBackColor = true;
@@ -6395,6 +6399,8 @@ namespace BoltConfig
 			this.monitorTab.Controls.Add(this.hostComboBox2Caption);
 			this.monitorTab.Controls.Add(this.hostComboBox2);
 			this.monitorTab.Controls.Add(this.settingsButton);
+			this.monitorTab.Controls.Add(this.pollButton);
+			this.monitorTab.Controls.Add(this.walkStopButton);
 			this.monitorTab.Controls.Add(this.namesGroup);
 			this.monitorTab.Controls.Add(this.getGroup);
 			this.monitorTab.Controls.Add(this.walkGroup);
@@ -6448,7 +6454,6 @@ namespace BoltConfig
 			this.clearLogButton.Text = "Clear log";
 			this.clearLogButton.UseVisualStyleBackColor = true;
 			this.getGroup.Controls.Add(this.getButton);
-			this.getGroup.Controls.Add(this.pollButton);
 			this.getGroup.Controls.Add(this.stopOnChangeBox);
 			this.getGroup.Controls.Add(this.roundCountBoxCaption);
 			this.getGroup.Controls.Add(this.roundCountBox);
@@ -6464,7 +6469,7 @@ namespace BoltConfig
 			this.getButton.Size = new Size(90, 23);
 			this.getButton.Text = "Poll";
 			this.getButton.UseVisualStyleBackColor = true;
-			this.pollButton.Location = new Point(108, 22);
+			this.pollButton.Location = new Point(116, 402);
 			this.pollButton.Name = "pollButton";
 			this.pollButton.Size = new Size(90, 23);
 			this.pollButton.Text = "Stop";
@@ -6491,7 +6496,6 @@ namespace BoltConfig
 			this.resultTree.Name = "resultTree";
 			this.resultTree.Size = new Size(376, 275);
 			this.walkGroup.Controls.Add(this.walkButton);
-			this.walkGroup.Controls.Add(this.walkStopButton);
 			this.walkGroup.Controls.Add(this.resetSlotColorsButton);
 			this.walkGroup.Controls.Add(this.stopOnErrorBox);
 			this.walkGroup.Controls.Add(this.autoEnableCheck);
@@ -6507,7 +6511,7 @@ namespace BoltConfig
 			this.walkButton.Size = new Size(90, 23);
 			this.walkButton.Text = "Walk";
 			this.walkButton.UseVisualStyleBackColor = true;
-			this.walkStopButton.Location = new Point(108, 22);
+			this.walkStopButton.Location = new Point(528, 64);
 			this.walkStopButton.Name = "walkStopButton";
 			this.walkStopButton.Size = new Size(90, 23);
 			this.walkStopButton.Text = "Stop";
@@ -9478,6 +9482,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem.Click += new EventHandler(this.OnSecondMenuClick);
 			this.moveReceiversMenuItem.Click += new EventHandler(this.OnThirdMenuClick);
 			this.fillPocketReceiversMenuItem.Click += new EventHandler(this.OnFourthMenuClick);
+			this.logStressTestMenuItem.Click += new EventHandler(this.OnLogStressTestClick);
 			this.helpMenuItem.Click += new EventHandler(this.OnDefaultsClick);
 			this.versionMenuItem.Click += new EventHandler(this.OnVerifyClick);
 			this.aboutMenuItem.Click += new EventHandler(this.OnAboutClick);
@@ -10158,6 +10163,7 @@ namespace BoltConfig
 		private ToolStripMenuItem fillReceiverListMenuItem;
 		private ToolStripMenuItem moveReceiversMenuItem;
 		private ToolStripMenuItem fillPocketReceiversMenuItem;
+		private ToolStripMenuItem logStressTestMenuItem;
 		private ToolStripMenuItem helpMenu;
 		private ToolStripMenuItem helpMenuItem;
 		private ToolStripMenuItem versionMenuItem;
@@ -11577,7 +11583,7 @@ namespace BoltConfig
 		private bool formReady;
 		private bool hx;
 		private bool isBasicDevice;
-		private bool isStopped;
+		private bool isStopped = true;
 		private bool jl;
 		private bool jn;
 		private bool kc;
