@@ -1,9 +1,13 @@
 // Stand-in for /n software IPWorks SSH Sftp (nsoftware.IPWorksSSH.Sftp), handing on to SSH.NET 2023.0.0's SftpClient:
 // password logon, RemotePath, upload/download of LocalFile <-> RemoteFile with Transfer events, FileExists, DeleteFile.
-// All events are raised on the calling thread (the host-key question is handed over from SSH.NET's thread).
+// All events are raised on the calling thread (the host-key question is handed over from SSH.NET's thread). While a
+// transfer runs on a window's thread, that thread's messages are handled between blocks, as IPWorks does in blocking
+// calls: the window is repainted and its buttons (e.g. a cancel button) can be clicked.
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Renci.SshNet;
 
 namespace nsoftware.IPWorksSSH
@@ -119,6 +123,7 @@ namespace nsoftware.IPWorksSSH
                     Direction = direction, LocalFile = LocalFile, RemoteFile = remote, BytesTransferred = done,
                     PercentDone = total > 0 ? (int)Math.Min(100, done * 100 / total) : 100
                 });
+                if (SynchronizationContext.Current is WindowsFormsSynchronizationContext) Application.DoEvents();
             }
         }
 
