@@ -65,7 +65,7 @@ namespace BoltConfig
 
 			public void UpdateTransferProgress()
 			{
-				ListViewItem[] rows = Owner.SecondaryColumnList.Items.Find(((Sftp)Sender).SSHHost, true);
+				ListViewItem[] rows = FindRows(Owner.SecondaryColumnList, ((Sftp)Sender).SSHHost);
 				if (rows.Length != 0 && rows[0].SubItems.Count > 3)
 				{
 					rows[0].SubItems[3].Text = TransferArgs.PercentDone.ToString() + "%";

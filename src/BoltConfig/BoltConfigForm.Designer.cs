@@ -28,6 +28,8 @@ namespace BoltConfig
 			this.iq = new List<string>();
 			this.savedObjects = new List<nsoftware.IPWorksSNMP.SNMPObject>();
 			this.ajh = this.sshClient;
+			System.IO.Directory.CreateDirectory(defaultDirectory);
+			System.IO.Directory.CreateDirectory(configPath);
 		}
 
 		private void InitializeComponent()
@@ -8948,7 +8950,7 @@ namespace BoltConfig
 			this.checkSftpButton.Location = new Point(235, 645);
 			this.checkSftpButton.Name = "checkSftpButton";
 			this.checkSftpButton.Size = new Size(132, 23);
-			this.checkSftpButton.Text = "Check connection";
+			this.checkSftpButton.Text = "Cancel transfer";
 			this.checkSftpButton.UseVisualStyleBackColor = true;
 			// page toolsTab (Tools)
 			this.toolsTab.Controls.Add(this.archiveGroup);
@@ -9192,7 +9194,7 @@ namespace BoltConfig
 			this.checkSftpConnectionButton.Location = new Point(547, 24);
 			this.checkSftpConnectionButton.Name = "checkSftpConnectionButton";
 			this.checkSftpConnectionButton.Size = new Size(130, 23);
-			this.checkSftpConnectionButton.Text = "Check connection";
+			this.checkSftpConnectionButton.Text = "Cancel transfer";
 			this.checkSftpConnectionButton.UseVisualStyleBackColor = true;
 			this.aiyCaption.AutoSize = true;
 			this.aiyCaption.Location = new Point(12, 54);
@@ -9438,7 +9440,6 @@ namespace BoltConfig
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Unite Manager";
 			this.saveFileDialog.FileOk += new CancelEventHandler(this.OnPrimaryFileChanged);
-			this.openFileDialog.FileOk += new CancelEventHandler(this.OnSecondaryFileChanged);
 			this.columnsMenu.Opening += new CancelEventHandler(this.OnColumnsMenuOpening);
 			this.devicesMenu.Opening += new CancelEventHandler(this.OnDevicesMenuOpening);
 			this.primaryMenu.Opening += new CancelEventHandler(this.OnPrimaryMenuOpening);
@@ -11559,7 +11560,8 @@ namespace BoltConfig
 		private bool isStopped;
 		private bool jl;
 		private bool jn;
-		private bool kc;
+		/// <summary>The cancel request of the firmware update under its other name (set by Start/Cancel update, read by UpdateDevices)</summary>
+		private bool kc { get { return cancelRequested; } set { cancelRequested = value; } }
 		private bool pyTabPending;
 		private System.Collections.Generic.List<string> channelNames;
 		private ListViewColumnSorter columnSorter2;

@@ -234,6 +234,16 @@ namespace BoltConfig
 		#region Other steps
 
 		/// <summary>
+		/// The rows of a list whose item or one of its sub-items has the given name (key), as ListView's
+		/// Items.Find(key, true) returns them on .NET; Mono's Find does not look at the sub-items.
+		/// </summary>
+		private static ListViewItem[] FindRows(ListView list, string key)
+		{
+			return list.Items.Cast<ListViewItem>().Where(row => string.Equals(row.Name, key, StringComparison.OrdinalIgnoreCase) ||
+				row.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(cell => string.Equals(cell.Name, key, StringComparison.OrdinalIgnoreCase))).ToArray();
+		}
+
+		/// <summary>
 		/// Appends to the output box, as every other writer of that box does
 		/// </summary>
 		private void AppendText(string text)

@@ -72,15 +72,15 @@ namespace BoltConfig
 		#region SSH / SFTP
 
 		/// <summary>Remote folder of device firmware packages (zip) and of the files for the devices in a charger's slots</summary>
-		public static string SSHRemoteDevicesFirmwareUpdatePath = "update/devices";
+		public static string SSHRemoteDevicesFirmwareUpdatePath = "/update/devices";
 		/// <summary>Remote folder of charger firmware</summary>
-		public static string SSHRemoteChargerFirmwareUpdatePath = "update/charger";
+		public static string SSHRemoteChargerFirmwareUpdatePath = "/update/charger";
 		/// <summary>Remote folder of charger firmware installed in one step (atomic update)</summary>
-		public static string SSHRemoteChargerAtomicFirmwareUpdatePath = "update/charger-atomic";
+		public static string SSHRemoteChargerAtomicFirmwareUpdatePath = "/update/charger-atomic";
 		/// <summary>Remote folder of base station (antenna) firmware</summary>
-		public static string SSHRemoteAntennaFirmwareUpdatePath = "update/antenna";
+		public static string SSHRemoteAntennaFirmwareUpdatePath = "/update/antenna";
 		/// <summary>Remote folder of base station (antenna) firmware installed in one step (atomic update)</summary>
-		public static string SSHRemoteAntennaAtomicFirmwareUpdatePath = "update/antenna-atomic";
+		public static string SSHRemoteAntennaAtomicFirmwareUpdatePath = "/update/antenna-atomic";
 		/// <summary>Name under which a firmware package (zip) is stored on the device</summary>
 		public static string SSHRemoteFilenameFirmwareUpdateZIP = "firmware_update.zip";
 

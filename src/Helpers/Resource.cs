@@ -53,7 +53,7 @@ namespace BoltConfig
 		internal static string MainForm_MSG_DeviceList_Exception_Prefix { get { return "Error while filling the device list: "; } }
 		internal static string MainForm_MSG_Error_Caption { get { return "Error"; } }
 		internal static string MainForm_MSG_FileBrowser_ApproveUploadExtension_Text { get { return "Only firmware files (.bin) can be uploaded: "; } }
-		internal static string MainForm_MSG_FileBrowser_ChecksumError_Text { get { return "The firmware package was read with warnings: "; } }
+		internal static string MainForm_MSG_FileBrowser_ChecksumError_Text { get { return "Firmware package: "; } }
 		internal static string MainForm_MSG_FileBrowser_Exception_Prefix { get { return "Error while checking the firmware file: "; } }
 		internal static string MainForm_MSG_FileBrowser_InvalidFile_Text { get { return " is not a valid firmware package."; } }
 		internal static string MainForm_MSG_FirmwareUplad_NoDevicesSelected { get { return "No device is selected for the firmware update."; } }

@@ -11,6 +11,8 @@ using Channel = DeviceRecord;
 using ConfiguredDevice = ExtendedDevice;
 namespace BoltConfig
 {
+    using Device = DeviceBase;
+
     public partial class BoltConfigForm : Form
     {
         #region Private Functions
@@ -721,7 +723,7 @@ namespace BoltConfig
                                     Serial = d.SerialNumber;
                                 }
                             }
-                            ListViewItem[] devicesListArray = SecondaryColumnList.Items.Find(Serial, true);
+                            ListViewItem[] devicesListArray = FindRows(SecondaryColumnList, Serial);
                             if (devicesListArray.Length != 0)
                             {
                                 if (devicesListArray[0].Checked)
@@ -766,7 +768,7 @@ namespace BoltConfig
                             }
 
                             UpdateResult = UploadFirmwareFile(Serial, filename, ssh_command_firmware_update, d.Kind, ((Device)d).Description, true, downloadFW);
-                            ListViewItem[] devicesListArray = SecondaryColumnList.Items.Find(Serial, true);
+                            ListViewItem[] devicesListArray = FindRows(SecondaryColumnList, Serial);
                             if (devicesListArray.Length != 0)
                             {
                                 if (UpdateResult == true)
