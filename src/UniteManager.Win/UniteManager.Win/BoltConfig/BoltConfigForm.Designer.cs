@@ -657,9 +657,9 @@ namespace BoltConfig
         {
             try
             {
-                if (!suppressOutput)
+                if (!hx)
                 {
-                    outputBox.AppendText(e.Text);
+                    lq.AppendText(e.Text);
                 }
             }
             catch (System.Exception ex)
@@ -674,9 +674,9 @@ namespace BoltConfig
             {
                 string text = e.Text;
                 text = text.Replace(ResourceStrings.LookupString(65189), "");
-                if (!suppressOutput)
+                if (!hx)
                 {
-                    outputBox.AppendText(text);
+                    lq.AppendText(text);
                 }
             }
             catch (System.Exception ex)
