@@ -43,6 +43,12 @@ namespace BoltConfig
 			this.sshClient = new nsoftware.IPWorksSSH.Sshell();
 			this.archive = new nsoftware.IPWorksZip.Zip();
 			this.multicastSocket = new nsoftware.IPWorks.Mcast();
+			this.components.Add(this.snmpManager);
+			this.components.Add(this.trapManager);
+			this.components.Add(this.sftpClient);
+			this.components.Add(this.sshClient);
+			this.components.Add(this.archive);
+			this.components.Add(this.multicastSocket);
 			this.deviceIcons = new ImageList(this.components);
 			this.iconImageList = new ImageList(this.components);
 			this.menuIcons = new ImageList(this.components);
