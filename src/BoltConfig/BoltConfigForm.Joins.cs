@@ -245,6 +245,15 @@ namespace BoltConfig
 		}
 
 		/// <summary>
+		/// "Debug output" on the discovery tab: while it is checked, the output box (Log tab) shows what the SNMP tool,
+		/// the SSH console and the device reads write to it
+		/// </summary>
+		private void OnDebugOutputChanged(object sender, EventArgs e)
+		{
+			suppressOutput = !debugCheck.Checked;
+		}
+
+		/// <summary>
 		/// Lock (demo) mode: stops the scan and auto refresh timers; the demo rows are filled by the caller
 		/// </summary>
 		private void ApplyLockState()

@@ -106,20 +106,6 @@ internal static class InputValidator
 	}
 
 	/// <summary>
-	/// Bytes written as hexadecimal digits, two per byte, optionally separated by spaces; says what is wrong
-	/// </summary>
-	public static bool IsHexString(string text)
-	{
-		string digits = (text ?? "").Replace(" ", "");
-		if (!AllCharactersHex(digits) || digits.Length % 2 != 0)
-		{
-			MessageBox.Show("Not a valid hexadecimal value (two digits per byte): " + text, "Input Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-			return false;
-		}
-		return true;
-	}
-
-	/// <summary>
 	/// A value written in Base64; says what is wrong
 	/// </summary>
 	public static bool CheckBase64String(string text)

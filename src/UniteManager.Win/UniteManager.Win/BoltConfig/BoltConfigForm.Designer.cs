@@ -35,7 +35,7 @@ namespace BoltConfig
                 }
                 else if (opaqueRadio.Checked)
                 {
-                    if (hostTextBox.Text != "" && !InputValidator.IsHexString(hostTextBox.Text))
+                    if (hostTextBox.Text != "" && !InputValidator.CheckBase64String(hostTextBox.Text))
                     {
                         return;
                     }
@@ -57,7 +57,7 @@ namespace BoltConfig
                 }
                 else if (opaqueRadio.Checked)
                 {
-                    if (value2Box.Text != "" && !InputValidator.IsHexString(value2Box.Text))
+                    if (value2Box.Text != "" && !InputValidator.CheckBase64String(value2Box.Text))
                     {
                         return;
                     }
