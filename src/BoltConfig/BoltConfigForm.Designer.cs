@@ -3378,8 +3378,8 @@ namespace BoltConfig
 			this.FirstDetailLabel.Text = "Line 1";
 			this.FirstLevelTrackBar.LargeChange = 6;
 			this.FirstLevelTrackBar.Location = new Point(70, 60);
-			this.FirstLevelTrackBar.Maximum = 0;
-			this.FirstLevelTrackBar.Minimum = -60;
+			this.FirstLevelTrackBar.Maximum = 36;
+			this.FirstLevelTrackBar.Minimum = -42;
 			this.FirstLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn0Trackbar";
 			this.FirstLevelTrackBar.Size = new Size(180, 45);
 			this.FirstLevelTrackBar.SmallChange = 3;
@@ -3398,8 +3398,8 @@ namespace BoltConfig
 			this.FourthDetailLabel.Text = "Line 2";
 			this.SecondLevelTrackBar.LargeChange = 6;
 			this.SecondLevelTrackBar.Location = new Point(70, 126);
-			this.SecondLevelTrackBar.Maximum = 0;
-			this.SecondLevelTrackBar.Minimum = -60;
+			this.SecondLevelTrackBar.Maximum = 36;
+			this.SecondLevelTrackBar.Minimum = -42;
 			this.SecondLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn1Trackbar";
 			this.SecondLevelTrackBar.Size = new Size(180, 45);
 			this.SecondLevelTrackBar.SmallChange = 3;
@@ -3418,8 +3418,8 @@ namespace BoltConfig
 			this.FifthDetailLabel.Text = "Line 3";
 			this.ThirdLevelTrackBar.LargeChange = 6;
 			this.ThirdLevelTrackBar.Location = new Point(70, 192);
-			this.ThirdLevelTrackBar.Maximum = 0;
-			this.ThirdLevelTrackBar.Minimum = -60;
+			this.ThirdLevelTrackBar.Maximum = 36;
+			this.ThirdLevelTrackBar.Minimum = -42;
 			this.ThirdLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn2Trackbar";
 			this.ThirdLevelTrackBar.Size = new Size(180, 45);
 			this.ThirdLevelTrackBar.SmallChange = 3;
@@ -3438,8 +3438,8 @@ namespace BoltConfig
 			this.SixthDetailLabel.Text = "Line 4";
 			this.FourthLevelTrackBar.LargeChange = 6;
 			this.FourthLevelTrackBar.Location = new Point(70, 258);
-			this.FourthLevelTrackBar.Maximum = 0;
-			this.FourthLevelTrackBar.Minimum = -60;
+			this.FourthLevelTrackBar.Maximum = 36;
+			this.FourthLevelTrackBar.Minimum = -42;
 			this.FourthLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn3Trackbar";
 			this.FourthLevelTrackBar.Size = new Size(180, 45);
 			this.FourthLevelTrackBar.SmallChange = 3;
@@ -3459,7 +3459,7 @@ namespace BoltConfig
 			this.FifthLevelTrackBar.LargeChange = 6;
 			this.FifthLevelTrackBar.Location = new Point(70, 348);
 			this.FifthLevelTrackBar.Maximum = 0;
-			this.FifthLevelTrackBar.Minimum = -60;
+			this.FifthLevelTrackBar.Minimum = -42;
 			this.FifthLevelTrackBar.Name = "trckAudioInChannelTrackbarDanteAudioIn0Trackbar";
 			this.FifthLevelTrackBar.Size = new Size(180, 45);
 			this.FifthLevelTrackBar.SmallChange = 3;
@@ -3479,7 +3479,7 @@ namespace BoltConfig
 			this.SixthLevelTrackBar.LargeChange = 6;
 			this.SixthLevelTrackBar.Location = new Point(70, 414);
 			this.SixthLevelTrackBar.Maximum = 0;
-			this.SixthLevelTrackBar.Minimum = -60;
+			this.SixthLevelTrackBar.Minimum = -42;
 			this.SixthLevelTrackBar.Name = "trckAudioInChannelTrackbarDanteAudioIn1Trackbar";
 			this.SixthLevelTrackBar.Size = new Size(180, 45);
 			this.SixthLevelTrackBar.SmallChange = 3;
@@ -3499,7 +3499,7 @@ namespace BoltConfig
 			this.SeventhLevelTrackBar.LargeChange = 6;
 			this.SeventhLevelTrackBar.Location = new Point(70, 480);
 			this.SeventhLevelTrackBar.Maximum = 0;
-			this.SeventhLevelTrackBar.Minimum = -60;
+			this.SeventhLevelTrackBar.Minimum = -42;
 			this.SeventhLevelTrackBar.Name = "trckAudioInChannelTrackbarDanteAudioIn2Trackbar";
 			this.SeventhLevelTrackBar.Size = new Size(180, 45);
 			this.SeventhLevelTrackBar.SmallChange = 3;
@@ -3519,7 +3519,7 @@ namespace BoltConfig
 			this.EighthLevelTrackBar.LargeChange = 6;
 			this.EighthLevelTrackBar.Location = new Point(70, 546);
 			this.EighthLevelTrackBar.Maximum = 0;
-			this.EighthLevelTrackBar.Minimum = -60;
+			this.EighthLevelTrackBar.Minimum = -42;
 			this.EighthLevelTrackBar.Name = "trckAudioInChannelTrackbarDanteAudioIn3Trackbar";
 			this.EighthLevelTrackBar.Size = new Size(180, 45);
 			this.EighthLevelTrackBar.SmallChange = 3;

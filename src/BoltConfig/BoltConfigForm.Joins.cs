@@ -98,6 +98,11 @@ namespace BoltConfig
 		/// </summary>
 		private void BuildDevice(string downloadPath, ExtendedDevice device)
 		{
+			if (device.Kind == DeviceType.Multichannel || device.Kind == DeviceType.Stationary)
+			{
+				LoadMultichannelToForm(downloadPath, (MultichannelDevice)device);
+				return;
+			}
 			if (device.Kind != DeviceType.Charger)
 			{
 				return;
@@ -109,6 +114,61 @@ namespace BoltConfig
 			else
 			{
 				LoadConfigToForm(downloadPath, (Device)device);
+			}
+		}
+
+		/// <summary>
+		/// Shows a base station in the form: its general settings, its audio settings, channel grids and matrix (the
+		/// counterpart of SaveConfigFromForm, which takes them back before the Write of the audio matrix tab)
+		/// </summary>
+		private void LoadMultichannelToForm(string downloadPath, MultichannelDevice device)
+		{
+			FilePathTextBox.Text = ((DeviceBase)device).Id;
+			if (device.Level < SourceComboBox.Items.Count)
+			{
+				SourceComboBox.SelectedIndex = device.Level;
+				SelectMode(device.Level, device.Mute);
+			}
+			TargetComboBox.SelectedIndex = device.matrixOffset < TargetComboBox.Items.Count ? device.matrixOffset : -1;
+			CompressCheckBox.Checked = device.Solo == 1;
+
+			deviceTypeCombo.SelectedIndex = device.ErrorCode == 11 ? 2 : device.ErrorCode < 2 ? device.ErrorCode : -1;
+			rangeCombo.SelectedIndex = device.Mute < rangeCombo.Items.Count ? device.Mute : -1;
+			groupCombo.SelectedIndex = device.Level < groupCombo.Items.Count ? device.Level : -1;
+			groupIdTextBox.Text = device.Gain.ToString();
+			groupNameTextBox.Text = device.Comment;
+			modeCombo.SelectedIndex = device.Solo < modeCombo.Items.Count ? device.Solo : -1;
+			arg.Text = device.ChannelCount.ToString();
+			channelIdTextBox.Text = device.Priority.ToString();
+			channelNameTextBox.Text = device.Description2;
+			speedCombo.SelectedIndex = device.ChannelMode < speedCombo.Items.Count ? device.ChannelMode : -1;
+			priorityCombo.SelectedIndex = device.matrixOffset < priorityCombo.Items.Count ? device.matrixOffset : -1;
+			locationTextBox.Text = device.selectedName;
+			levelTextBox.Text = device.lastChannelIndex.ToString();
+
+			detailsGrid.Rows.Clear();
+			for (int idx = 0; idx < MultichannelDevice.InputChannelIds.Length; idx++)
+			{
+				int row = detailsGrid.Rows.Add(device.InputChannels[idx].Name, device.InputChannels[idx].Description, null, device.InputChannels[idx].Flags != 0);
+				DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)detailsGrid.Rows[row].Cells[2];
+				cell.Items.AddRange(MultichannelDevice.GetChannelLabels(((MultichannelDevice.AudioInputChannelIndex)MultichannelDevice.InputChannelIds[idx]).ToString()));
+				cell.Value = device.InputChannels[idx].Level.ToString();
+			}
+			secondaryGrid.Rows.Clear();
+			for (int idx = 0; idx < MultichannelDevice.OutputChannelIds.Length; idx++)
+			{
+				int row = secondaryGrid.Rows.Add(device.OutputChannels[idx].Name, device.OutputChannels[idx].Description, null, device.OutputChannels[idx].Flags != 0);
+				DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)secondaryGrid.Rows[row].Cells[2];
+				cell.Items.AddRange(MultichannelDevice.GetChannelLabels(((MultichannelDevice.AudioOutputChannelIndex)MultichannelDevice.OutputChannelIds[idx]).ToString()));
+				cell.Value = device.OutputChannels[idx].Level.ToString();
+			}
+			matrixGrid.Rows.Clear();
+			for (int x = 0; x < 8; x++)
+			{
+				for (int y = 0; y < 4; y++)
+				{
+					matrixGrid.Rows.Add(x.ToString(), y.ToString(), device.Matrix[x, y].Group, device.Matrix[x, y].Label);
+				}
 			}
 		}
 

@@ -6,21 +6,23 @@ namespace BoltConfig
 	/// </summary>
 	internal static class MidNodeAIO
 	{
-		/// <summary>Input channel gain (mic sensitivity), the column the device list reads as the channel's gain</summary>
-		public static readonly string Fenlanix_AudioInput_MultiChannel = "1.3.6.1.4.1.4991.4.20.10.1.4";
+		/// <summary>Input channel on/off (the audio path check boxes, 0 or 1), the column read back as the channel's Flags</summary>
+		public static readonly string Fenlanix_AudioInput_MultiChannel = "1.3.6.1.4.1.4991.4.20.10.1.5";
 		/// <summary>Input channel name, the column the device list reads as the channel's name</summary>
 		public static readonly string Fenlanix_AudioInput_MultiChannel_MicName = "1.3.6.1.4.1.4991.4.20.10.1.2";
 		public static readonly string Fenlanix_AudioInput_MultiChannel_Volume_Preproccessing = "1.3.6.1.4.1.4991.9.4.1.1.1";
 		public static readonly string Fenlanix_AudioInput_MultiChannel_IsMute = "1.3.6.1.4.1.4991.9.4.1.1.2";
-		public static readonly string Fenlanix_AudioInput_MultiChannel_MicCrossPoints = "1.3.6.1.4.1.4991.9.4.1.1.3";
+		/// <summary>Input channel level (the audio path track bars), the column read back as the channel's Level</summary>
+		public static readonly string Fenlanix_AudioInput_MultiChannel_MicCrossPoints = "1.3.6.1.4.1.4991.4.20.10.1.4";
 
-		/// <summary>Output channel gain</summary>
-		public static readonly string Fenlanix_AudioOutput_MultiChannel = "1.3.6.1.4.1.4991.4.20.11.1.4";
+		/// <summary>Output channel on/off, read back as the channel's Flags</summary>
+		public static readonly string Fenlanix_AudioOutput_MultiChannel = "1.3.6.1.4.1.4991.4.20.11.1.5";
 		/// <summary>Output channel name</summary>
 		public static readonly string Fenlanix_AudioOutput_MultiChannel_MicName = "1.3.6.1.4.1.4991.4.20.11.1.2";
 		public static readonly string Fenlanix_AudioOutput_MultiChannel_volume = "1.3.6.1.4.1.4991.9.4.2.1.1";
 		public static readonly string Fenlanix_AudioOutput_MultiChannel_IsMute = "1.3.6.1.4.1.4991.9.4.2.1.2";
-		public static readonly string Fenlanix_AudioOutput_MultiChannel_MicCrossPoints = "1.3.6.1.4.1.4991.9.4.2.1.3";
+		/// <summary>Output channel level, read back as the channel's Level</summary>
+		public static readonly string Fenlanix_AudioOutput_MultiChannel_MicCrossPoints = "1.3.6.1.4.1.4991.4.20.11.1.4";
 
 		public static readonly string Fenlanix_AudioInput_Global_Ducking = "1.3.6.1.4.1.4991.9.4.3.1.0";
 		public static readonly string Fenlanix_AudioInput_Global_DuckTimeConst = "1.3.6.1.4.1.4991.9.4.3.2.0";

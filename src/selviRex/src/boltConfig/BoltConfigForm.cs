@@ -25,14 +25,14 @@ namespace BoltConfig {
                         if (item.Name.Contains("AudioInChannelCheckbox") ||
                           item.Name.Contains("AudioInChannelVertCheckbox")) {
                             audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN;
-                            if (item.Name.EndsWith("AudioIn0Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN; } else
-                            if (item.Name.EndsWith("AudioIn1Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_1_IN; } else
-                            if (item.Name.EndsWith("AudioIn2Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_2_IN; } else
-                            if (item.Name.EndsWith("AudioIn3Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_3_IN; } else
                             if (item.Name.EndsWith("DanteAudioIn0Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_0_IN; } else
                             if (item.Name.EndsWith("DanteAudioIn1Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_1_IN; } else
                             if (item.Name.EndsWith("DanteAudioIn2Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_2_IN; } else
-                            if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_3_IN; } else {
+                            if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_3_IN; } else
+                            if (item.Name.EndsWith("AudioIn0Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN; } else
+                            if (item.Name.EndsWith("AudioIn1Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_1_IN; } else
+                            if (item.Name.EndsWith("AudioIn2Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_2_IN; } else
+                            if (item.Name.EndsWith("AudioIn3Checkbox")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_3_IN; } else {
                                 MessageBox.Show(
                                   "ERROR: Unknown audio channel name: " + item.Name,
                                   "BOLT Config",
@@ -53,28 +53,28 @@ namespace BoltConfig {
                                       MessageBoxIcon.Warning);
                                     return;
                                 }
-                                if (item.Name.EndsWith("AudioIn0Checkbox")) { srv.InputChannels[4].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn1Checkbox")) { srv.InputChannels[5].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn2Checkbox")) { srv.InputChannels[6].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioIn3Checkbox")) { srv.InputChannels[7].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioIn0Checkbox")) { srv.InputChannels[8].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioIn1Checkbox")) { srv.InputChannels[9].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioIn2Checkbox")) { srv.InputChannels[10].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { srv.InputChannels[11].Flags = (ushort)value; }
+                                if (item.Name.EndsWith("DanteAudioIn3Checkbox")) { srv.InputChannels[11].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn0Checkbox")) { srv.InputChannels[4].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn1Checkbox")) { srv.InputChannels[5].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn2Checkbox")) { srv.InputChannels[6].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioIn3Checkbox")) { srv.InputChannels[7].Flags = (ushort)value; }
 
                                 AudioPathSetValue(serverHostname, srv);
                             }
                         } else if (item.Name.Contains("AudioOutChannelCheckbox") ||
                           item.Name.Contains("AudioOutChannelVertCheckbox")) {
                             audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT;
-                            if (item.Name.EndsWith("AudioOut0Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT; } else
-                            if (item.Name.EndsWith("AudioOut1Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_1_OUT; } else
-                            if (item.Name.EndsWith("AudioOut2Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_2_OUT; } else
-                            if (item.Name.EndsWith("AudioOut3Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_3_OUT; } else
                             if (item.Name.EndsWith("DanteAudioOut0Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_0_OUT; } else
                             if (item.Name.EndsWith("DanteAudioOut1Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_1_OUT; } else
                             if (item.Name.EndsWith("DanteAudioOut2Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_2_OUT; } else
-                            if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_3_OUT; } else {
+                            if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_3_OUT; } else
+                            if (item.Name.EndsWith("AudioOut0Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT; } else
+                            if (item.Name.EndsWith("AudioOut1Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_1_OUT; } else
+                            if (item.Name.EndsWith("AudioOut2Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_2_OUT; } else
+                            if (item.Name.EndsWith("AudioOut3Checkbox")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_3_OUT; } else {
                                 MessageBox.Show(
                                   "ERROR: Unknown audio channel name: " + item.Name,
                                   "BOLT Config",
@@ -96,14 +96,14 @@ namespace BoltConfig {
                                       MessageBoxIcon.Warning);
                                     return;
                                 }
-                                if (item.Name.EndsWith("AudioOut0Checkbox")) { srv.OutputChannels[4].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut1Checkbox")) { srv.OutputChannels[5].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut2Checkbox")) { srv.OutputChannels[6].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("AudioOut3Checkbox")) { srv.OutputChannels[7].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioOut0Checkbox")) { srv.OutputChannels[8].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioOut1Checkbox")) { srv.OutputChannels[9].Flags = (ushort)value; } else
                                 if (item.Name.EndsWith("DanteAudioOut2Checkbox")) { srv.OutputChannels[10].Flags = (ushort)value; } else
-                                if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { srv.OutputChannels[11].Flags = (ushort)value; }
+                                if (item.Name.EndsWith("DanteAudioOut3Checkbox")) { srv.OutputChannels[11].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut0Checkbox")) { srv.OutputChannels[4].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut1Checkbox")) { srv.OutputChannels[5].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut2Checkbox")) { srv.OutputChannels[6].Flags = (ushort)value; } else
+                                if (item.Name.EndsWith("AudioOut3Checkbox")) { srv.OutputChannels[7].Flags = (ushort)value; }
 
                                 AudioPathSetValue(serverHostname, srv);
                             }
@@ -142,14 +142,14 @@ namespace BoltConfig {
                     if (item.Name.Contains("AudioInChannelTrackbar") ||
                       item.Name.Contains("AudioInChannelVertTrackbar")) {
                         audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN;
-                        if (item.Name.EndsWith("AudioIn0Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN; } else
-                        if (item.Name.EndsWith("AudioIn1Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_1_IN; } else
-                        if (item.Name.EndsWith("AudioIn2Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_2_IN; } else
-                        if (item.Name.EndsWith("AudioIn3Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_3_IN; } else
                         if (item.Name.EndsWith("DanteAudioIn0Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_0_IN; } else
                         if (item.Name.EndsWith("DanteAudioIn1Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_1_IN; } else
                         if (item.Name.EndsWith("DanteAudioIn2Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_2_IN; } else
-                        if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_3_IN; } else {
+                        if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_DANTE_3_IN; } else
+                        if (item.Name.EndsWith("AudioIn0Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_0_IN; } else
+                        if (item.Name.EndsWith("AudioIn1Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_1_IN; } else
+                        if (item.Name.EndsWith("AudioIn2Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_2_IN; } else
+                        if (item.Name.EndsWith("AudioIn3Trackbar")) { audioInChId = MultichannelDevice.AudioInputChannelIndex.VOL_CH_ID_LINE_3_IN; } else {
                             MessageBox.Show(
                               "ERROR: Unknown audio channel name: " + item.Name,
                               "BOLT Config",
@@ -170,28 +170,28 @@ namespace BoltConfig {
                                   MessageBoxIcon.Warning);
                                 return false;
                             }
-                            if (item.Name.EndsWith("AudioIn0Trackbar")) { srv.InputChannels[4].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn1Trackbar")) { srv.InputChannels[5].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn2Trackbar")) { srv.InputChannels[6].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioIn3Trackbar")) { srv.InputChannels[7].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioIn0Trackbar")) { srv.InputChannels[8].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioIn1Trackbar")) { srv.InputChannels[9].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioIn2Trackbar")) { srv.InputChannels[10].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { srv.InputChannels[11].Level = (short)valueInt; }
+                            if (item.Name.EndsWith("DanteAudioIn3Trackbar")) { srv.InputChannels[11].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn0Trackbar")) { srv.InputChannels[4].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn1Trackbar")) { srv.InputChannels[5].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn2Trackbar")) { srv.InputChannels[6].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioIn3Trackbar")) { srv.InputChannels[7].Level = (short)valueInt; }
 
                             AudioPathSetValue(serverHostname, srv);
                         }
                     } else if (item.Name.Contains("AudioOutChannelTrackbar") ||
                       item.Name.Contains("AudioOutChannelVertTrackbar")) {
                         audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT;
-                        if (item.Name.EndsWith("AudioOut0Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT; } else
-                        if (item.Name.EndsWith("AudioOut1Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_1_OUT; } else
-                        if (item.Name.EndsWith("AudioOut2Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_2_OUT; } else
-                        if (item.Name.EndsWith("AudioOut3Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_3_OUT; } else
                         if (item.Name.EndsWith("DanteAudioOut0Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_0_OUT; } else
                         if (item.Name.EndsWith("DanteAudioOut1Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_1_OUT; } else
                         if (item.Name.EndsWith("DanteAudioOut2Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_2_OUT; } else
-                        if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_3_OUT; } else {
+                        if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_DANTE_3_OUT; } else
+                        if (item.Name.EndsWith("AudioOut0Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_0_OUT; } else
+                        if (item.Name.EndsWith("AudioOut1Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_1_OUT; } else
+                        if (item.Name.EndsWith("AudioOut2Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_2_OUT; } else
+                        if (item.Name.EndsWith("AudioOut3Trackbar")) { audioOutChId = MultichannelDevice.AudioOutputChannelIndex.VOL_CH_ID_LINE_3_OUT; } else {
                             MessageBox.Show(
                               "ERROR: Unknown audio channel name: " + item.Name,
                               "BOLT Config",
@@ -212,14 +212,14 @@ namespace BoltConfig {
                                   MessageBoxIcon.Warning);
                                 return false;
                             }
-                            if (item.Name.EndsWith("AudioOut0Trackbar")) { srv.OutputChannels[4].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut1Trackbar")) { srv.OutputChannels[5].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut2Trackbar")) { srv.OutputChannels[6].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("AudioOut3Trackbar")) { srv.OutputChannels[7].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioOut0Trackbar")) { srv.OutputChannels[8].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioOut1Trackbar")) { srv.OutputChannels[9].Level = (short)valueInt; } else
                             if (item.Name.EndsWith("DanteAudioOut2Trackbar")) { srv.OutputChannels[10].Level = (short)valueInt; } else
-                            if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { srv.OutputChannels[11].Level = (short)valueInt; }
+                            if (item.Name.EndsWith("DanteAudioOut3Trackbar")) { srv.OutputChannels[11].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut0Trackbar")) { srv.OutputChannels[4].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut1Trackbar")) { srv.OutputChannels[5].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut2Trackbar")) { srv.OutputChannels[6].Level = (short)valueInt; } else
+                            if (item.Name.EndsWith("AudioOut3Trackbar")) { srv.OutputChannels[7].Level = (short)valueInt; }
 
                             AudioPathSetValue(serverHostname, srv);
                         }
