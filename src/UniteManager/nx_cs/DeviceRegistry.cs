@@ -174,7 +174,7 @@ class DeviceRegistry : IEnumerable
 			multichannel = null;
 			ExtendedDevice device;
 			bool found = _devices.TryGetValue(key, out device);
-			if (found && device.Kind == DeviceType.Multichannel)
+			if (found && (device.Kind == DeviceType.Multichannel || device.Kind == DeviceType.Stationary))
 			{
 				multichannel = (MultichannelDevice)device;
 			}
