@@ -207,7 +207,10 @@ namespace BoltConfig
                     DrawListViewSubItemEventArgs e = m;
                     e.DrawBackground();
 
-                    m.SubItem.BackColor = Color.LightYellow;
+                    if (m.SubItem.BackColor != Color.LightYellow)
+                    {
+                        m.SubItem.BackColor = Color.LightYellow;
+                    }
 
                     const int x = 0;
 
@@ -832,7 +835,7 @@ namespace BoltConfig
                 openFileDialog.Multiselect = false;
                 openFileDialog.FileName = "";
                 openFileDialog.InitialDirectory = ExportDirectory;
-                openFileDialog.Filter = "配对参数文件|*.ini";
+                openFileDialog.Filter = "配对参数文件|*.ini;*.3nm";
 
                 if (this.openFileDialog.ShowDialog() != DialogResult.OK)
                 {

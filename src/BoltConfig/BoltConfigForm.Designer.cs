@@ -30,6 +30,8 @@ namespace BoltConfig
 			this.ajh = this.sshClient;
 			this.currentMode = Resource.Label_IP;
 			this.formReady = true;
+			System.IO.Directory.CreateDirectory(defaultDirectory);
+			System.IO.Directory.CreateDirectory(configPath);
 		}
 
 		private void InitializeComponent()
@@ -88,6 +90,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem = new ToolStripMenuItem();
 			this.moveReceiversMenuItem = new ToolStripMenuItem();
 			this.fillPocketReceiversMenuItem = new ToolStripMenuItem();
+			this.logStressTestMenuItem = new ToolStripMenuItem();
 			this.helpMenu = new ToolStripMenuItem();
 			this.helpMenuItem = new ToolStripMenuItem();
 			this.versionMenuItem = new ToolStripMenuItem();
@@ -1333,8 +1336,6 @@ namespace BoltConfig
 			this.addressOutput = new TextBox();
 			this.secondaryBoxCaption = new Label();
 			this.secondaryBox = new TextBox();
-			this.secondaryInputBoxCaption = new Label();
-			this.secondaryInputBox = new TextBox();
 			this.CodeBoxCaption = new Label();
 			this.CodeBox = new TextBox();
 			this.NameBoxCaption = new Label();
@@ -1355,6 +1356,8 @@ namespace BoltConfig
 			this.bufCaption = new Label();
 			this.buf = new TextBox();
 			this.backupCheck = new CheckBox();
+			this.saveSystemFileButton = new Button();
+			this.exportSystemFileButton = new Button();
 			this.stationaryTab = new TabPage();
 			this.selectAllCheckBox = new CheckBox();
 			this.channelGrid2 = new DataGridView();
@@ -1777,7 +1780,8 @@ namespace BoltConfig
 				this.fillDeviceListMenuItem,
 				this.fillReceiverListMenuItem,
 				this.moveReceiversMenuItem,
-				this.fillPocketReceiversMenuItem});
+				this.fillPocketReceiversMenuItem,
+				this.logStressTestMenuItem});
 			this.testMenu.Name = "testMenu";
 			this.testMenu.Text = "T&est";
 			this.fillDeviceListMenuItem.Name = "fillDeviceListMenuItem";
@@ -1788,6 +1792,8 @@ namespace BoltConfig
 			this.moveReceiversMenuItem.Text = "Move selected receivers";
 			this.fillPocketReceiversMenuItem.Name = "fillPocketReceiversMenuItem";
 			this.fillPocketReceiversMenuItem.Text = "Fill pocket receivers";
+			this.logStressTestMenuItem.Name = "logStressTestMenuItem";
+			this.logStressTestMenuItem.Text = "Output speed test";
 			this.helpMenu.DropDownItems.AddRange(new ToolStripItem[] {
 				this.helpMenuItem,
 				this.versionMenuItem,
@@ -2258,11 +2264,6 @@ namespace BoltConfig
 			this.chargerCommandsGroup.Controls.Add(this.runDiagnosticsButton);
 			this.chargerCommandsGroup.Controls.Add(this.calibrateButton);
 			this.chargerCommandsGroup.Controls.Add(this.sendSlotTableButton);
-			this.chargerCommandsGroup.Controls.Add(this.setSlotLevelButton);
-			this.chargerCommandsGroup.Controls.Add(this.setSlotModeButton);
-			this.chargerCommandsGroup.Controls.Add(this.setChargerChannelButton);
-			this.chargerCommandsGroup.Controls.Add(this.dockModeButton);
-			this.chargerCommandsGroup.Controls.Add(this.stationaryModeButton);
 			this.chargerCommandsGroup.Controls.Add(this.setChargerFlagButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetDeviceButton);
 			this.chargerCommandsGroup.Controls.Add(this.resetChargerButton);
@@ -2289,32 +2290,32 @@ namespace BoltConfig
 			this.sendSlotTableButton.Size = new Size(140, 23);
 			this.sendSlotTableButton.Text = "Send slot table";
 			this.sendSlotTableButton.UseVisualStyleBackColor = true;
-			this.setSlotLevelButton.Location = new Point(12, 111);
+			this.setSlotLevelButton.Location = new Point(10, 290);
 			this.setSlotLevelButton.Name = "setSlotLevelButton";
 			this.setSlotLevelButton.Size = new Size(140, 23);
 			this.setSlotLevelButton.Text = "Set slot level";
 			this.setSlotLevelButton.UseVisualStyleBackColor = true;
-			this.setSlotModeButton.Location = new Point(12, 140);
+			this.setSlotModeButton.Location = new Point(156, 290);
 			this.setSlotModeButton.Name = "setSlotModeButton";
 			this.setSlotModeButton.Size = new Size(140, 23);
 			this.setSlotModeButton.Text = "Set slot mode";
 			this.setSlotModeButton.UseVisualStyleBackColor = true;
-			this.setChargerChannelButton.Location = new Point(12, 169);
+			this.setChargerChannelButton.Location = new Point(302, 290);
 			this.setChargerChannelButton.Name = "setChargerChannelButton";
 			this.setChargerChannelButton.Size = new Size(140, 23);
 			this.setChargerChannelButton.Text = "Set channel";
 			this.setChargerChannelButton.UseVisualStyleBackColor = true;
-			this.dockModeButton.Location = new Point(12, 198);
+			this.dockModeButton.Location = new Point(10, 420);
 			this.dockModeButton.Name = "dockModeButton";
 			this.dockModeButton.Size = new Size(140, 23);
-			this.dockModeButton.Text = "Dock mode";
+			this.dockModeButton.Text = "Start search";
 			this.dockModeButton.UseVisualStyleBackColor = true;
-			this.stationaryModeButton.Location = new Point(12, 227);
+			this.stationaryModeButton.Location = new Point(156, 420);
 			this.stationaryModeButton.Name = "stationaryModeButton";
 			this.stationaryModeButton.Size = new Size(140, 23);
-			this.stationaryModeButton.Text = "Stationary mode";
+			this.stationaryModeButton.Text = "Stop search";
 			this.stationaryModeButton.UseVisualStyleBackColor = true;
-			this.setChargerFlagButton.Location = new Point(12, 256);
+			this.setChargerFlagButton.Location = new Point(12, 111);
 			this.setChargerFlagButton.Name = "setChargerFlagButton";
 			this.setChargerFlagButton.Size = new Size(140, 23);
 			this.setChargerFlagButton.Text = "Set charger flag";
@@ -2599,6 +2600,8 @@ namespace BoltConfig
 			this.multichannelTab.Controls.Add(this.modelValueLabel);
 			this.multichannelTab.Controls.Add(this.multichannelGeneralGroup);
 			this.multichannelTab.Controls.Add(this.multichannelPairingGroup);
+			this.multichannelTab.Controls.Add(this.dockModeButton);
+			this.multichannelTab.Controls.Add(this.stationaryModeButton);
 			this.multichannelTab.Name = "multichannelTab";
 			this.multichannelTab.Text = "Multichannel";
 			this.multichannelTab.UseVisualStyleBackColor = true;
@@ -3622,6 +3625,9 @@ namespace BoltConfig
 			this.deviceInfoTab.Controls.Add(this.resultLabel);
 			this.deviceInfoTab.Controls.Add(this.inputPanel);
 			this.deviceInfoTab.Controls.Add(this.unitPairingGroup);
+			this.deviceInfoTab.Controls.Add(this.setSlotLevelButton);
+			this.deviceInfoTab.Controls.Add(this.setSlotModeButton);
+			this.deviceInfoTab.Controls.Add(this.setChargerChannelButton);
 			this.deviceInfoTab.Name = "deviceInfoTab";
 			this.deviceInfoTab.Text = "Device info";
 			this.deviceInfoTab.UseVisualStyleBackColor = true;
@@ -4747,8 +4753,8 @@ namespace BoltConfig
 			this.audioQualityBoxCaption.Name = "audioQualityBoxCaption";
 			this.audioQualityBoxCaption.Text = "Audio quality:";
 			this.audioQualityBox.Items.AddRange(new object[] {
-				"Standard",
-				"High quality"});
+				"0",
+				"1"});
 			this.audioQualityBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.audioQualityBox.Location = new Point(150, 445);
 			this.audioQualityBox.Name = "audioQualityBox";
@@ -4758,9 +4764,9 @@ namespace BoltConfig
 			this.micSourceBoxCaption.Name = "micSourceBoxCaption";
 			this.micSourceBoxCaption.Text = "Mic source:";
 			this.micSourceBox.Items.AddRange(new object[] {
-				"Internal",
-				"Headset",
-				"XLR"});
+				"0",
+				"1",
+				"2"});
 			this.micSourceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.micSourceBox.Location = new Point(150, 470);
 			this.micSourceBox.Name = "micSourceBox";
@@ -5621,8 +5627,8 @@ namespace BoltConfig
 			this.firstChoiceBoxCaption.Name = "firstChoiceBoxCaption";
 			this.firstChoiceBoxCaption.Text = "Audio quality:";
 			this.firstChoiceBox.Items.AddRange(new object[] {
-				"Standard",
-				"High quality"});
+				"0",
+				"1"});
 			this.firstChoiceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.firstChoiceBox.Location = new Point(150, 445);
 			this.firstChoiceBox.Name = "firstChoiceBox";
@@ -5632,9 +5638,9 @@ namespace BoltConfig
 			this.secondChoiceBoxCaption.Name = "secondChoiceBoxCaption";
 			this.secondChoiceBoxCaption.Text = "Mic source:";
 			this.secondChoiceBox.Items.AddRange(new object[] {
-				"Internal",
-				"Headset",
-				"XLR"});
+				"0",
+				"1",
+				"2"});
 			this.secondChoiceBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.secondChoiceBox.Location = new Point(150, 470);
 			this.secondChoiceBox.Name = "secondChoiceBox";
@@ -6396,6 +6402,8 @@ namespace BoltConfig
 			this.monitorTab.Controls.Add(this.hostComboBox2Caption);
 			this.monitorTab.Controls.Add(this.hostComboBox2);
 			this.monitorTab.Controls.Add(this.settingsButton);
+			this.monitorTab.Controls.Add(this.pollButton);
+			this.monitorTab.Controls.Add(this.walkStopButton);
 			this.monitorTab.Controls.Add(this.namesGroup);
 			this.monitorTab.Controls.Add(this.getGroup);
 			this.monitorTab.Controls.Add(this.walkGroup);
@@ -6449,7 +6457,6 @@ namespace BoltConfig
 			this.clearLogButton.Text = "Clear log";
 			this.clearLogButton.UseVisualStyleBackColor = true;
 			this.getGroup.Controls.Add(this.getButton);
-			this.getGroup.Controls.Add(this.pollButton);
 			this.getGroup.Controls.Add(this.stopOnChangeBox);
 			this.getGroup.Controls.Add(this.roundCountBoxCaption);
 			this.getGroup.Controls.Add(this.roundCountBox);
@@ -6465,7 +6472,7 @@ namespace BoltConfig
 			this.getButton.Size = new Size(90, 23);
 			this.getButton.Text = "Poll";
 			this.getButton.UseVisualStyleBackColor = true;
-			this.pollButton.Location = new Point(108, 22);
+			this.pollButton.Location = new Point(116, 402);
 			this.pollButton.Name = "pollButton";
 			this.pollButton.Size = new Size(90, 23);
 			this.pollButton.Text = "Stop";
@@ -6492,7 +6499,6 @@ namespace BoltConfig
 			this.resultTree.Name = "resultTree";
 			this.resultTree.Size = new Size(376, 275);
 			this.walkGroup.Controls.Add(this.walkButton);
-			this.walkGroup.Controls.Add(this.walkStopButton);
 			this.walkGroup.Controls.Add(this.resetSlotColorsButton);
 			this.walkGroup.Controls.Add(this.stopOnErrorBox);
 			this.walkGroup.Controls.Add(this.autoEnableCheck);
@@ -6508,7 +6514,7 @@ namespace BoltConfig
 			this.walkButton.Size = new Size(90, 23);
 			this.walkButton.Text = "Walk";
 			this.walkButton.UseVisualStyleBackColor = true;
-			this.walkStopButton.Location = new Point(108, 22);
+			this.walkStopButton.Location = new Point(528, 64);
 			this.walkStopButton.Name = "walkStopButton";
 			this.walkStopButton.Size = new Size(90, 23);
 			this.walkStopButton.Text = "Stop";
@@ -8522,15 +8528,15 @@ namespace BoltConfig
 			this.sourceTypeColumn.Width = 100;
 			this.sourceNameColumn.Text = "Name";
 			this.sourceNameColumn.Width = 100;
-			this.sourceZoneColumn.Text = "Zone";
+			this.sourceZoneColumn.Text = "Address";
 			this.sourceZoneColumn.Width = 100;
-			this.sourceIdColumn.Text = "ID";
+			this.sourceIdColumn.Text = "Title";
 			this.sourceIdColumn.Width = 50;
-			this.sourceKeyColumn.Text = "Key";
+			this.sourceKeyColumn.Text = "Solo";
 			this.sourceKeyColumn.Width = 80;
-			this.sourceSecondaryColumn.Text = "Secondary";
+			this.sourceSecondaryColumn.Text = "System ID";
 			this.sourceSecondaryColumn.Width = 70;
-			this.sourceLevelColumn.Text = "Level";
+			this.sourceLevelColumn.Text = "Group code";
 			this.sourceLevelColumn.Width = 50;
 			this.sourceModeColumn.Text = "Mode";
 			this.sourceModeColumn.Width = 120;
@@ -8561,13 +8567,13 @@ namespace BoltConfig
 			this.channelListNameColumn.Width = 90;
 			this.channelListAddressColumn.Text = "Address";
 			this.channelListAddressColumn.Width = 90;
-			this.channelListIdColumn.Text = "ID";
+			this.channelListIdColumn.Text = "Title";
 			this.channelListIdColumn.Width = 40;
 			this.primaryColumnHeader.Text = "Label";
 			this.primaryColumnHeader.Width = 90;
-			this.channelListGroupColumn.Text = "Group";
+			this.channelListGroupColumn.Text = "System ID";
 			this.channelListGroupColumn.Width = 50;
-			this.channelListSoloColumn.Text = "Solo";
+			this.channelListSoloColumn.Text = "State";
 			this.channelListSoloColumn.Width = 50;
 			this.channelListSlotColumn.Text = "Slot";
 			this.channelListSlotColumn.Width = 40;
@@ -8592,28 +8598,28 @@ namespace BoltConfig
 			this.GridView.Location = new Point(8, 278);
 			this.GridView.Name = "GridView";
 			this.GridView.Size = new Size(740, 335);
-			this.gridGroupColumn.HeaderText = "Group";
+			this.gridGroupColumn.HeaderText = "Station";
 			this.gridGroupColumn.Name = "gridGroupColumn";
 			this.gridGroupColumn.Width = 60;
-			this.gridDeviceIdColumn.HeaderText = "Device ID";
+			this.gridDeviceIdColumn.HeaderText = "Address";
 			this.gridDeviceIdColumn.Name = "gridDeviceIdColumn";
 			this.gridDeviceIdColumn.Width = 100;
-			this.gridSerialColumn.HeaderText = "Serial Number";
+			this.gridSerialColumn.HeaderText = "Group code";
 			this.gridSerialColumn.Name = "gridSerialColumn";
 			this.gridSerialColumn.Width = 110;
-			this.gridZoneColumn.HeaderText = "Zone";
+			this.gridZoneColumn.HeaderText = "Block";
 			this.gridZoneColumn.Name = "gridZoneColumn";
 			this.gridZoneColumn.Width = 50;
-			this.gridTypeColumn.HeaderText = "Type";
+			this.gridTypeColumn.HeaderText = "Channel";
 			this.gridTypeColumn.Name = "gridTypeColumn";
 			this.gridTypeColumn.Width = 80;
 			this.gridLabelColumn.HeaderText = "Label";
 			this.gridLabelColumn.Name = "gridLabelColumn";
 			this.gridLabelColumn.Width = 120;
-			this.gridDefaultColumn.HeaderText = "Default";
+			this.gridDefaultColumn.HeaderText = "Solo";
 			this.gridDefaultColumn.Name = "gridDefaultColumn";
 			this.gridDefaultColumn.Width = 80;
-			this.gridIndexColumn.HeaderText = "Index";
+			this.gridIndexColumn.HeaderText = "No.";
 			this.gridIndexColumn.Name = "gridIndexColumn";
 			this.gridIndexColumn.Width = 50;
 			this.moveRowsUpButton.Location = new Point(8, 620);
@@ -8665,8 +8671,6 @@ namespace BoltConfig
 			this.systemKeysGroup.Controls.Add(this.addressOutput);
 			this.systemKeysGroup.Controls.Add(this.secondaryBoxCaption);
 			this.systemKeysGroup.Controls.Add(this.secondaryBox);
-			this.systemKeysGroup.Controls.Add(this.secondaryInputBoxCaption);
-			this.systemKeysGroup.Controls.Add(this.secondaryInputBox);
 			this.systemKeysGroup.Controls.Add(this.CodeBoxCaption);
 			this.systemKeysGroup.Controls.Add(this.CodeBox);
 			this.systemKeysGroup.Controls.Add(this.NameBoxCaption);
@@ -8691,13 +8695,6 @@ namespace BoltConfig
 			this.secondaryBox.Location = new Point(127, 47);
 			this.secondaryBox.Name = "secondaryBox";
 			this.secondaryBox.Size = new Size(330, 20);
-			this.secondaryInputBoxCaption.AutoSize = true;
-			this.secondaryInputBoxCaption.Location = new Point(12, 75);
-			this.secondaryInputBoxCaption.Name = "secondaryInputBoxCaption";
-			this.secondaryInputBoxCaption.Text = "Loaded secondary:";
-			this.secondaryInputBox.Location = new Point(127, 72);
-			this.secondaryInputBox.Name = "secondaryInputBox";
-			this.secondaryInputBox.Size = new Size(330, 20);
 			this.CodeBoxCaption.AutoSize = true;
 			this.CodeBoxCaption.Location = new Point(12, 100);
 			this.CodeBoxCaption.Name = "CodeBoxCaption";
@@ -8732,6 +8729,8 @@ namespace BoltConfig
 			this.systemFileGroup.Controls.Add(this.bufCaption);
 			this.systemFileGroup.Controls.Add(this.buf);
 			this.systemFileGroup.Controls.Add(this.backupCheck);
+			this.systemFileGroup.Controls.Add(this.saveSystemFileButton);
+			this.systemFileGroup.Controls.Add(this.exportSystemFileButton);
 			this.systemFileGroup.Location = new Point(760, 462);
 			this.systemFileGroup.Name = "systemFileGroup";
 			this.systemFileGroup.Size = new Size(485, 250);
@@ -8785,6 +8784,16 @@ namespace BoltConfig
 			this.backupCheck.Name = "backupCheck";
 			this.backupCheck.Size = new Size(189, 17);
 			this.backupCheck.Text = "Save a protected backup";
+			this.saveSystemFileButton.Location = new Point(12, 212);
+			this.saveSystemFileButton.Name = "saveSystemFileButton";
+			this.saveSystemFileButton.Size = new Size(140, 23);
+			this.saveSystemFileButton.Text = "Save to file...";
+			this.saveSystemFileButton.UseVisualStyleBackColor = true;
+			this.exportSystemFileButton.Location = new Point(158, 212);
+			this.exportSystemFileButton.Name = "exportSystemFileButton";
+			this.exportSystemFileButton.Size = new Size(140, 23);
+			this.exportSystemFileButton.Text = "Export to file...";
+			this.exportSystemFileButton.UseVisualStyleBackColor = true;
 			// page stationaryTab (Stationary)
 			this.stationaryTab.Controls.Add(this.selectAllCheckBox);
 			this.stationaryTab.Controls.Add(this.channelGrid2);
@@ -8953,7 +8962,7 @@ namespace BoltConfig
 			this.checkSftpButton.Location = new Point(235, 645);
 			this.checkSftpButton.Name = "checkSftpButton";
 			this.checkSftpButton.Size = new Size(132, 23);
-			this.checkSftpButton.Text = "Check connection";
+			this.checkSftpButton.Text = "Cancel transfer";
 			this.checkSftpButton.UseVisualStyleBackColor = true;
 			// page toolsTab (Tools)
 			this.toolsTab.Controls.Add(this.archiveGroup);
@@ -9197,7 +9206,7 @@ namespace BoltConfig
 			this.checkSftpConnectionButton.Location = new Point(547, 24);
 			this.checkSftpConnectionButton.Name = "checkSftpConnectionButton";
 			this.checkSftpConnectionButton.Size = new Size(130, 23);
-			this.checkSftpConnectionButton.Text = "Check connection";
+			this.checkSftpConnectionButton.Text = "Cancel transfer";
 			this.checkSftpConnectionButton.UseVisualStyleBackColor = true;
 			this.aiyCaption.AutoSize = true;
 			this.aiyCaption.Location = new Point(12, 54);
@@ -9453,8 +9462,6 @@ namespace BoltConfig
 			this.Name = "BoltConfigForm";
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Unite Manager";
-			this.saveFileDialog.FileOk += new CancelEventHandler(this.OnPrimaryFileChanged);
-			this.openFileDialog.FileOk += new CancelEventHandler(this.OnSecondaryFileChanged);
 			this.columnsMenu.Opening += new CancelEventHandler(this.OnColumnsMenuOpening);
 			this.devicesMenu.Opening += new CancelEventHandler(this.OnDevicesMenuOpening);
 			this.primaryMenu.Opening += new CancelEventHandler(this.OnPrimaryMenuOpening);
@@ -9483,6 +9490,7 @@ namespace BoltConfig
 			this.fillReceiverListMenuItem.Click += new EventHandler(this.OnSecondMenuClick);
 			this.moveReceiversMenuItem.Click += new EventHandler(this.OnThirdMenuClick);
 			this.fillPocketReceiversMenuItem.Click += new EventHandler(this.OnFourthMenuClick);
+			this.logStressTestMenuItem.Click += new EventHandler(this.OnLogStressTestClick);
 			this.helpMenuItem.Click += new EventHandler(this.OnDefaultsClick);
 			this.versionMenuItem.Click += new EventHandler(this.OnVerifyClick);
 			this.aboutMenuItem.Click += new EventHandler(this.OnAboutClick);
@@ -9698,15 +9706,16 @@ namespace BoltConfig
 			this.IdNumeric.KeyDown += new KeyEventHandler(this.ClampLevel);
 			this.IdNumeric.ValueChanged += new EventHandler(this.UpdateLevelStatus);
 			this.sourceList.ColumnClick += new ColumnClickEventHandler(this.SortByColumn);
+			this.sourceList.ItemChecked += new ItemCheckedEventHandler(this.OnSourceItemChecked);
 			this.channelList.DrawSubItem += new DrawListViewSubItemEventHandler(this.OnDrawSubItem);
 			this.channelList.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(this.OnDrawColumnHeader2);
-			this.channelList.MouseDown += new MouseEventHandler(this.OnChannelListMouseDown);
+			this.channelList.MouseUp += new MouseEventHandler(this.OnChannelListMouseDown);
 			this.channelList.ColumnReordered += new ColumnReorderedEventHandler(this.OnColumnReordered);
 			this.channelList.ColumnWidthChanging += new ColumnWidthChangingEventHandler(this.OnColumnWidthChanging2);
-			this.inlineEditor.KeyUp += new KeyEventHandler(this.OnInlineEditorKeyUp);
+			this.inlineEditor.SelectedIndexChanged += new EventHandler(this.OnInlineEditorKeyUp);
 			this.inlineEditor.LostFocus += new EventHandler(this.OnInlineEditorLostFocus);
 			this.inlineEditor.KeyPress += new KeyPressEventHandler(this.OnInlineEditorKeyPress);
-			this.inlineEditor.GotFocus += new EventHandler(this.OnFormEditorFocus);
+			this.systemTab.Click += new EventHandler(this.OnFormEditorFocus);
 			this.GridView.CellFormatting += new DataGridViewCellFormattingEventHandler(this.FormatRowStyle);
 			this.GridView.CellValidating += new DataGridViewCellValidatingEventHandler(this.ValidateCell);
 			this.moveRowsUpButton.Click += new EventHandler(this.MoveRowsUp);
@@ -9720,6 +9729,8 @@ namespace BoltConfig
 			this.changeIdButton.Click += new EventHandler(this.ChangeIdOfSelected);
 			this.openOneButton.Click += new EventHandler(this.OnBrowseFileOneClick);
 			this.confirmCheck.CheckedChanged += new EventHandler(this.UpdateOptionOneState);
+			this.saveSystemFileButton.Click += new EventHandler(this.OnSecondaryFileChanged);
+			this.exportSystemFileButton.Click += new EventHandler(this.OnPrimaryFileChanged);
 			this.selectAllCheckBox.CheckedChanged += new EventHandler(this.OnSelectAllCheckedChanged2);
 			this.channelGrid2.CellClick += new DataGridViewCellEventHandler(this.OnSelectionGridCellClick);
 			this.channelGrid2.CellMouseDown += new DataGridViewCellMouseEventHandler(this.OnSelectionGridMouseDown);
@@ -10161,6 +10172,7 @@ namespace BoltConfig
 		private ToolStripMenuItem fillReceiverListMenuItem;
 		private ToolStripMenuItem moveReceiversMenuItem;
 		private ToolStripMenuItem fillPocketReceiversMenuItem;
+		private ToolStripMenuItem logStressTestMenuItem;
 		private ToolStripMenuItem helpMenu;
 		private ToolStripMenuItem helpMenuItem;
 		private ToolStripMenuItem versionMenuItem;
@@ -11393,8 +11405,6 @@ namespace BoltConfig
 		private TextBox addressOutput;
 		private Label secondaryBoxCaption;
 		private TextBox secondaryBox;
-		private Label secondaryInputBoxCaption;
-		private TextBox secondaryInputBox;
 		private Label CodeBoxCaption;
 		private TextBox CodeBox;
 		private Label NameBoxCaption;
@@ -11404,6 +11414,8 @@ namespace BoltConfig
 		private GroupBox systemFileGroup;
 		private CheckBox confirmCheck;
 		private Button openOneButton;
+		private Button saveSystemFileButton;
+		private Button exportSystemFileButton;
 		private Label fileOneInfoLabelCaption;
 		private Label fileOneInfoLabel;
 		private Label newValueBoxCaption;
@@ -11581,10 +11593,11 @@ namespace BoltConfig
 		private bool formReady;
 		private bool hx;
 		private bool isBasicDevice;
-		private bool isStopped;
+		private bool isStopped = true;
 		private bool jl;
 		private bool jn;
-		private bool kc;
+		/// <summary>The cancel request of the firmware update under its other name (set by Start/Cancel update, read by UpdateDevices)</summary>
+		private bool kc { get { return cancelRequested; } set { cancelRequested = value; } }
 		private bool pyTabPending;
 		private System.Collections.Generic.List<string> channelNames;
 		private ListViewColumnSorter columnSorter2;
