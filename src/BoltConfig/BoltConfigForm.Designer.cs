@@ -3391,7 +3391,7 @@ namespace BoltConfig
 			this.FirstDetailLabel.Text = "Line 1";
 			this.FirstLevelTrackBar.LargeChange = 6;
 			this.FirstLevelTrackBar.Location = new Point(70, 60);
-			this.FirstLevelTrackBar.Maximum = 36;
+			this.FirstLevelTrackBar.Maximum = 0;
 			this.FirstLevelTrackBar.Minimum = -42;
 			this.FirstLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn0Trackbar";
 			this.FirstLevelTrackBar.Size = new Size(180, 45);
@@ -3411,7 +3411,7 @@ namespace BoltConfig
 			this.FourthDetailLabel.Text = "Line 2";
 			this.SecondLevelTrackBar.LargeChange = 6;
 			this.SecondLevelTrackBar.Location = new Point(70, 126);
-			this.SecondLevelTrackBar.Maximum = 36;
+			this.SecondLevelTrackBar.Maximum = 0;
 			this.SecondLevelTrackBar.Minimum = -42;
 			this.SecondLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn1Trackbar";
 			this.SecondLevelTrackBar.Size = new Size(180, 45);
@@ -3431,7 +3431,7 @@ namespace BoltConfig
 			this.FifthDetailLabel.Text = "Line 3";
 			this.ThirdLevelTrackBar.LargeChange = 6;
 			this.ThirdLevelTrackBar.Location = new Point(70, 192);
-			this.ThirdLevelTrackBar.Maximum = 36;
+			this.ThirdLevelTrackBar.Maximum = 0;
 			this.ThirdLevelTrackBar.Minimum = -42;
 			this.ThirdLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn2Trackbar";
 			this.ThirdLevelTrackBar.Size = new Size(180, 45);
@@ -3451,7 +3451,7 @@ namespace BoltConfig
 			this.SixthDetailLabel.Text = "Line 4";
 			this.FourthLevelTrackBar.LargeChange = 6;
 			this.FourthLevelTrackBar.Location = new Point(70, 258);
-			this.FourthLevelTrackBar.Maximum = 36;
+			this.FourthLevelTrackBar.Maximum = 0;
 			this.FourthLevelTrackBar.Minimum = -42;
 			this.FourthLevelTrackBar.Name = "trckAudioInChannelTrackbarAudioIn3Trackbar";
 			this.FourthLevelTrackBar.Size = new Size(180, 45);
@@ -3548,11 +3548,11 @@ namespace BoltConfig
 			this.ThirteenthDetailLabel.AutoSize = true;
 			this.ThirteenthDetailLabel.Location = new Point(70, 612);
 			this.ThirteenthDetailLabel.Name = "ThirteenthDetailLabel";
-			this.ThirteenthDetailLabel.Text = "-60 dB";
+			this.ThirteenthDetailLabel.Text = "-42 dB";
 			this.FourteenthDetailLabel.AutoSize = true;
 			this.FourteenthDetailLabel.Location = new Point(145, 612);
 			this.FourteenthDetailLabel.Name = "FourteenthDetailLabel";
-			this.FourteenthDetailLabel.Text = "-30 dB";
+			this.FourteenthDetailLabel.Text = "-21 dB";
 			this.FifteenthDetailLabel.AutoSize = true;
 			this.FifteenthDetailLabel.Location = new Point(225, 612);
 			this.FifteenthDetailLabel.Name = "FifteenthDetailLabel";
