@@ -120,8 +120,8 @@ namespace UniteDevice
             if (m.Version == 3) return HandleV3(m, data);
             bool write = m.Community == settings.WriteCommunity;
             if (!write && m.Community != settings.ReadCommunity) return null;
-            var r = Answer(m.Pdu, m.Version, write);
-            return r == null ? null : Ber.Seq(0x30, Ber.Int(m.Version), Ber.Oct(Ber.Latin1.GetBytes(m.Community)), Encode(r));
+            m.Pdu = Answer(m.Pdu, m.Version, write);
+            return m.Pdu == null ? null : m.Encode(null);
         }
 
         byte[] HandleV3(SnmpMessage m, byte[] data)
@@ -137,7 +137,7 @@ namespace UniteDevice
             var k = m.Level == 2 ? keys : auth;
             if (!m.Unprotect(data, k)) return Report(m, "6.0", auth);                                       // decryptionErrors
             var r = Answer(m.Pdu, 3, true);
-            return r == null ? null : EncodeV3(m, k, Encode(r));
+            return r == null ? null : EncodeV3(m, k, r);
         }
 
         byte[] Report(SnmpMessage m, string stat, UsmKeys k)
@@ -145,27 +145,13 @@ namespace UniteDevice
             if ((m.Flags & 4) == 0) return null;
             var r = new Pdu { Type = Pdu.Report, RequestId = m.Pdu != null ? m.Pdu.RequestId : m.MsgId };
             r.Vbs.Add(new SNMPObject(UsmStats + stat) { Value = (++reports).ToString(), ObjectType = SNMPObjectTypes.otCounter32 });
-            return EncodeV3(m, k, Encode(r));
+            return EncodeV3(m, k, r);
         }
 
-        /// <summary>A v3 message from this engine (SnmpMessage.Encode cannot carry the v2 exception values).</summary>
-        byte[] EncodeV3(SnmpMessage q, UsmKeys k, byte[] pdu)
-        {
-            int now = Now;
-            byte[] data = Ber.Seq(0x30, Ber.Oct(engineId), Ber.Oct(Encoding.UTF8.GetBytes(q.ContextName ?? "")), pdu), salt = new byte[0];
-            if (k.Priv > 0) data = Ber.Oct(Usm.Encrypt(k.Priv, k.PrivKey, Boots, now, data, out salt));
-            var usm = Ber.Seq(0x30, Ber.Oct(engineId), Ber.Int(Boots), Ber.Int(now), Ber.Oct(Encoding.UTF8.GetBytes(q.User ?? "")),
-                Ber.Oct(new byte[k.Auth > 0 ? Usm.MacLength(k.Auth) : 0]), Ber.Oct(salt));
-            byte flags = (byte)(k.Auth == 0 ? 0 : k.Priv == 0 ? 1 : 3);
-            var msg = Ber.Seq(0x30, Ber.Int(3), Ber.Seq(0x30, Ber.Int(q.MsgId), Ber.Int(65507), Ber.Oct(new[] { flags }), Ber.Int(3)), Ber.Oct(usm), data);
-            if (k.Auth > 0) Usm.Sign(k.Auth, k.AuthKey, msg, SnmpMessage.Parse(msg).AuthOff);
-            return msg;
-        }
-
-        static byte[] Vb(SNMPObject o) => Ber.Seq(0x30, Ber.Oid(o.Oid), (int)o.ObjectType >= 0x80 ? new byte[] { (byte)o.ObjectType, 0 } : Ber.Value(o));
-
-        static byte[] Encode(Pdu p) =>
-            Ber.Seq(p.Type, Ber.Int(p.RequestId), Ber.Int(p.ErrorStatus), Ber.Int(p.ErrorIndex), Ber.Seq(0x30, p.Vbs.Select(Vb).ToArray()));
+        /// <summary>A v3 message from this engine (not reportable) answering q.</summary>
+        byte[] EncodeV3(SnmpMessage q, UsmKeys k, Pdu pdu) =>
+            new SnmpMessage { Version = 3, MsgId = q.MsgId, EngineId = engineId, Boots = Boots, Time = Now, User = q.User,
+                ContextEngineId = engineId, ContextName = q.ContextName ?? "", Pdu = pdu }.Encode(k);
 
         static SNMPObject Missing(string oid, SNMPObjectTypes t) => new SNMPObject(oid) { ObjectType = t };
 
@@ -203,7 +189,7 @@ namespace UniteDevice
                         {
                             var o = Next(cur[i]) ?? Missing(cur[i], SNMPObjectTypes.otEndOfMibView);
                             more |= !o.IsException;
-                            size += Vb(o).Length;
+                            size += Ber.Seq(0x30, Ber.Oid(o.Oid), Ber.Value(o)).Length;
                             r.Vbs.Add(o);
                             cur[i] = o.Oid;
                         }

@@ -118,7 +118,7 @@ namespace nsoftware.IPWorksSNMP
                     case SNMPObjectTypes.otTimeTicks:
                     case SNMPObjectTypes.otUnsignedInteger32:
                     case SNMPObjectTypes.otCounter64: return UInt((int)o.ObjectType, ulong.Parse(t));
-                    default: return Null();
+                    default: return o.IsException ? Tlv((int)o.ObjectType, new byte[0]) : Null();   // v2 exceptions: noSuchObject...endOfMibView
                 }
             }
             catch (FormatException) { throw new IPWorksSNMPException(302, "Invalid value '" + o.Text + "' for " + o.TypeString + " object " + o.Oid + "."); }
