@@ -1,6 +1,6 @@
 // Stand-in for /n software IPWorks Mcast (nsoftware.IPWorks.Mcast): UDP multicast in own socket code.
 // Active binds LocalPort (SO_REUSEADDR from Config("ReuseAddress=TRUE")), MulticastGroup joins a group on
-// ReceiveInterface, DataToSendB / DataToSend send to RemoteHost:RemotePort through SendInterface with TimeToLive.
+// ReceiveInterface, DataToSendB sends to RemoteHost:RemotePort through SendInterface with TimeToLive.
 // DataIn and Error are raised through InvokeThrough, else on the thread that set Active = true.
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,6 @@ namespace nsoftware.IPWorks
         public string Datagram { get; internal set; }
         public byte[] DatagramB { get; internal set; }
         public string SourceAddress { get; internal set; }
-        public int SourcePort { get; internal set; }
     }
 
     public class McastErrorEventArgs : EventArgs
@@ -85,7 +84,6 @@ namespace nsoftware.IPWorks
         }
 
         public byte[] DataToSendB { set => Send(value ?? new byte[0]); }
-        public string DataToSend { set => Send(System.Text.Encoding.GetEncoding(28591).GetBytes(value ?? "")); }
 
         static IPAddress Address(string s)
         {
@@ -166,7 +164,7 @@ namespace nsoftware.IPWorks
             EventPump.Post(InvokeThrough, ctx, () => DataIn?.Invoke(this, new McastDataInEventArgs
             {
                 Datagram = System.Text.Encoding.GetEncoding(28591).GetString(data), DatagramB = data,
-                SourceAddress = from.Address.ToString(), SourcePort = from.Port
+                SourceAddress = from.Address.ToString()
             }));
 
         void Close()

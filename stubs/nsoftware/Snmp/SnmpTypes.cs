@@ -120,13 +120,10 @@ namespace nsoftware.IPWorksSNMP
     {
         /// <summary>The agent's engine ID, one char per byte (ISO-8859-1).</summary>
         public string EngineId { get; internal set; }
-        public int EngineBoots { get; internal set; }
-        public int EngineTime { get; internal set; }
         public string User { get; internal set; }
         /// <summary>0 noAuthNoPriv, 1 authNoPriv, 2 authPriv.</summary>
         public int SecurityLevel { get; internal set; }
         public string SourceAddress { get; internal set; }
-        public int SourcePort { get; internal set; }
     }
 
     public class SnmptrapmgrTrapEventArgs : EventArgs

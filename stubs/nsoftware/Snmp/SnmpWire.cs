@@ -151,7 +151,6 @@ namespace nsoftware.IPWorksSNMP
 
         public BerReader(byte[] buf, int off, int len) { b = buf; pos = off; end = off + len; }
         public bool More => pos < end;
-        public byte[] Buffer => b;
         public byte[] Content => b.Skip(Off).Take(Len).ToArray();
 
         public BerReader Next(int expect = -1)

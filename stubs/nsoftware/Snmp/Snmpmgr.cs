@@ -31,8 +31,6 @@ namespace nsoftware.IPWorksSNMP
         int nextId = 1;
 
         public string RemoteHost { get; set; } = "";
-        public int RemotePort { get; set; } = 161;
-        public string LocalHost { get; set; } = "";
         public int LocalPort { get; set; }
         public string Community { get; set; } = "public";
         public SnmpmgrSNMPVersions SNMPVersion { get; set; } = SnmpmgrSNMPVersions.snmpverV2c;
@@ -54,11 +52,11 @@ namespace nsoftware.IPWorksSNMP
         public event EventHandler<SnmpmgrDiscoveryRequestEventArgs> DiscoveryRequest;
         public event EventHandler<SnmpmgrDiscoveryResponseEventArgs> DiscoveryResponse;
 
-        /// <summary>Binds LocalHost:LocalPort (true) or closes the socket (false). Sending opens it on demand.</summary>
+        /// <summary>Binds LocalPort on any IPv4 address (true) or closes the socket (false). Sending opens it on demand.</summary>
         public bool Active
         {
             get => port != null;
-            set { if (value) Open(Net.Resolve(LocalHost).AddressFamily); else Close(); }
+            set { if (value) Open(AddressFamily.InterNetwork); else Close(); }
         }
 
         /// <summary>Closes the socket and forgets answers, errors and discovered engines; settings are kept.</summary>
@@ -135,7 +133,7 @@ namespace nsoftware.IPWorksSNMP
 
         IPEndPoint Remote()
         {
-            try { return new IPEndPoint(Net.Resolve(RemoteHost), RemotePort); }
+            try { return new IPEndPoint(Net.Resolve(RemoteHost), 161); }
             catch (SocketException e) { throw new IPWorksSNMPException(e.ErrorCode, "Cannot resolve " + RemoteHost + ": " + e.Message, e); }
         }
 
@@ -237,7 +235,7 @@ namespace nsoftware.IPWorksSNMP
         void Open(AddressFamily family)
         {
             Close();
-            var local = Net.Resolve(LocalHost, family);
+            var local = Net.Resolve("", family);   // any address of the family
             try { port = UdpPort.Open(local, LocalPort, false, null, Received, null); }
             catch (SocketException e) { throw new IPWorksSNMPException(e.ErrorCode, e.Message, e); }
             ctx = SynchronizationContext.Current;
@@ -296,8 +294,7 @@ namespace nsoftware.IPWorksSNMP
         void RaiseDiscovery(SnmpMessage r, IPEndPoint from) =>
             DiscoveryResponse?.Invoke(this, new SnmpmgrDiscoveryResponseEventArgs
             {
-                EngineId = Ber.Latin1.GetString(r.EngineId), EngineBoots = r.Boots, EngineTime = r.Time, User = r.User,
-                SecurityLevel = r.Level, SourceAddress = from.Address.ToString(), SourcePort = from.Port
+                EngineId = Ber.Latin1.GetString(r.EngineId), User = r.User, SecurityLevel = r.Level, SourceAddress = from.Address.ToString()
             });
 
         protected override void Dispose(bool disposing)

@@ -90,7 +90,7 @@ namespace nsoftware.IPWorksSSH
             {
                 using (var src = File.OpenRead(LocalFile))
                 using (var dst = c.Open(remote, FileMode.Create, FileAccess.Write))
-                    Copy(src, dst, src.Length, 0, remote);
+                    Copy(src, dst, src.Length);
                 return 0;
             });
         }
@@ -105,12 +105,12 @@ namespace nsoftware.IPWorksSSH
                 long size = c.GetAttributes(remote).Size;
                 using (var src = c.OpenRead(remote))
                 using (var dst = File.Create(LocalFile))
-                    Copy(src, dst, size, 1, remote);
+                    Copy(src, dst, size);
                 return 0;
             });
         }
 
-        void Copy(Stream src, Stream dst, long total, int direction, string remote)
+        void Copy(Stream src, Stream dst, long total)
         {
             var buf = new byte[32768];
             long done = 0;
@@ -118,11 +118,7 @@ namespace nsoftware.IPWorksSSH
             {
                 dst.Write(buf, 0, n);
                 done += n;
-                Transfer?.Invoke(this, new SftpTransferEventArgs
-                {
-                    Direction = direction, LocalFile = LocalFile, RemoteFile = remote, BytesTransferred = done,
-                    PercentDone = total > 0 ? (int)Math.Min(100, done * 100 / total) : 100
-                });
+                Transfer?.Invoke(this, new SftpTransferEventArgs { PercentDone = total > 0 ? (int)Math.Min(100, done * 100 / total) : 100 });
                 if (SynchronizationContext.Current is WindowsFormsSynchronizationContext) Application.DoEvents();
             }
         }

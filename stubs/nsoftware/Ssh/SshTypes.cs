@@ -36,11 +36,6 @@ namespace nsoftware.IPWorksSSH
 
     public class SftpTransferEventArgs : EventArgs
     {
-        /// <summary>0 = upload, 1 = download.</summary>
-        public int Direction { get; internal set; }
-        public string LocalFile { get; internal set; }
-        public string RemoteFile { get; internal set; }
-        public long BytesTransferred { get; internal set; }
         public int PercentDone { get; internal set; }
     }
 
