@@ -24,7 +24,7 @@ internal class NetworkHelper
 		this.Description = adapter.Description;
 		this.IPv4Address = "";
 		this.IPv6Address = "";
-		this.ScopeId = "";
+		this.esg = "";
 		IPAddress ipv6 = null;
 		foreach (UnicastIPAddressInformation unicast in adapter.GetIPProperties().UnicastAddresses)
 		{
@@ -41,7 +41,7 @@ internal class NetworkHelper
 		if (ipv6 != null)
 		{
 			this.IPv6Address = new IPAddress(ipv6.GetAddressBytes()).ToString();
-			this.ScopeId = ipv6.ScopeId.ToString();
+			this.esg = ipv6.ScopeId.ToString();
 		}
 		this.MacAddress = string.Join("-", adapter.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
 	}
@@ -51,8 +51,6 @@ internal class NetworkHelper
 	public string IPv4Address { get; private set; }
 	/// <summary>IPv6 address without the zone; a global address is preferred to a link-local one</summary>
 	public string IPv6Address { get; private set; }
-	/// <summary>Zone (scope id) of IPv6Address</summary>
-	public string ScopeId { get; private set; }
 	public string MacAddress { get; private set; }
 
 	public string esc
@@ -65,14 +63,12 @@ internal class NetworkHelper
 		get { return this.IPv6Address; }
 	}
 
-	public string esg
-	{
-		get { return this.ScopeId; }
-	}
+	/// <summary>Zone (scope id) of IPv6Address</summary>
+	public string esg { get; private set; }
 
-	private bool IsUp(bool unknownIsUp)
+	private static bool IsUp(NetworkInterface adapter, bool unknownIsUp)
 	{
-		OperationalStatus status = this.adapter.OperationalStatus;
+		OperationalStatus status = adapter.OperationalStatus;
 		return status == OperationalStatus.Up || (unknownIsUp && status == OperationalStatus.Unknown);
 	}
 
@@ -110,7 +106,7 @@ internal class NetworkHelper
 	public static bool IsAdapterUp(string adapterName, bool unknownIsUp)
 	{
 		NetworkHelper found = Find(adapterName);
-		return found != null && found.IsUp(unknownIsUp);
+		return found != null && IsUp(found.adapter, unknownIsUp);
 	}
 
 	#endregion
@@ -154,7 +150,7 @@ internal class NetworkHelper
 		{
 			return "The network adapter " + adapterName + " does not exist.";
 		}
-		if (!found.IsUp(unknownIsUp))
+		if (!IsUp(found.adapter, unknownIsUp))
 		{
 			return "The network adapter " + adapterName + " is down.";
 		}
@@ -222,23 +218,21 @@ internal class NetworkHelper
 	#region Addresses of this machine
 
 	/// <summary>
+	/// Addresses of the adapters that are up
+	/// </summary>
+	private static IEnumerable<IPAddress> GetAddressesUp(bool unknownIsUp)
+	{
+		return NetworkInterface.GetAllNetworkInterfaces()
+			.Where(n => IsUp(n, unknownIsUp))
+			.SelectMany(n => n.GetIPProperties().UnicastAddresses.Select(unicast => unicast.Address));
+	}
+
+	/// <summary>
 	/// Addresses of the adapters that are up (the IP pool)
 	/// </summary>
 	public static string[] GetLocalAddresses()
 	{
-		List<string> addresses = new List<string>();
-		foreach (NetworkInterface n in NetworkInterface.GetAllNetworkInterfaces())
-		{
-			if (!new NetworkHelper(n).IsUp(true))
-			{
-				continue;
-			}
-			foreach (UnicastIPAddressInformation unicast in n.GetIPProperties().UnicastAddresses)
-			{
-				addresses.Add(unicast.Address.ToString());
-			}
-		}
-		return addresses.ToArray();
+		return GetAddressesUp(true).Select(a => a.ToString()).ToArray();
 	}
 
 	/// <summary>
@@ -251,21 +245,7 @@ internal class NetworkHelper
 		{
 			return false;
 		}
-		foreach (NetworkInterface n in NetworkInterface.GetAllNetworkInterfaces())
-		{
-			if (!new NetworkHelper(n).IsUp(unknownIsUp))
-			{
-				continue;
-			}
-			foreach (UnicastIPAddressInformation unicast in n.GetIPProperties().UnicastAddresses)
-			{
-				if (unicast.Address.GetAddressBytes().SequenceEqual(address.GetAddressBytes()))
-				{
-					return true;
-				}
-			}
-		}
-		return false;
+		return GetAddressesUp(unknownIsUp).Any(a => a.GetAddressBytes().SequenceEqual(address.GetAddressBytes()));
 	}
 
 	public static bool IsValidAddress(string ip, bool unknownIsUp)
