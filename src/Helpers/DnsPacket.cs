@@ -8,15 +8,12 @@ using System.Text;
 /// </summary>
 internal static class DnsPacket
 {
-	/// <summary>Record types (RR TYPE values)</summary>
+	/// <summary>Record types (RR TYPE values): the PTR query and the address records of its answers</summary>
 	public enum DnsRecordType : ushort
 	{
 		A = 1,
 		PTR = 12,
-		TXT = 16,
-		AAAA = 28,
-		SRV = 33,
-		ANY = 255
+		AAAA = 28
 	}
 
 	private const ushort ClassIN = 1;
