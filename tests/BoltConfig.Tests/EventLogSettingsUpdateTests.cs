@@ -215,7 +215,7 @@ namespace BoltConfig.Tests
 				Assert.Contains("Release version: 1.7.0.0", info);
 				Assert.Contains("New update available!", info);
 				Assert.Equal(100, progress);
-				Assert.Equal(File.ReadAllBytes(package), File.ReadAllBytes(download));
+				Assert.True(File.ReadAllBytes(package).SequenceEqual(File.ReadAllBytes(download)));
 				Assert.Single(h.Boxes.Shown, box => box.StartsWith("Download Complete: Download complete.\r") && box.EndsWith(Path.GetFileName(package)));
 			}
 			File.Delete(download);
@@ -252,7 +252,7 @@ namespace BoltConfig.Tests
 					Assert.Equal(h.Get<TabPage>("browseTab"), h.Get<TabControl>("mainTabs").SelectedTab);
 					string package = h.Get<TextBox>("firmwarePathBox").Text;
 					Assert.EndsWith("UniteDrivers-12.zip", package);
-					Assert.Equal(File.ReadAllBytes(Path.Combine(Root, "stubs/update-site/www/unite/UniteDrivers-12.zip")), File.ReadAllBytes(package));
+					Assert.True(File.ReadAllBytes(Path.Combine(Root, "stubs/update-site/www/unite/UniteDrivers-12.zip")).SequenceEqual(File.ReadAllBytes(package)));
 					Assert.Equal(3, h.Boxes.Shown.Count(box => box.StartsWith("Download Complete:")));
 				}
 			}

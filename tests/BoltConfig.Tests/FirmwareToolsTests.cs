@@ -32,7 +32,7 @@ namespace BoltConfig.Tests
 					h.Get<Button>("akc").PerformClick();
 
 					Assert.Equal("Done", Row(h, "127.0.0.22").SubItems[3].Text);
-					Assert.Equal(File.ReadAllBytes(package), File.ReadAllBytes("/run/boltconfig-devices/multichannel/update/antenna/" + Path.GetFileName(package)));
+					Assert.True(File.ReadAllBytes(package).SequenceEqual(File.ReadAllBytes("/run/boltconfig-devices/multichannel/update/antenna/" + Path.GetFileName(package))));
 					Assert.Contains(h.Boxes.Shown, box => box.Contains("The firmware upload is finished"));
 
 					ChooseFile(h, "openFileDialog", unlicensed, "browseFirmwareButton");
@@ -109,11 +109,11 @@ namespace BoltConfig.Tests
 				{
 					ChooseFile(h, "ku", "\"" + first + "\" \"" + second + "\"", "mj");
 					Assert.Contains("SFTP: Upload completed", h.Boxes.Shown);
-					Assert.Equal(File.ReadAllBytes(first), File.ReadAllBytes(ChargerRoot + "/update/devices/" + Path.GetFileName(first)));
+					Assert.True(File.ReadAllBytes(first).SequenceEqual(File.ReadAllBytes(ChargerRoot + "/update/devices/" + Path.GetFileName(first))));
 
 					h.Get<TextBox>("aiy").Text = Path.GetFileName(second);
 					h.Get<Button>("aix").PerformClick();
-					Assert.Equal(File.ReadAllBytes(second), File.ReadAllBytes(downloaded));
+					Assert.True(File.ReadAllBytes(second).SequenceEqual(File.ReadAllBytes(downloaded)));
 				}
 				finally
 				{
