@@ -14,15 +14,14 @@ run() {
 		mono "$runner" "$out/BoltConfig.Tests.dll" -noshadow -parallel none -xml "$out/results.xml"
 }
 set +e
-run
-rc=$?
-# Mono 6.8 on this machine now and then dies in its own garbage collector; the runner then writes no results.
-# Such a run proves nothing either way, so it is run once more.
-if [ ! -f "$out/results.xml" ]; then
-	echo "The Mono runtime ended the test run without results (exit status $rc); running the tests once more."
+# Mono 6.8 (Debian, arm64) now and then dies in its own garbage collector; the runner then writes no results.
+# Such a run proves nothing either way, so it is run again, up to three runs in all.
+for attempt in 1 2 3; do
 	run
 	rc=$?
-fi
+	[ -f "$out/results.xml" ] && break
+	echo "The Mono runtime ended test run $attempt without results (exit status $rc)."
+done
 set -e
 [ -f "$out/results.xml" ] || { echo "0 passed, 0 failed (no results, exit status $rc)"; exit 1; }
 total=$(grep -o 'total="[0-9]*"' "$out/results.xml" | head -1 | tr -dc 0-9)
