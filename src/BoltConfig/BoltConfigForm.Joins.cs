@@ -211,6 +211,22 @@ namespace BoltConfig
 		/// </summary>
 		private void LoadMultichannelToForm(string downloadPath, MultichannelDevice device)
 		{
+			// The General page's header, as LoadConfigToForm fills it for a charger (defaultNameBox is the firmware Update's host)
+			channelTextBox.Text = device.Manufacturer;
+			onRadio.Checked = device.Model == ResourceStrings.LookupString(55287);
+			offRadio.Checked = !onRadio.Checked;
+			defaultNameBox.Text = device.SerialNumber;
+			portTextBox.Text = device.Version;
+			remarksTextBox.Text = device.Location;
+			statusTextBox.Text = device.Owner;
+			extraTextBox.Text = device.Notes;
+			uniqueTextBox.Text = device.Tag;
+			titleLabel.Text = device.Description;
+			nameLabel3.Text = device.Title;
+			// slots, units and slot firmware are a charger's only
+			slotLabel.Text = repeatLabel.Text = "";
+			primaryLabel.Text = secondaryLabel.Text = tertiaryLabel.Text = quaternaryLabel.Text = valueLabel.Text = "";
+
 			FilePathTextBox.Text = ((DeviceBase)device).Id;
 			if (device.Level < SourceComboBox.Items.Count)
 			{

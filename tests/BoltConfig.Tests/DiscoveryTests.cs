@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BoltConfig.Devices;
@@ -128,7 +129,8 @@ namespace BoltConfig.Tests
 
 		/// <summary>
 		/// Selecting the charger shows its pages with its values (slot count, units in its slots); selecting a unit of
-		/// its slots shows the unit's pages with the values read from it.
+		/// its slots shows the unit's pages with the values read from it; a base station selected after them shows its
+		/// own values on the General page, and its firmware Update sends the file to it.
 		/// </summary>
 		[Fact]
 		public void SelectedDeviceShowsItsValuesOnItsPages()
@@ -154,6 +156,23 @@ namespace BoltConfig.Tests
 				Assert.Equal("81%", h.Get<Label>("batteryLevelBox").Text);
 				Assert.Equal("50%", h.Get<ComboBox>("displayBrightnessBox").Text);
 				Assert.Empty(h.Boxes.Shown);
+
+				string file = Path.GetTempFileName();
+				File.WriteAllText(file, "antenna firmware");
+				h.Boxes.Answer = DialogResult.Yes;
+				foreach (string[] station in new[] { new[] { "127.0.0.22", "multichannel" }, new[] { "127.0.0.23", "stationary" } })
+				{
+					h.Get<ListView>("deviceList2").Items.Cast<ListViewItem>().Single(row => row.SubItems[2].Text == station[0]).Selected = true;
+					h.Pump(300);
+					Assert.Equal(station[0], h.Get<TextBox>("defaultNameBox").Text);
+					Assert.Equal("", h.Get<Label>("slotLabel").Text);
+					pages.SelectedTab = h.Get<TabPage>("multichannelFirmwareTab");
+					h.Get<TextBox>("multichannelFirmwarePath").Text = file;
+					h.Get<Button>("multiChUpdateButton").PerformClick();
+					Assert.Equal("antenna firmware", File.ReadAllText("/run/boltconfig-devices/" + station[1] + "/update/antenna/" + Path.GetFileName(file)));
+				}
+				File.Delete(file);
+				Assert.False(File.Exists("/run/boltconfig-devices/charger/update/antenna/" + Path.GetFileName(file)));
 			}
 		}
 
