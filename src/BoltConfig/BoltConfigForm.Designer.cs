@@ -1834,6 +1834,7 @@ namespace BoltConfig
 				this.selectionStatusLabel});
 			this.statusStrip.Location = new Point(0, 858);
 			this.statusStrip.Name = "statusStrip";
+			this.statusStrip.ShowItemToolTips = true;
 			this.statusStrip.Size = new Size(1264, 22);
 			this.chargerStatus.Name = "chargerStatus";
 			this.chargerStatus.Visible = false;

@@ -32,9 +32,23 @@ internal static class InputValidator
 		return true;
 	}
 
+	/// <summary>
+	/// A name (channel name, label, comment): letters, digits and spaces only, as the callers' messages say
+	/// </summary>
 	public static bool IsValidName(string name)
 	{
-		return IsValidText(name);
+		if (!IsValidText(name))
+		{
+			return false;
+		}
+		foreach (char c in name)
+		{
+			if (c != ' ' && !char.IsLetterOrDigit(c))
+			{
+				return false;
+			}
+		}
+		return true;
 	}
 
 	public static bool IsValidInput(string input)

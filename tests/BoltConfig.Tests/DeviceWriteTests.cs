@@ -74,6 +74,9 @@ namespace BoltConfig.Tests
 				ComboBox level = h.Get<ComboBox>("micLevelInternalBox");
 				int written = (level.SelectedIndex + 5) % level.Items.Count;
 				level.SelectedIndex = written;
+				CheckBox buttonLock = h.Get<CheckBox>("buttonLockCheckBox");
+				bool locked = !buttonLock.Checked;
+				buttonLock.Checked = locked;
 				Click(h, "saveTransmitterAddressButton");
 				Assert.Equal(new[] { "Info: Pocket transmitter configuration saved." }, h.Boxes.Shown);
 
@@ -81,6 +84,7 @@ namespace BoltConfig.Tests
 				Discover(h);
 				Select(h, DeviceTypeName.PocketTransmitter);
 				Assert.Equal(written, level.SelectedIndex);
+				Assert.Equal(locked, buttonLock.Checked);
 			}
 		}
 

@@ -47,7 +47,7 @@ namespace BoltConfig.Tests
 				}
 				h.Get<ListView>("channelList").Items[0].Checked = true;
 				h.Get<NumericUpDown>("IdNumeric").Value = 200;
-				Assert.Equal(new[] { "MC-1", "MC-2", "MC-3", "MC-4", "ST-1", "ST-2", "ST-3", "ST-4" },
+				Assert.Equal(new[] { "MC 1", "MC 2", "MC 3", "MC 4", "ST 1", "ST 2", "ST 3", "ST 4" },
 					h.Get<DataGridView>("GridView").Rows.Cast<DataGridViewRow>().Select(row => row.Cells[5].Value));
 
 				h.Get<CheckBox>("backupCheck").Checked = true;
