@@ -870,6 +870,7 @@ namespace BoltConfig
 			this.addButton = new Button();
 			this.removeButton = new Button();
 			this.clearButton = new Button();
+			this.hostAddressBox = new TextBox();
 			this.hostOptionsGroup = new GroupBox();
 			this.autoCheck = new CheckBox();
 			this.intervalPickerCaption = new Label();
@@ -6331,6 +6332,7 @@ namespace BoltConfig
 			this.discoveryTab.Controls.Add(this.addButton);
 			this.discoveryTab.Controls.Add(this.removeButton);
 			this.discoveryTab.Controls.Add(this.clearButton);
+			this.discoveryTab.Controls.Add(this.hostAddressBox);
 			this.discoveryTab.Controls.Add(this.hostOptionsGroup);
 			this.discoveryTab.Name = "discoveryTab";
 			this.discoveryTab.Text = "Hosts";
@@ -6372,6 +6374,9 @@ namespace BoltConfig
 			this.clearButton.Size = new Size(90, 23);
 			this.clearButton.Text = "Clear";
 			this.clearButton.UseVisualStyleBackColor = true;
+			this.hostAddressBox.Location = new Point(296, 519);
+			this.hostAddressBox.Name = "hostAddressBox";
+			this.hostAddressBox.Size = new Size(150, 20);
 			this.hostOptionsGroup.Controls.Add(this.autoCheck);
 			this.hostOptionsGroup.Controls.Add(this.intervalPickerCaption);
 			this.hostOptionsGroup.Controls.Add(this.intervalPicker);
@@ -9625,6 +9630,9 @@ namespace BoltConfig
 			this.startAutoRefreshButton.Click += new EventHandler(this.OnAutoStartClick);
 			this.amj.Click += new EventHandler(this.OnAutoStopClick);
 			this.debugCheck.CheckedChanged += new EventHandler(this.OnDebugOutputChanged);
+			this.addButton.Click += new EventHandler(this.OnAddHostClick);
+			this.removeButton.Click += new EventHandler(this.OnRemoveHostsClick);
+			this.clearButton.Click += new EventHandler(this.OnClearHostsClick);
 			this.deviceList.ColumnClick += new ColumnClickEventHandler(this.SortChannelsByColumn);
 			this.startButton.Click += new EventHandler(this.OnStartButtonClick);
 			this.stopButton.Click += new EventHandler(this.OnStopButtonClick);
@@ -9687,6 +9695,9 @@ namespace BoltConfig
 			this.SelectedDeviceList.ColumnClick += new ColumnClickEventHandler(this.SortUsersByColumn);
 			this.openTwoButton.Click += new EventHandler(this.OnBrowseFileTwoClick);
 			this.ManualEntryCheck.CheckedChanged += new EventHandler(this.UpdateOptionTwoState);
+			this.secondActionButton.Click += new EventHandler(this.OnWriteReceiverIdClick);
+			this.thirdActionButton.Click += new EventHandler(this.OnWriteReceiverKeysClick);
+			this.ApplyButton.Click += new EventHandler(this.OnApplyToCheckedReceiversClick);
 			this.ChannelList.ItemCheck += new ItemCheckEventHandler(this.SelectCheckedGridItem);
 			this.ChannelList.SelectedIndexChanged += new EventHandler(this.ShowSelectedChannelDetails);
 			this.ChannelList.ColumnClick += new ColumnClickEventHandler(this.SortAlarmsByColumn);
@@ -9697,6 +9708,7 @@ namespace BoltConfig
 			this.SixthColumnList.ItemChecked += new ItemCheckedEventHandler(this.ShowCheckedItemDetails);
 			this.SixthColumnList.SelectedIndexChanged += new EventHandler(this.EnsureSelectedItemChecked);
 			this.SixthColumnList.ColumnClick += new ColumnClickEventHandler(this.SortTagsByColumn);
+			this.SaveButton.Click += new EventHandler(this.OnSaveStationClick);
 			this.addMatrixChargersButton.Click += new EventHandler(this.MoveChargersToAvailable);
 			this.removeMatrixChargersButton.Click += new EventHandler(this.MoveAvailableToChargers);
 			this.addMatrixStationsButton.Click += new EventHandler(this.MoveMultichannelToSpare);
@@ -10939,6 +10951,7 @@ namespace BoltConfig
 		private Button addButton;
 		private Button removeButton;
 		private Button clearButton;
+		private TextBox hostAddressBox;
 		private GroupBox hostOptionsGroup;
 		private CheckBox autoCheck;
 		private Label intervalPickerCaption;

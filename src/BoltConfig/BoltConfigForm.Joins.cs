@@ -38,6 +38,38 @@ namespace BoltConfig
 			RefreshView(false);
 		}
 
+		/// <summary>
+		/// Add on the hosts page: the device address typed beside the buttons, handed on as discovery hands on a found host
+		/// </summary>
+		private void OnAddHostClick(object sender, EventArgs e)
+		{
+			AddDiscoveredHost(hostAddressBox.Text, DeviceType.Unknown);
+		}
+
+		/// <summary>
+		/// Remove on the hosts page: the hosts selected in its two lists leave the lists and the cache (RemoveHost)
+		/// </summary>
+		private void OnRemoveHostsClick(object sender, EventArgs e)
+		{
+			foreach (string xhost in deviceListView.SelectedItems.Cast<ListViewItem>().Concat(channelListView.SelectedItems.Cast<ListViewItem>()).Select(row => row.Name).Distinct().ToArray())
+			{
+				RemoveHost(xhost);
+			}
+			RefreshView(false);
+		}
+
+		/// <summary>
+		/// Clear on the hosts page: every host leaves the lists and the cache (RemoveHost)
+		/// </summary>
+		private void OnClearHostsClick(object sender, EventArgs e)
+		{
+			foreach (string xhost in knownHosts.Union(channelNames).ToArray())
+			{
+				RemoveHost(xhost);
+			}
+			RefreshView(false);
+		}
+
 		private void UpdateDeviceList_DiscoveryResponse(SnmpmgrDiscoveryResponseEventArgs e, DeviceType deviceType)
 		{
 			AddDiscoveredHost(e.SourceAddress, deviceType);
@@ -390,6 +422,104 @@ namespace BoltConfig
 				GridView.Rows.Add(new object[] { multichannel.Id, deviceId, multichannel.ownerName, block.ToString(), channel.ToString(), names[channel], block == 0 ? ResourceStrings.LookupString(9912) : "", "" });
 			}
 			return true;
+		}
+
+		#endregion
+
+		#region Receiver and channel pairing pages
+
+		/// <summary>
+		/// Receiver pairing page: the pairing values go to each pocket receiver in the chargers checked in its list through
+		/// the per-unit write of the Pairing page's "Apply to receivers", and into the cache as that page keeps them (not in
+		/// lock mode, as there). A value given as null is the unit's own (ID, name, on/off); an empty key or key check is not
+		/// written.
+		/// </summary>
+		private void WriteCheckedReceivers(string id, string name, string key, string keyCheck, ushort? enable)
+		{
+			if (lockButton.Checked)
+			{
+				return;
+			}
+			bool found = false;
+			bool success = true;
+			foreach (ListViewItem row in ItemList.CheckedItems)
+			{
+				Device charger;
+				if (row.SubItems.Count <= 2 || !deviceRegistry.TryGetCharger(row.SubItems[2].Text, out charger))
+				{
+					continue;
+				}
+				foreach (PocketReceiverDevice unit in charger.Entries.Values.OfType<PocketReceiverDevice>())
+				{
+					found = true;
+					string unitId = id ?? unit.Ordinals[0].ToString();
+					string unitName = name ?? unit.Labels[0];
+					ushort unitEnable = enable ?? unit.Checksum;
+					if (!WriteChargerSettingsAtIndex(row.SubItems[2].Text, ((DeviceBase)unit).Id, unitId, unitName, key, keyCheck, unitEnable))
+					{
+						success = false;
+						continue;
+					}
+					unit.Ordinals[0] = Convert.ToUInt16(unitId);
+					unit.Labels[0] = unitName;
+					if (key != "")
+						unit.Tag = key;
+					if (keyCheck != "")
+						unit.Version = Convert.ToUInt16(keyCheck);
+					unit.Checksum = unitEnable;
+				}
+			}
+			if (!found)
+			{
+				MessageBox.Show(ResourceStrings.LookupString(56986), ResourceStrings.LookupString(57004), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+			else if (success)
+			{
+				MessageBox.Show(ResourceStrings.LookupString(56819), ResourceStrings.LookupString(56704), MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
+		}
+
+		private void OnWriteReceiverIdClick(object sender, EventArgs e)
+		{
+			WriteCheckedReceivers(DeviceRecord.DecrementNumeric(ImportPathText.Text), null, "", "", null);
+		}
+
+		private void OnWriteReceiverKeysClick(object sender, EventArgs e)
+		{
+			WriteCheckedReceivers(null, null, ManualPrimaryText.Text, ManualSecondaryText.Text, null);
+		}
+
+		private void OnApplyToCheckedReceiversClick(object sender, EventArgs e)
+		{
+			WriteCheckedReceivers(DeviceRecord.DecrementNumeric(ImportPathText.Text), AddressText.Text, ManualPrimaryText.Text, ManualSecondaryText.Text, (ushort)(activeRadio.Checked ? 1 : 0));
+		}
+
+		/// <summary>
+		/// Save on the channel pairing page: the checked base station's details (system ID, key, key check) written to it
+		/// through SetDeviceConfig, whose values they are, and kept in the cache as its other callers keep them (not in lock
+		/// mode, as there)
+		/// </summary>
+		private void OnSaveStationClick(object sender, EventArgs e)
+		{
+			if (lockButton.Checked)
+			{
+				return;
+			}
+			foreach (ListViewItem row in SixthColumnList.CheckedItems.Cast<ListViewItem>().ToArray())
+			{
+				string address = row.SubItems[2].Text;
+				string id = MultichannelDevice.ParseIndex(CountUpDown.Text);
+				MultichannelDevice station;
+				if (SetDeviceConfig(address, id, SecondValueTextBox.Text, FirstValueTextBox.Text) && deviceRegistry.TryGetMultichannel(address, out station))
+				{
+					station.channelCount = Convert.ToUInt16(id);
+					station.selectedName = SecondValueTextBox.Text;
+					if (FirstValueTextBox.Text != "")
+						station.lastChannelIndex = Convert.ToUInt16(FirstValueTextBox.Text);
+					RefreshStationaryList();
+					MessageBox.Show(ResourceStrings.LookupString(10946), ResourceStrings.LookupString(11011), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				}
+			}
 		}
 
 		#endregion

@@ -218,5 +218,43 @@ namespace BoltConfig.Tests
 				Assert.Empty(h.Boxes.Shown);
 			}
 		}
+
+		/// <summary>
+		/// Hosts page: an address typed beside the buttons is added as discovery adds a found host (listed, read into the
+		/// cache); Remove takes the selected host off, Clear every host; an empty address gets the read's error.
+		/// </summary>
+		[Fact]
+		public void HostsPageAddsRemovesAndClearsHosts()
+		{
+			using (FormHarness h = new FormHarness())
+			{
+				ShowPage(h, "discoveryTab");
+				ListView hosts = h.Get<ListView>("deviceListView");
+				foreach (string host in new[] { "127.0.0.21", "127.0.0.22" })
+				{
+					h.Get<TextBox>("hostAddressBox").Text = host;
+					h.Get<Button>("addButton").PerformClick();
+				}
+				Assert.Equal(new[] { "127.0.0.21", "127.0.0.22" }, hosts.Items.Cast<ListViewItem>().Select(row => row.Text));
+				Assert.Equal(DeviceType.Multichannel, Cache(h)["127.0.0.22"].Kind);
+				Assert.Equal(7, h.Get<ListView>("deviceList2").Items.Count);
+
+				hosts.Items[1].Selected = true;
+				h.Get<Button>("removeButton").PerformClick();
+				Assert.Equal(new[] { "127.0.0.21" }, hosts.Items.Cast<ListViewItem>().Select(row => row.Text));
+				Assert.Equal(new[] { "127.0.0.21" }, Cache(h).Keys);
+				h.Get<Button>("clearButton").PerformClick();
+				Assert.Empty(hosts.Items);
+				Assert.Empty(h.Get<ListView>("channelListView").Items);
+				Assert.Empty(Cache(h).Keys);
+				Assert.Empty(h.Get<ListView>("deviceList2").Items);
+				Assert.Empty(h.Boxes.Shown);
+
+				h.Get<TextBox>("hostAddressBox").Text = "";
+				h.Get<Button>("addButton").PerformClick();
+				Assert.Equal(new[] { "Parsing Data Error: Error parsing SNMP response from host:  - Timeout: no answer from 0.0.0.0:161." }, h.Boxes.Shown);
+				Assert.Empty(Cache(h).Keys);
+			}
+		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using nsoftware.IPWorksSNMP;
 using Xunit;
 
 namespace BoltConfig.Tests
@@ -17,6 +18,21 @@ namespace BoltConfig.Tests
 		{
 			h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>(page);
 			h.Pump(200);
+		}
+
+		/// <summary>The values a stand-in device holds</summary>
+		private static string[] Held(string device, string prefix, params string[] oids)
+		{
+			using (Snmpmgr snmp = new Snmpmgr { RemoteHost = device, Community = "public", Timeout = 5 })
+			{
+				return oids.Select<string, string>(oid =>
+				{
+					snmp.Objects.Clear();
+					snmp.Objects.Add(new SNMPObject(prefix + oid));
+					snmp.SendGetRequest();
+					return snmp.Objects[0].Value;
+				}).ToArray();
+			}
 		}
 
 		private static string TempFile(string extension)
@@ -113,6 +129,54 @@ namespace BoltConfig.Tests
 				Assert.True(dialogs.Done);
 			}
 			File.Delete(file);
+		}
+
+		/// <summary>
+		/// Receiver pairing page, the charger checked: Write ID, Write keys and Apply to checked reach the pairing objects of
+		/// its pocket receiver (slot 2), an empty group ID gets the program's answer; Channel pairing page: Save writes the
+		/// checked base station's ID, key and key check to it, and its row shows the ID.
+		/// </summary>
+		[Fact]
+		public void ReceiverAndChannelPairingButtonsWriteTheCheckedDevices()
+		{
+			string[] receiver = { "3.2", "9.2", "10.2", "11.2.1", "12.2.1" };
+			using (FormHarness h = new FormHarness())
+			{
+				ShowPage(h, "ns");
+				h.Get<Button>("amk").PerformClick();
+				Assert.True(h.PumpUntil(() => h.Get<ListView>("ItemList").Items.Count == 1 && h.Get<ListView>("SixthColumnList").Items.Count == 2, 15000));
+				ShowPage(h, "rxPairingTab");
+				h.Get<ListView>("ItemList").Items[0].Checked = true;
+				h.Get<Button>("secondActionButton").PerformClick();
+				Assert.Equal(new[] { "Warning: Not a valid whole number: ", "Set Request Table: Error setting Charger Table Information: " }, h.Boxes.Shown);
+				h.Boxes.Shown.Clear();
+
+				h.Get<TextBox>("ImportPathText").Text = "5";
+				h.Get<Button>("secondActionButton").PerformClick();
+				Assert.Equal("4", Held("127.0.0.21", "1.3.6.1.4.1.4991.2.12.17.1.", "12.2.1")[0]);
+				h.Get<TextBox>("ManualPrimaryText").Text = "stagekey1";
+				h.Get<TextBox>("ManualSecondaryText").Text = "4711";
+				h.Get<Button>("thirdActionButton").PerformClick();
+				Assert.Equal(new[] { "stagekey1", "4711", "4" }, Held("127.0.0.21", "1.3.6.1.4.1.4991.2.12.17.1.", "9.2", "10.2", "12.2.1"));
+				h.Get<TextBox>("ImportPathText").Text = "7";
+				h.Get<TextBox>("AddressText").Text = "Stage";
+				h.Get<RadioButton>("InactiveRadio").Checked = true;
+				h.Get<Button>("ApplyButton").PerformClick();
+				Assert.Equal(new[] { "0", "stagekey1", "4711", "Stage", "6" }, Held("127.0.0.21", "1.3.6.1.4.1.4991.2.12.17.1.", receiver));
+				Assert.Equal(Enumerable.Repeat("Information: Receivers updated.", 3), h.Boxes.Shown);
+
+				ShowPage(h, "channelPairingTab");
+				ListView stations = h.Get<ListView>("SixthColumnList");
+				h.Get<ListView>("ChannelList").Items[0].Checked = true;
+				stations.Items.Cast<ListViewItem>().Single(row => row.SubItems[2].Text == "127.0.0.22").Checked = true;
+				h.Get<NumericUpDown>("CountUpDown").Value = 9;
+				h.Get<TextBox>("SecondValueTextBox").Text = "stationkey1";
+				h.Get<TextBox>("FirstValueTextBox").Text = "321";
+				h.Get<Button>("SaveButton").PerformClick();
+				Assert.Equal(new[] { "8", "stationkey1", "321" }, Held("127.0.0.22", "1.3.6.1.4.1.4991.9.4.3.", "1.0", "2.0", "3.0"));
+				Assert.Equal("9", stations.Items.Cast<ListViewItem>().Single(row => row.SubItems[2].Text == "127.0.0.22").SubItems[5].Text);
+				Assert.Equal("Pair: " + ResourceStrings.LookupString(10946), h.Boxes.Shown.Last());
+			}
 		}
 
 		/// <summary>
