@@ -110,9 +110,7 @@ internal static class OidNames
 		AddColumns(table, "UNITE-MIB", e + ".9.3", 2, "integer", "dtvRfOut", "dtvChannelOut", "dtvFdPllChannel1", "dtvFdPllChannel2");
 		AddColumns(table, "UNITE-MIB", e + ".9.4.1.1", 1, "integer", "inputVolume", "inputMute", "inputCrossPoint");
 		AddColumns(table, "UNITE-MIB", e + ".9.4.2.1", 1, "integer", "outputVolume", "outputMute", "outputCrossPoint");
-		AddColumns(table, "UNITE-MIB", e + ".9.4.3", 1, "integer", "duckingMode");
-		AddColumns(table, "UNITE-MIB", e + ".9.4.3", 2, "octet string", "duckingTimeConstant");
-		AddColumns(table, "UNITE-MIB", e + ".9.4.3", 3, "integer", "duckingMaintainTime", "syncDifference");
+		AddColumns(table, "UNITE-MIB", e + ".9.4.3", 4, "integer", "syncDifference");
 
 		// branches of the enterprise tree
 		Add(table, "UNITE-MIB", e + ".1", "uniteNode", "");

@@ -18,7 +18,7 @@ namespace BoltConfig.Tests
 		/// Finds the stand-in devices as a user does (broadcast GET of the discovery page), which reads each of them
 		/// (again) into the device cache, and shows the device list
 		/// </summary>
-		private static void Discover(FormHarness h)
+		internal static void Discover(FormHarness h)
 		{
 			DeviceRegistry cache = h.Get<DeviceRegistry>("deviceRegistry");
 			string[] hosts = { Charger, Multichannel, Stationary };
@@ -33,7 +33,7 @@ namespace BoltConfig.Tests
 		}
 
 		/// <summary>Selects the device of the given type in the device list, which shows its pages</summary>
-		private static void Select(FormHarness h, string typeName)
+		internal static void Select(FormHarness h, string typeName)
 		{
 			ListView devices = h.Get<ListView>("deviceList2");
 			devices.SelectedItems.Clear();

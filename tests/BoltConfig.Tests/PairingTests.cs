@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BoltConfig.Devices;
 using Xunit;
 
 namespace BoltConfig.Tests
@@ -27,7 +28,8 @@ namespace BoltConfig.Tests
 		/// <summary>
 		/// Broadcast GET finds the stand-ins; on the system page both base stations are checked (their channels fill the
 		/// grid) and the charger; the write with a protected backup reaches all three devices, every value read back
-		/// matches, and the backup loads back into the pairing-file fields with the keys written.
+		/// matches, and the backup loads back into the pairing-file fields with the keys written. Read again, the pages
+		/// show what was written; so they do after Change ID of selected.
 		/// </summary>
 		[Fact]
 		public void PairingWriteReachesBaseStationsAndChargerAndVerifies()
@@ -49,6 +51,8 @@ namespace BoltConfig.Tests
 				h.Get<NumericUpDown>("IdNumeric").Value = 200;
 				Assert.Equal(new[] { "MC-1", "MC-2", "MC-3", "MC-4", "ST-1", "ST-2", "ST-3", "ST-4" },
 					h.Get<DataGridView>("GridView").Rows.Cast<DataGridViewRow>().Select(row => row.Cells[5].Value));
+				h.Get<DataGridView>("GridView").Rows[1].Cells[5].Value = "Desk";
+				h.Get<ListView>("channelList").Items[0].SubItems[4].Text = "Hall";
 
 				h.Get<CheckBox>("backupCheck").Checked = true;
 				dialogs.Password("backup-pw");
@@ -67,6 +71,30 @@ namespace BoltConfig.Tests
 				h.Get<CheckBox>("confirmCheck").Checked = true;
 				h.Pump(200);
 				Assert.Equal(new[] { "200", key, keyCheck }, new[] { "newValueBox", "primaryBox", "buf" }.Select(box => h.Get<TextBox>(box).Text));
+
+				DeviceWriteTests.Discover(h);
+				ShowPage(h, "systemTab");
+				ListView stations = h.Get<ListView>("sourceList");
+				Assert.Equal(new[] { new[] { "Single", "200", "Mesh Node" }, new[] { "", "200", "Mesh Node" } },
+					stations.Items.Cast<ListViewItem>().Select(row => new[] { row.SubItems[4].Text, row.SubItems[5].Text, row.SubItems[7].Text }));
+				Assert.Equal(new[] { "Hall ", "200" }, new[] { 4, 5 }.Select(cell => h.Get<ListView>("channelList").Items[0].SubItems[cell].Text));
+				foreach (ListViewItem station in stations.Items)
+				{
+					station.Checked = true;
+				}
+				Assert.Equal(new[] { "MC-1 ", "Desk ", "MC-3 ", "MC-4 ", "ST-1 ", "ST-2 ", "ST-3 ", "ST-4 " },
+					h.Get<DataGridView>("GridView").Rows.Cast<DataGridViewRow>().Select(row => row.Cells[5].Value));
+
+				h.Boxes.Shown.Clear();
+				h.Get<NumericUpDown>("IdNumeric").Value = 201;
+				h.Get<Button>("changeIdButton").PerformClick();
+				Assert.Equal(new[] { "Pair: " + ResourceStrings.LookupString(10846), "Pair: " + ResourceStrings.LookupString(10703) }, h.Boxes.Shown);
+				keyCheck = h.Get<TextBox>("secondaryBox").Text;
+				DeviceWriteTests.Discover(h);
+				DeviceWriteTests.Select(h, DeviceTypeName.Multichannel);
+				Assert.Equal(new[] { "201", keyCheck }, new[] { "arg", "levelTextBox" }.Select(box => h.Get<TextBox>(box).Text));
+				ShowPage(h, "systemTab");
+				Assert.All(stations.Items.Cast<ListViewItem>(), row => Assert.Equal("201", row.SubItems[5].Text));
 			}
 			File.Delete(backup);
 		}
