@@ -208,6 +208,32 @@ namespace BoltConfig.Tests
 		}
 
 		/// <summary>
+		/// Channel matrix page: the channels of a base station moved to the write list load into the grid; a changed
+		/// channel name is written to the station, one with other characters than letters, digits and spaces is refused
+		/// </summary>
+		[Fact]
+		public void ChannelMatrixWritesChannelNamesAndRefusesOtherCharacters()
+		{
+			using (FormHarness h = new FormHarness())
+			{
+				DeviceWriteTests.Discover(h);
+				ShowPage(h, "matrixPage");
+				h.Get<ListView>("multichannelListView").Items.Cast<ListViewItem>().Single(row => row.SubItems[1].Text == "127.0.0.22").Selected = true;
+				h.Get<Button>("addMatrixStationsButton").PerformClick();
+				h.Get<Button>("loadMatrixButton").PerformClick();
+				DataGridView grid = h.Get<DataGridView>("channelGrid");
+				grid.Rows[1].Cells[5].Value = "Desk";
+				h.Get<Button>("writeMatrixButton").PerformClick();
+				Assert.Equal("Desk", Held("127.0.0.22", "1.3.6.1.4.1.4991.4.20.12.1.3.", "1.2")[0].TrimEnd());
+
+				grid.Rows[1].Cells[5].Value = "A#1";
+				h.Get<Button>("writeMatrixButton").PerformClick();
+				Assert.EndsWith("It must only contain letters, digits and spaces: A#1", h.Boxes.Shown.Last());
+				Assert.Equal("Desk", Held("127.0.0.22", "1.3.6.1.4.1.4991.4.20.12.1.3.", "1.2")[0].TrimEnd());
+			}
+		}
+
+		/// <summary>
 		/// File menu: the transmitter settings saved as an XML profile load back into the transmitter page after its
 		/// values were changed; saved again, the profile is the same file.
 		/// </summary>
