@@ -1942,8 +1942,8 @@ namespace BoltConfig
 			this.deviceSlotColumn.Width = 60;
 			this.deviceUnitIdColumn.Text = "Slot";
 			this.deviceUnitIdColumn.Width = 45;
-			this.deviceFirmwareColumn.Text = "Firmware";
-			this.deviceFirmwareColumn.Width = 80;
+			this.deviceFirmwareColumn.Text = "Firmware / model";
+			this.deviceFirmwareColumn.Width = 110;
 			this.deviceSerialColumn.Text = "Title";
 			this.deviceSerialColumn.Width = 100;
 			this.deviceGroupColumn.Tag = "DynamicColumn";

@@ -102,8 +102,7 @@ namespace BoltConfig
 		/// <summary>
 		/// The device list outside lock mode (RefreshDeviceList fills it with demo rows in lock mode): the devices of the
 		/// cache and the units in the chargers' slots, of the type chosen in the type filter (all for its first entry), in
-		/// the columns ShowSelectedDevice reads (the layout of RefreshDeviceList3: the slot where the slot writes take the
-		/// unit number from; no firmware for a base station, whose description is none); the status bar counts them
+		/// the columns ShowSelectedDevice reads (the layout of RefreshDeviceList3); the status bar counts them
 		/// </summary>
 		private void ShowCachedDevices()
 		{
@@ -117,7 +116,7 @@ namespace BoltConfig
 			foreach (string xhost in deviceRegistry.Keys)
 			{
 				ExtendedDevice device = deviceRegistry[xhost];
-				AddDeviceRow(selectedType, device.GetDeviceTypeName(), device.Id, xhost, "", "", device.Title);
+				AddDeviceRow(selectedType, device.GetDeviceTypeName(), device.Id, xhost, "", device.Description, device.Title);
 				if (device.Kind == DeviceType.Charger)
 				{
 					foreach (DeviceRecord record in ((Device)device).Entries.Values)
