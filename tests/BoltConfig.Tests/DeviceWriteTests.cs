@@ -77,14 +77,20 @@ namespace BoltConfig.Tests
 				CheckBox buttonLock = h.Get<CheckBox>("buttonLockCheckBox");
 				bool locked = !buttonLock.Checked;
 				buttonLock.Checked = locked;
+				CheckBox echoCanceller = h.Get<CheckBox>("inputAutoEchoCancellerCheckBox");
+				bool cancelling = !echoCanceller.Checked;
+				echoCanceller.Checked = cancelling;
+				string name = PairingTests.Held(Charger, "1.3.6.1.4.1.4991.3.20.1.1.", "17.1")[0];
 				Click(h, "saveTransmitterAddressButton");
 				Assert.Equal(new[] { "Info: Pocket transmitter configuration saved." }, h.Boxes.Shown);
+				Assert.Equal(name, PairingTests.Held(Charger, "1.3.6.1.4.1.4991.3.20.1.1.", "17.1")[0]);
 
 				level.SelectedIndex = -1;
 				Discover(h);
 				Select(h, DeviceTypeName.PocketTransmitter);
 				Assert.Equal(written, level.SelectedIndex);
 				Assert.Equal(locked, buttonLock.Checked);
+				Assert.Equal(cancelling, echoCanceller.Checked);
 			}
 		}
 

@@ -67,7 +67,7 @@ namespace BoltConfig.Tests
 				Assert.Equal(new[] { DeviceType.PocketTransmitter, DeviceType.PocketReceiver, DeviceType.Handheld, DeviceType.MicrophoneUnit, DeviceType.Boundary },
 					((global::Device)cache["127.0.0.21"]).Entries.Values.Select(unit => unit.Kind).ToArray());
 				Assert.Equal(8, h.Get<ListView>("deviceList2").Items.Count);
-				Assert.Equal("127.0.0.21 -TX", Row(h, "Pocket TX 1").SubItems[2].Text);
+				Assert.Equal("127.0.0.21 -TX", Row(h, "PT-0011").SubItems[2].Text);
 				Assert.Equal(new[] { "Charger: 1", "Multichannel: 1", "Stationary: 1", "Transmitter: 1", "Receiver: 1", "Handheld: 1", "Mic Unit:1", "Boundary: 1" }, Counts(h));
 				Assert.Equal(8, h.Get<ListView>("deviceList").Items.Count);
 
@@ -149,10 +149,10 @@ namespace BoltConfig.Tests
 				Assert.Equal("8", h.Get<Label>("slotLabel").Text);
 				Assert.Equal("5", h.Get<Label>("repeatLabel").Text);
 
-				Row(h, "Pocket TX 1").Selected = true;
+				Row(h, "PT-0011").Selected = true;
 				h.Pump(300);
 				Assert.Contains(h.Get<TabPage>("TransmitterTab"), pages.TabPages.Cast<TabPage>());
-				Assert.Equal("Pocket TX 1", h.Get<Label>("firstValueLabel").Text);
+				Assert.Equal("PT-0011", h.Get<Label>("firstValueLabel").Text);
 				Assert.Equal("81%", h.Get<Label>("batteryLevelBox").Text);
 				Assert.Equal("50%", h.Get<ComboBox>("displayBrightnessBox").Text);
 				Assert.Empty(h.Boxes.Shown);

@@ -22,7 +22,7 @@ namespace BoltConfig.Tests
 		}
 
 		/// <summary>The values a stand-in device holds</summary>
-		private static string[] Held(string device, string prefix, params string[] oids)
+		internal static string[] Held(string device, string prefix, params string[] oids)
 		{
 			using (Snmpmgr snmp = new Snmpmgr { RemoteHost = device, Community = "public", Timeout = 5 })
 			{
@@ -43,7 +43,8 @@ namespace BoltConfig.Tests
 
 		/// <summary>
 		/// Broadcast GET finds the stand-ins; on the system page both base stations are checked (their channels fill the
-		/// grid) and the charger; the write with a protected backup reaches all three devices, every value read back
+		/// grid) and the charger; Write base stations, right after that read, writes the first station's key as read to
+		/// both stations; the write with a protected backup reaches all three devices, every value read back
 		/// matches, and the backup loads back into the pairing-file fields with the keys written. Read again, the pages
 		/// show what was written; so they do after Change ID of selected.
 		/// </summary>
@@ -67,6 +68,12 @@ namespace BoltConfig.Tests
 				h.Get<NumericUpDown>("IdNumeric").Value = 200;
 				Assert.Equal(new[] { "MC 1", "MC 2", "MC 3", "MC 4", "ST 1", "ST 2", "ST 3", "ST 4" },
 					h.Get<DataGridView>("GridView").Rows.Cast<DataGridViewRow>().Select(row => row.Cells[5].Value));
+				string stationKey = Held("127.0.0.22", "1.3.6.1.4.1.4991.4.10.", "12.0")[0];
+				h.Boxes.Answer = DialogResult.Yes;
+				h.Get<Button>("saveButton").PerformClick();
+				Assert.Equal(new[] { "Save: " + ResourceStrings.LookupString(9622), "Save: " + ResourceStrings.LookupString(9262) }, h.Boxes.Shown);
+				Assert.Equal(new[] { stationKey, stationKey }, new[] { "127.0.0.22", "127.0.0.23" }.Select(station => Held(station, "1.3.6.1.4.1.4991.4.10.", "12.0")[0]));
+				h.Boxes.Shown.Clear();
 				h.Get<DataGridView>("GridView").Rows[1].Cells[5].Value = "Desk";
 				h.Get<ListView>("channelList").Items[0].SubItems[4].Text = "Hall";
 

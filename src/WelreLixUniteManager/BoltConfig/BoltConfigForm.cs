@@ -721,7 +721,7 @@ namespace BoltConfig
                 {
                     PollDevice(xhost, snmpManager.Objects);
                 }
-                else ProbeDevice(xhost, snmpManager.Objects);
+                else PollDevice(xhost, snmpManager.Objects);
 
                 Cursor.Current = Cursors.Default;
 
