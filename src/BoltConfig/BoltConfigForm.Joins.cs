@@ -206,11 +206,13 @@ namespace BoltConfig
 		#region Detail tabs
 
 		/// <summary>
-		/// Takes all pages off a tab control; the callers put back the pages of the selected device
+		/// Takes all pages off a tab control; the callers put back the pages of the selected device. The multichannel
+		/// page's pairing boxes, which only a multichannel fills (a stationary shows the same page), start empty.
 		/// </summary>
 		private void ClearDetailTabs(TabControl tabs)
 		{
 			tabs.TabPages.Clear();
+			secondNameBox.Text = secondFourthBox.Text = secondValueBox.Text = combinedCodeBox.Text = "";
 		}
 
 		/// <summary>
