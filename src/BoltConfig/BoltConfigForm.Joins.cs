@@ -39,10 +39,16 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Add on the hosts page: the device address typed beside the buttons, handed on as discovery hands on a found host
+		/// Add on the hosts page: the device address typed beside the buttons, handed on as discovery hands on a found host;
+		/// an empty or malformed one gets the program's host check and message (as WalkDevice) and is not listed
 		/// </summary>
 		private void OnAddHostClick(object sender, EventArgs e)
 		{
+			if (!NetworkHelper.ValidateHostname(hostAddressBox.Text, true))
+			{
+				MessageBox.Show("Enter valid host name.\r\n" + hostAddressBox.Text, "Invalid host", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
 			AddDiscoveredHost(hostAddressBox.Text, DeviceType.Unknown);
 		}
 

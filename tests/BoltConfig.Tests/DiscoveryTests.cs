@@ -240,7 +240,8 @@ namespace BoltConfig.Tests
 
 		/// <summary>
 		/// Hosts page: an address typed beside the buttons is added as discovery adds a found host (listed, read into the
-		/// cache); Remove takes the selected host off, Clear every host; an empty address gets the read's error.
+		/// cache); Remove takes the selected host off, Clear every host; an empty address gets the program's host message and
+		/// is not listed.
 		/// </summary>
 		[Fact]
 		public void HostsPageAddsRemovesAndClearsHosts()
@@ -271,7 +272,9 @@ namespace BoltConfig.Tests
 
 				h.Get<TextBox>("hostAddressBox").Text = "";
 				h.Get<Button>("addButton").PerformClick();
-				Assert.Equal(new[] { "Parsing Data Error: Error parsing SNMP response from host:  - Timeout: no answer from 0.0.0.0:161." }, h.Boxes.Shown);
+				Assert.Equal(new[] { "Invalid host: Enter valid host name.\r\n" }, h.Boxes.Shown);
+				Assert.Empty(hosts.Items);
+				Assert.Empty(h.Get<ListView>("channelListView").Items);
 				Assert.Empty(Cache(h).Keys);
 			}
 		}
