@@ -53,12 +53,12 @@ internal static class AppUtils
 
 	public static bool IsValidName(string name)
 	{
-		return InputValidator.IsValidText(name);
+		return InputValidator.IsPrintableText(name);
 	}
 
 	public static bool IsValidText(string text)
 	{
-		return InputValidator.IsValidText(text);
+		return InputValidator.IsPrintableText(text);
 	}
 
 	/// <summary>

@@ -37,7 +37,7 @@ internal static class CryptoHelper
 		}
 		else
 		{
-			valid = key == "" || key.Length >= 8 && key.Length <= 63 && InputValidator.IsValidText(key);
+			valid = key == "" || key.Length >= 8 && key.Length <= 63 && InputValidator.IsPrintableText(key);
 		}
 		if (!valid)
 		{

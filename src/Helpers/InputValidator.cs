@@ -14,9 +14,20 @@ internal static class InputValidator
 	#region Text checks
 
 	/// <summary>
-	/// A text a device can store: printable ASCII characters only (letters, digits, punctuation, spaces)
+	/// A unit's or channel's label, as its callers' message says: not empty (the label writes pad a name to 5 with
+	/// blanks before the check, so an empty name comes as blanks; "" is a label the device keeps unnamed, as
+	/// WriteDeviceConfig writes a blank one, and passes), at most the 5 characters a label holds (WriteChannelValue,
+	/// WriteDeviceConfig), printable characters only
 	/// </summary>
 	public static bool IsValidText(string text)
+	{
+		return IsPrintableText(text) && (text == "" || text.Trim() != "") && text.Length <= 5;
+	}
+
+	/// <summary>
+	/// A text a device can store: printable ASCII characters only (letters, digits, punctuation, spaces)
+	/// </summary>
+	public static bool IsPrintableText(string text)
 	{
 		if (text == null)
 		{
@@ -37,7 +48,7 @@ internal static class InputValidator
 	/// </summary>
 	public static bool IsValidName(string name)
 	{
-		if (!IsValidText(name))
+		if (!IsPrintableText(name))
 		{
 			return false;
 		}
@@ -53,17 +64,17 @@ internal static class InputValidator
 
 	public static bool IsValidInput(string input)
 	{
-		return IsValidText(input);
+		return IsPrintableText(input);
 	}
 
 	public static bool IsValid(string value)
 	{
-		return IsValidText(value);
+		return IsPrintableText(value);
 	}
 
 	public static bool IsValidSerial(string serial)
 	{
-		return IsValidText(serial);
+		return IsPrintableText(serial);
 	}
 
 	/// <summary>
