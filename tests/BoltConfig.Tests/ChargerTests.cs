@@ -107,7 +107,7 @@ namespace BoltConfig.Tests
 				Assert.False(h.Get<Timer>("refreshTimer").Enabled);
 				string[] logLines = File.ReadAllLines(scanLog);
 				Assert.Equal(6, logLines.Length);
-				Assert.Contains(",Handheld,74," + Charger + ",", logLines[2]);
+				Assert.Contains(",Handheld,HH-0013," + Charger + ",", logLines[2]);
 
 				h.Get<CheckBox>("autoCheck2").Checked = false;
 				h.Get<TextBox>("intervalTextBox").Text = "1";
