@@ -867,6 +867,7 @@ namespace BoltConfig
 			this.deviceHostColumn = new ColumnHeader();
 			this.channelListView = new ListView();
 			this.channelHostColumn = new ColumnHeader();
+			this.channelHostAddressColumn = new ColumnHeader();
 			this.addButton = new Button();
 			this.removeButton = new Button();
 			this.clearButton = new Button();
@@ -6319,13 +6320,13 @@ namespace BoltConfig
 			this.networkIdColumn.Width = 130;
 			this.networkAddressColumn.Text = "Address";
 			this.networkAddressColumn.Width = 120;
-			this.danteChannelsColumn.Text = "Dante Channels";
+			this.danteChannelsColumn.Text = "Slot (charger)";
 			this.danteChannelsColumn.Width = 110;
-			this.danteInterfaceColumn.Text = "Dante Interface";
+			this.danteInterfaceColumn.Text = "Battery level %";
 			this.danteInterfaceColumn.Width = 110;
-			this.networkStatusColumn.Text = "Status";
+			this.networkStatusColumn.Text = "Battery health";
 			this.networkStatusColumn.Width = 100;
-			this.networkCountColumn.Text = "Count";
+			this.networkCountColumn.Text = "State";
 			this.networkCountColumn.Width = 60;
 			// page discoveryTab (Hosts)
 			this.discoveryTab.Controls.Add(this.deviceListView);
@@ -6350,7 +6351,8 @@ namespace BoltConfig
 			this.deviceHostColumn.Text = "Device address";
 			this.deviceHostColumn.Width = 260;
 			this.channelListView.Columns.AddRange(new ColumnHeader[] {
-				this.channelHostColumn});
+				this.channelHostColumn,
+				this.channelHostAddressColumn});
 			this.channelListView.FullRowSelect = true;
 			this.channelListView.HideSelection = false;
 			this.channelListView.Location = new Point(320, 8);
@@ -6358,8 +6360,10 @@ namespace BoltConfig
 			this.channelListView.Size = new Size(300, 500);
 			this.channelListView.UseCompatibleStateImageBehavior = false;
 			this.channelListView.View = View.Details;
-			this.channelHostColumn.Text = "Charger address";
-			this.channelHostColumn.Width = 260;
+			this.channelHostColumn.Text = "Device Type";
+			this.channelHostColumn.Width = 120;
+			this.channelHostAddressColumn.Text = "Address";
+			this.channelHostAddressColumn.Width = 140;
 			this.addButton.Location = new Point(8, 518);
 			this.addButton.Name = "addButton";
 			this.addButton.Size = new Size(90, 23);
@@ -7174,15 +7178,15 @@ namespace BoltConfig
 			this.TertiaryColumnList.Size = new Size(560, 560);
 			this.TertiaryColumnList.UseCompatibleStateImageBehavior = false;
 			this.TertiaryColumnList.View = View.Details;
-			this.settingsTypeColumn.Text = "Device Type";
+			this.settingsTypeColumn.Text = "State";
 			this.settingsTypeColumn.Width = 100;
-			this.settingsNameColumn.Text = "Name";
+			this.settingsNameColumn.Text = "Label";
 			this.settingsNameColumn.Width = 120;
-			this.settingsSerialColumn.Text = "Serial Number";
+			this.settingsSerialColumn.Text = "ID";
 			this.settingsSerialColumn.Width = 110;
 			this.settingsAddressColumn.Text = "Address";
 			this.settingsAddressColumn.Width = 110;
-			this.settingsFirmwareColumn.Text = "Firmware";
+			this.settingsFirmwareColumn.Text = "Title";
 			this.settingsFirmwareColumn.Width = 90;
 			this.selectAllCheck.Location = new Point(8, 10);
 			this.selectAllCheck.Name = "selectAllCheck";
@@ -7524,8 +7528,8 @@ namespace BoltConfig
 			this.ReceiverList.View = View.Details;
 			this.receiverNameColumn.Text = "Name";
 			this.receiverNameColumn.Width = 120;
-			this.receiverSignalColumn.Text = "Signal";
-			this.receiverSignalColumn.Width = 80;
+			this.receiverSignalColumn.Text = "Charger address";
+			this.receiverSignalColumn.Width = 110;
 			this.ReceiverSelection.Columns.AddRange(new ColumnHeader[] {
 				this.selectedReceiverNameColumn,
 				this.selectedReceiverSignalColumn});
@@ -8138,20 +8142,20 @@ namespace BoltConfig
 			this.SixthColumnList.Size = new Size(615, 300);
 			this.SixthColumnList.UseCompatibleStateImageBehavior = false;
 			this.SixthColumnList.View = View.Details;
-			this.pocketTypeColumn.Text = "Device Type";
+			this.pocketTypeColumn.Text = "Label";
 			this.pocketTypeColumn.Width = 100;
 			this.pocketNameColumn.Text = "Name";
 			this.pocketNameColumn.Width = 110;
-			this.pocketZoneColumn.Text = "Zone";
+			this.pocketZoneColumn.Text = "Host";
 			this.pocketZoneColumn.Width = 100;
-			this.pocketModelColumn.Text = "Model";
+			this.pocketModelColumn.Text = "Title";
 			this.pocketModelColumn.Width = 90;
-			this.pocketIdColumn.Text = "ID";
-			this.pocketIdColumn.Width = 60;
-			this.pocketChannelColumn.Text = "Channel";
-			this.pocketChannelColumn.Width = 60;
-			this.pocketStatusColumn.Text = "Status";
-			this.pocketStatusColumn.Width = 70;
+			this.pocketIdColumn.Text = "Solo";
+			this.pocketIdColumn.Width = 50;
+			this.pocketChannelColumn.Text = "System ID";
+			this.pocketChannelColumn.Width = 70;
+			this.pocketStatusColumn.Text = "Group code";
+			this.pocketStatusColumn.Width = 80;
 			this.stationDetailsGroup.Controls.Add(this.commentBox2Caption);
 			this.stationDetailsGroup.Controls.Add(this.commentBox2);
 			this.stationDetailsGroup.Controls.Add(this.enabledCheck);
@@ -8931,20 +8935,20 @@ namespace BoltConfig
 			this.SecondaryColumnList.SmallImageList = this.deviceIcons;
 			this.SecondaryColumnList.UseCompatibleStateImageBehavior = false;
 			this.SecondaryColumnList.View = View.Details;
-			this.firmwareTypeColumn.Text = "Device Type";
+			this.firmwareTypeColumn.Text = "Type / state";
 			this.firmwareTypeColumn.Width = 130;
 			this.firmwareNameColumn.Text = "Name";
 			this.firmwareNameColumn.Width = 150;
-			this.firmwareZoneColumn.Text = "Zone";
+			this.firmwareZoneColumn.Text = "Host";
 			this.firmwareZoneColumn.Width = 130;
 			this.firmwareProgressColumn.Tag = "DynamicColumn";
 			this.firmwareProgressColumn.Text = "Progress";
 			this.firmwareProgressColumn.Width = 90;
-			this.leadColumnHeader.Text = "Level";
+			this.leadColumnHeader.Text = "Slot";
 			this.leadColumnHeader.Width = 0;
-			this.firmwareCodeColumn.Text = "Code";
+			this.firmwareCodeColumn.Text = "Firmware / model";
 			this.firmwareCodeColumn.Width = 120;
-			this.firmwareTitleColumn.Text = "Firmware";
+			this.firmwareTitleColumn.Text = "Title";
 			this.firmwareTitleColumn.Width = 150;
 			this.bar.Tag = "DynamicColumn";
 			this.bar.Text = "Subsystem versions";
@@ -10949,6 +10953,7 @@ namespace BoltConfig
 		private ColumnHeader deviceHostColumn;
 		private ListView channelListView;
 		private ColumnHeader channelHostColumn;
+		private ColumnHeader channelHostAddressColumn;
 		private Button addButton;
 		private Button removeButton;
 		private Button clearButton;
