@@ -39,10 +39,16 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Add on the hosts page: the device address typed beside the buttons, handed on as discovery hands on a found host
+		/// Add on the hosts page: the device address typed beside the buttons, handed on as discovery hands on a found host;
+		/// an empty or malformed one gets the program's host check and message (as WalkDevice) and is not listed
 		/// </summary>
 		private void OnAddHostClick(object sender, EventArgs e)
 		{
+			if (!NetworkHelper.ValidateHostname(hostAddressBox.Text, true))
+			{
+				MessageBox.Show("Enter valid host name.\r\n" + hostAddressBox.Text, "Invalid host", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
 			AddDiscoveredHost(hostAddressBox.Text, DeviceType.Unknown);
 		}
 
@@ -206,11 +212,13 @@ namespace BoltConfig
 		#region Detail tabs
 
 		/// <summary>
-		/// Takes all pages off a tab control; the callers put back the pages of the selected device
+		/// Takes all pages off a tab control; the callers put back the pages of the selected device. The multichannel
+		/// page's pairing boxes, which only a multichannel fills (a stationary shows the same page), start empty.
 		/// </summary>
 		private void ClearDetailTabs(TabControl tabs)
 		{
 			tabs.TabPages.Clear();
+			secondNameBox.Text = secondFourthBox.Text = secondValueBox.Text = combinedCodeBox.Text = "";
 		}
 
 		/// <summary>
