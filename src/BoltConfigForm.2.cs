@@ -669,12 +669,12 @@ namespace BoltConfig
 				Code4Box.Text="";
 				for(int i=0; i<8;i++)
 				{
-					if(station.Matrix[i,0].Label==station.ownerName)
+					if(station.Matrix[i,0].Group==station.ownerName)
 					{
-						Code1Box.Text=station.Matrix[i,0].Group.TrimEnd();
-						Code2Box.Text=station.Matrix[i,1].Group.TrimEnd();
-						Code3Box.Text=station.Matrix[i,2].Group.TrimEnd();
-						Code4Box.Text=station.Matrix[i,3].Group.TrimEnd();
+						Code1Box.Text=station.Matrix[i,0].Label.TrimEnd();
+						Code2Box.Text=station.Matrix[i,1].Label.TrimEnd();
+						Code3Box.Text=station.Matrix[i,2].Label.TrimEnd();
+						Code4Box.Text=station.Matrix[i,3].Label.TrimEnd();
 					}
 				}
 				CountUpDown.Text=station.ChannelCount.ToString();

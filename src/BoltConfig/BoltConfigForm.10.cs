@@ -255,7 +255,7 @@ namespace BoltConfig
                 {
                     for (ushort iSubCh = 1; iSubCh <= iPortCount; iSubCh++)
                     {
-                        if (device.Matrix[iFreqPage - 1, iSubCh - 1].Label == device.ownerName && iNameIndex < 4)
+                        if (device.Matrix[iFreqPage - 1, iSubCh - 1].Group == device.ownerName && iNameIndex < 4)
                         {
                             snmpManager.Objects.Add(new IPWorksSNMP.SNMPObject
                             {

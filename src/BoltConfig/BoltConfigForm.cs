@@ -218,15 +218,15 @@ namespace BoltConfig
                         {
                             for (int x = 0; x < 4; x++)
                             {
-                                if (multi.Matrix[w, x].Label == multi.ownerName)
+                                if (multi.Matrix[w, x].Group == multi.ownerName)
                                 {
                                     if (combinedCodeBox.Text == "")
                                     {
-                                        combinedCodeBox.Text = multi.Matrix[w, x].Group;
+                                        combinedCodeBox.Text = multi.Matrix[w, x].Label;
                                     }
                                     else
                                     {
-                                        combinedCodeBox.Text = combinedCodeBox.Text + StringTable.LookupString(48192) + multi.Matrix[w, x].Group;
+                                        combinedCodeBox.Text = combinedCodeBox.Text + StringTable.LookupString(48192) + multi.Matrix[w, x].Label;
                                     }
                                 }
                             }

@@ -128,6 +128,7 @@ namespace BoltConfig.Tests
 			{
 				Discover(h);
 				Select(h, DeviceTypeName.Multichannel);
+				Assert.Equal("MC 1, MC 2, MC 3, MC 4", h.Get<TextBox>("combinedCodeBox").Text);
 				TextBox name = h.Get<TextBox>("FilePathTextBox");
 				CheckBox compress = h.Get<CheckBox>("CompressCheckBox");
 				string readName = name.Text;
