@@ -102,7 +102,7 @@ namespace BoltConfig.Tests
 				h.Pump(300);
 				ListView slots = h.Get<ListView>("PrimaryColumnList");
 				Assert.Equal(new[] { "Pocket Xmtr", "Pocket Rcvr", "Handheld", "Mic Unit", "Boundary" }, slots.Items.Cast<ListViewItem>().Select(i => i.Text));
-				Assert.Equal(new[] { "transmitter.png", "1", "3" }, new[] { slots.Items[0].ImageKey, slots.Items[0].SubItems[3].Text, slots.Items[2].SubItems[3].Text });
+				Assert.Equal(new[] { "transmitter.png", "1", "3", "43 %" }, new[] { slots.Items[0].ImageKey, slots.Items[0].SubItems[3].Text, slots.Items[2].SubItems[3].Text, slots.Items[2].SubItems[5].Text });
 				Assert.Equal("5", h.Get<TextBox>("resultCountTextBox").Text);
 				Assert.False(h.Get<Timer>("refreshTimer").Enabled);
 				string[] logLines = File.ReadAllLines(scanLog);
