@@ -19,7 +19,7 @@ namespace BoltConfig
 
 		/// <summary>
 		/// A device found by mDNS, a broadcast GET or SNMPv3 discovery: enters the host lists (the reverse of
-		/// RemoveHost) and reads the device into the cache.
+		/// RemoveHost) and reads the device into the cache; the hosts list then shows the type the read found.
 		/// </summary>
 		private void AddDiscoveredHost(string xhost, DeviceType type)
 		{
@@ -35,6 +35,11 @@ namespace BoltConfig
 			}
 			ShowListTooltip();
 			ReadDeviceOids(xhost, DeviceWalkOid);
+			ExtendedDevice found;
+			if (deviceRegistry.TryGetDevice(xhost, out found) && found != null)
+			{
+				channelListView.Items[xhost].Text = found.Kind.ToString();
+			}
 			RefreshView(false);
 		}
 
@@ -153,7 +158,8 @@ namespace BoltConfig
 
 		/// <summary>
 		/// The list of the discovery page (PopulateDeviceList fills it with demo rows in lock mode): the devices of the
-		/// cache and the units in the chargers' slots, with the address and slot that BuildDeviceMenu reads
+		/// cache and the units in the chargers' slots, with the address and slot that BuildDeviceMenu reads, and a unit's
+		/// battery level and health as the unit pages show them and its state as the slot scan shows it
 		/// </summary>
 		private void ShowFoundDevices()
 		{
@@ -177,6 +183,9 @@ namespace BoltConfig
 						row.SubItems.Add(record.Id);
 						row.SubItems.Add(xhost);
 						row.SubItems.Add(record.Level.ToString());
+						row.SubItems.Add(record.Threshold.ToString() + "%");
+						row.SubItems.Add(DeviceRecord.FormatCount(record.Span));
+						row.SubItems.Add(record.Notes);
 					}
 				}
 			}

@@ -257,6 +257,7 @@ namespace BoltConfig.Tests
 				}
 				Assert.Equal(new[] { "127.0.0.21", "127.0.0.22" }, hosts.Items.Cast<ListViewItem>().Select(row => row.Text));
 				Assert.Equal(DeviceType.Multichannel, Cache(h)["127.0.0.22"].Kind);
+				Assert.Equal(new[] { "Charger", "Multichannel" }, h.Get<ListView>("channelListView").Items.Cast<ListViewItem>().Select(row => row.Text));
 				Assert.Equal(7, h.Get<ListView>("deviceList2").Items.Count);
 
 				hosts.Items[1].Selected = true;
