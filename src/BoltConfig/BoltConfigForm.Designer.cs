@@ -3659,7 +3659,7 @@ namespace BoltConfig
 			this.UnitIdLabelCaption.AutoSize = true;
 			this.UnitIdLabelCaption.Location = new Point(10, 69);
 			this.UnitIdLabelCaption.Name = "UnitIdLabelCaption";
-			this.UnitIdLabelCaption.Text = "Unit ID:";
+			this.UnitIdLabelCaption.Text = "Slot:";
 			this.UnitIdLabel.BorderStyle = BorderStyle.FixedSingle;
 			this.UnitIdLabel.Location = new Point(90, 66);
 			this.UnitIdLabel.Name = "UnitIdLabel";
@@ -6137,7 +6137,7 @@ namespace BoltConfig
 			this.microphoneUnitIdLabelCaption.AutoSize = true;
 			this.microphoneUnitIdLabelCaption.Location = new Point(10, 96);
 			this.microphoneUnitIdLabelCaption.Name = "microphoneUnitIdLabelCaption";
-			this.microphoneUnitIdLabelCaption.Text = "Unit ID:";
+			this.microphoneUnitIdLabelCaption.Text = "Slot:";
 			this.microphoneUnitIdLabel.BorderStyle = BorderStyle.FixedSingle;
 			this.microphoneUnitIdLabel.Location = new Point(110, 93);
 			this.microphoneUnitIdLabel.Name = "microphoneUnitIdLabel";
@@ -6171,7 +6171,7 @@ namespace BoltConfig
 			this.boundaryUnitIdLabelCaption.AutoSize = true;
 			this.boundaryUnitIdLabelCaption.Location = new Point(10, 69);
 			this.boundaryUnitIdLabelCaption.Name = "boundaryUnitIdLabelCaption";
-			this.boundaryUnitIdLabelCaption.Text = "Unit ID:";
+			this.boundaryUnitIdLabelCaption.Text = "Slot:";
 			this.boundaryUnitIdLabel.BorderStyle = BorderStyle.FixedSingle;
 			this.boundaryUnitIdLabel.Location = new Point(110, 66);
 			this.boundaryUnitIdLabel.Name = "boundaryUnitIdLabel";
@@ -7467,7 +7467,7 @@ namespace BoltConfig
 			this.availableListView2.View = View.Details;
 			this.available2NameColumn.Text = "Name";
 			this.available2NameColumn.Width = 120;
-			this.available2SerialColumn.Text = "Serial Number";
+			this.available2SerialColumn.Text = "Address";
 			this.available2SerialColumn.Width = 120;
 			this.moveToChosenButton.Location = new Point(295, 70);
 			this.moveToChosenButton.Name = "moveToChosenButton";
@@ -7491,7 +7491,7 @@ namespace BoltConfig
 			this.chosenListView.View = View.Details;
 			this.chosenNameColumn.Text = "Name";
 			this.chosenNameColumn.Width = 120;
-			this.chosenSerialColumn.Text = "Serial Number";
+			this.chosenSerialColumn.Text = "Address";
 			this.chosenSerialColumn.Width = 120;
 			// page pairingTab (Pairing)
 			this.pairingTab.Controls.Add(this.receiverPairingGroup);
@@ -7542,7 +7542,7 @@ namespace BoltConfig
 			this.ReceiverSelection.View = View.Details;
 			this.selectedReceiverNameColumn.Text = "Name";
 			this.selectedReceiverNameColumn.Width = 120;
-			this.selectedReceiverSignalColumn.Text = "Signal";
+			this.selectedReceiverSignalColumn.Text = "Charger address";
 			this.selectedReceiverSignalColumn.Width = 80;
 			this.IdBoxCaption.AutoSize = true;
 			this.IdBoxCaption.Location = new Point(12, 275);
@@ -7607,7 +7607,7 @@ namespace BoltConfig
 			this.TransmitterList.View = View.Details;
 			this.transmitterNameColumn.Text = "Name";
 			this.transmitterNameColumn.Width = 160;
-			this.transmitterIdColumn.Text = "ID";
+			this.transmitterIdColumn.Text = "Charger address";
 			this.transmitterIdColumn.Width = 120;
 			this.selectedNameTextBoxCaption.AutoSize = true;
 			this.selectedNameTextBoxCaption.Location = new Point(12, 275);
@@ -7666,7 +7666,7 @@ namespace BoltConfig
 			this.ChargerList.View = View.Details;
 			this.chargerNameColumn.Text = "Name";
 			this.chargerNameColumn.Width = 120;
-			this.chargerSerialColumn.Text = "Serial Number";
+			this.chargerSerialColumn.Text = "Address";
 			this.chargerSerialColumn.Width = 110;
 			this.addChargersButton.Location = new Point(272, 160);
 			this.addChargersButton.Name = "addChargersButton";
@@ -7690,7 +7690,7 @@ namespace BoltConfig
 			this.ChargerSelection.View = View.Details;
 			this.selectedChargerNameColumn.Text = "Name";
 			this.selectedChargerNameColumn.Width = 120;
-			this.selectedChargerSerialColumn.Text = "Serial Number";
+			this.selectedChargerSerialColumn.Text = "Address";
 			this.selectedChargerSerialColumn.Width = 110;
 			this.SelectionIdBoxCaption.AutoSize = true;
 			this.SelectionIdBoxCaption.Location = new Point(12, 438);
@@ -7758,7 +7758,7 @@ namespace BoltConfig
 			this.ItemList.Size = new Size(610, 330);
 			this.ItemList.UseCompatibleStateImageBehavior = false;
 			this.ItemList.View = View.Details;
-			this.itemTypeColumn.Text = "Device Type";
+			this.itemTypeColumn.Text = "Device label";
 			this.itemTypeColumn.Width = 100;
 			this.itemNameColumn.Text = "Name";
 			this.itemNameColumn.Width = 110;
@@ -8030,7 +8030,7 @@ namespace BoltConfig
 			this.ChannelList.Size = new Size(610, 300);
 			this.ChannelList.UseCompatibleStateImageBehavior = false;
 			this.ChannelList.View = View.Details;
-			this.channelTypeColumn.Text = "Device Type";
+			this.channelTypeColumn.Text = "Device label";
 			this.channelTypeColumn.Width = 100;
 			this.channelNameColumn.Text = "Name";
 			this.channelNameColumn.Width = 110;
@@ -8577,7 +8577,7 @@ namespace BoltConfig
 			this.channelList.Size = new Size(615, 230);
 			this.channelList.UseCompatibleStateImageBehavior = false;
 			this.channelList.View = View.Details;
-			this.channelListTypeColumn.Text = "Device Type";
+			this.channelListTypeColumn.Text = "Device label";
 			this.channelListTypeColumn.Width = 90;
 			this.channelListNameColumn.Text = "Name";
 			this.channelListNameColumn.Width = 90;
