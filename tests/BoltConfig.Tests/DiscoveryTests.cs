@@ -80,15 +80,16 @@ namespace BoltConfig.Tests
 			}
 		}
 
-		/// <summary>SNMPv3 discovery: the engines the code knows by their ID (charger, stationary) are read and listed</summary>
+		/// <summary>SNMPv3 discovery: the engines the code knows by their ID (charger, multichannel, stationary) are read and listed</summary>
 		[Fact]
 		public void SnmpV3DiscoveryReadsTheKnownEngines()
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "alz", 2);
+				Discover(h, "alz", 3);
 
 				Assert.Equal(DeviceType.Charger, Cache(h)["127.0.0.21"].Kind);
+				Assert.Equal(DeviceType.Multichannel, Cache(h)["127.0.0.22"].Kind);
 				Assert.Equal(DeviceType.Stationary, Cache(h)["127.0.0.23"].Kind);
 				Assert.Equal("Stationary", Row(h, "ST-0001").Text);
 				Assert.Empty(h.Boxes.Shown);

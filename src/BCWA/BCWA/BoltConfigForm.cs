@@ -21,7 +21,7 @@ namespace BoltConfig
 					if (Globals.SNMPAuthenticationProtocol > 0)
 						e.SecurityLevel = 1;
 
-					if (Globals.SNMPAuthenticationProtocol > 0)
+					if (Globals.SNMPEncryptionAlgorithm > 0)
 						e.SecurityLevel = 2;
 				}
 			}
@@ -255,7 +255,6 @@ namespace BoltConfig
 					if (e.SecurityLevel == 0 && e.User == "" && e.EngineId.Length == 27)
 					{
 						deviceType = DeviceType.Unknown;
-						if (e.EngineId.Substring(15, 7) == "0088004")
 						{
 							string engineId = e.EngineId.Substring(15, 8);
 							switch (engineId)
