@@ -120,6 +120,10 @@ namespace BoltConfig
                 else
                 {
                     ok = CryptoHelper.TryCreateSessionKey(IdNumeric.Text, out primary, out secondary);
+                    if (!ok)
+                    {
+                        return;
+                    }
                 }
                 addressOutput.Text = primary;
                 secondaryBox.Text = secondary;
@@ -212,7 +216,7 @@ namespace BoltConfig
                     ushort solo = 0;
                     if (gridRow.Cells.Count > 6)
                     {
-                        if (gridRow.Cells[6].Value.ToString() == "")
+                        if (Convert.ToString(gridRow.Cells[6].Value) == "")
                         {
                             solo = 0;
                         }
@@ -222,7 +226,7 @@ namespace BoltConfig
                         }
                     }
 
-                    ok &= WriteDeviceConfig(deviceName, labels, groups, solo, mode, index, address, secondaryValue);
+                    ok = WriteDeviceConfig(deviceName, labels, groups, solo, mode, index, address, secondaryValue);
                     if (!ok)
                     {
                         MessageBox.Show(StringTable.LookupString(24077) + deviceName, warningTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
