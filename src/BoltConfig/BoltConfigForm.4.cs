@@ -148,8 +148,9 @@ namespace BoltConfig
 					for( int item = 0; item < receiverFooterList.Items.Count; item++ ) {
 						if( receiverFooterList.Items[ item ].SubItems.Count > 1 ) {
 							serial = receiverFooterList.Items[ item ].SubItems[ 1 ].Text;
-							success = success & WriteKeyedTable( serial, channelNames, channelValues );
-							if( !success ) {
+							bool written = WriteKeyedTable( serial, channelNames, channelValues );
+							success = success & written;
+							if( !written ) {
 								MessageBox.Show( ResourceStrings.LookupString( 961 ) + serial, ResourceStrings.LookupString( 7257 ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
 							}
 							else {
