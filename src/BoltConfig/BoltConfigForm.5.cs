@@ -102,6 +102,11 @@ namespace BoltConfig
 
                 var newId = MultichannelDevice.ParseIndex(IdNumeric.Text);
                 var success = CryptoHelper.TryCreateSessionKey(IdNumeric.Text, out var newAddress, out var newSecondary);
+                if (!success)
+                {
+                    return;
+                }
+
                 addressOutput.Text = newAddress;
                 secondaryBox.Text = newSecondary;
                 var address = addressOutput.Text;
@@ -180,8 +185,8 @@ namespace BoltConfig
                         var flag = (ushort) 0;
                         if (GridView.Rows[row].Cells.Count > 6)
                         {
-                            if (GridView.Rows[row]
-                                    .Cells[6].Value.ToString() == "")
+                            if (Convert.ToString(GridView.Rows[row]
+                                    .Cells[6].Value) == "")
                             {
                                 flag = 0;
                             }
@@ -191,7 +196,7 @@ namespace BoltConfig
                             }
                         }
 
-                        success &= WriteDeviceConfig(deviceId, labels, settings, flag, mode, newId,
+                        success = WriteDeviceConfig(deviceId, labels, settings, flag, mode, newId,
                             address, secondary);
                         if (!success)
                         {
@@ -420,8 +425,9 @@ namespace BoltConfig
                         deviceId = GridView.Rows[row].Cells[1].Value.ToString();
                     }
 
-                    success &= SetDeviceConfig(deviceId, newId, address, secondary);
-                    if (!success)
+                    var written = SetDeviceConfig(deviceId, newId, address, secondary);
+                    success &= written;
+                    if (!written)
                     {
                         Cursor.Current = Cursors.Default;
                         Application.UseWaitCursor = false;
@@ -431,7 +437,7 @@ namespace BoltConfig
                             MessageBoxIcon.Warning);
                     }
 
-                    if (success && deviceRegistry.TryGetMultichannel(deviceId, out var target))
+                    if (written && deviceRegistry.TryGetMultichannel(deviceId, out var target))
                     {
                         target.channelCount = Convert.ToUInt16(newId);
                         target.selectedName = address;
@@ -550,8 +556,9 @@ namespace BoltConfig
                         deviceId = GridView.Rows[row].Cells[1].Value.ToString();
                     }
 
-                    success &= SetDeviceConfig(deviceId, newId, address, secondary);
-                    if (!success)
+                    var written = SetDeviceConfig(deviceId, newId, address, secondary);
+                    success &= written;
+                    if (!written)
                     {
                         Cursor.Current = Cursors.Default;
                         Application.UseWaitCursor = false;
@@ -561,7 +568,7 @@ namespace BoltConfig
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
 
-                    if (success && deviceRegistry.TryGetMultichannel(deviceId, out var target))
+                    if (written && deviceRegistry.TryGetMultichannel(deviceId, out var target))
                     {
                         target.channelCount = Convert.ToUInt16(newId);
                         target.selectedName = address;
