@@ -117,7 +117,7 @@ namespace BoltConfig
                                 }
                             }
                         }
-                        retStatus &= WriteKeyedTable(txt, barcode, serials);
+                        retStatus = WriteKeyedTable(txt, barcode, serials);
                         if (!retStatus)
                         {
 
@@ -503,6 +503,8 @@ namespace BoltConfig
                     }
                     else
                     {
+                        Cursor.Current = Cursors.Default;
+                        Application.UseWaitCursor = false;
                         MessageBox.Show(ResourceStrings.LookupString(11319) +
                             modeCombo2.SelectedIndex.ToString() + ResourceStrings.LookupString(21447));
                         return;
@@ -510,6 +512,8 @@ namespace BoltConfig
                 }
                 else
                 {
+                    Cursor.Current = Cursors.Default;
+                    Application.UseWaitCursor = false;
                     MessageBox.Show(ResourceStrings.LookupString(21459));
                     return;
                 }
@@ -538,8 +542,8 @@ namespace BoltConfig
                         if (deviceRegistry.TryGetMultichannel(txt, out bankDevice))
                         {
                             bankDevice.Level = power;
+                            item.Tag = bankDevice.Level;
                         }
-                        item.Tag = bankDevice.Level;
                     }
                 }// end for
 
@@ -662,7 +666,7 @@ namespace BoltConfig
                 // Check for duplicate numbers...
                 for (int i = 0; i < GridView.Rows.Count; i++)
                 {
-                    if (serial.TrimEnd() == GridView.Rows[i].Cells[5].Value.ToString().TrimEnd())
+                    if (serial.TrimEnd() == Convert.ToString(GridView.Rows[i].Cells[5].Value).TrimEnd())
                     {
                         DialogResult mResult = MessageBox.Show(ResourceStrings.LookupString(21059) + serial +
                             ResourceStrings.LookupString(21086), ResourceStrings.LookupString(21038),
