@@ -663,7 +663,7 @@ namespace BoltConfig
 		{
 			try
 			{
-				deviceList.Items.Clear();
+				PrimaryColumnList.Items.Clear();
 				if (lockButton.Checked)
 				{
 					ListViewItem i = PrimaryColumnList.Items.Add(DeviceTypeName.PocketTransmitter);
