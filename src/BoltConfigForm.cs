@@ -164,9 +164,10 @@ namespace BoltConfig
 
                         if ((e as Button).Name == applySingleButton.Name)
                         {
-                            snmpSuccess = snmpSuccess && SetIncrementedParameters(t, cxValue, mbValue, dbValue, irValue, uvValue, epValue, saValue, abValue, pbValue);
+                            bool written = SetIncrementedParameters(t, cxValue, mbValue, dbValue, irValue, uvValue, epValue, saValue, abValue, pbValue);
+                            snmpSuccess = written && snmpSuccess;
                             //Update cached settings, only if the updates succeeded
-                            if (snmpSuccess && deviceRegistry.TryGetCharger(t, out Device d))
+                            if (written && deviceRegistry.TryGetCharger(t, out Device d))
                             {
                                 d.Header.Mode = (short)cxValue;
                                 d.Header.Id = (short)mbValue;
@@ -181,9 +182,10 @@ namespace BoltConfig
                         }
                         else
                         {
-                            snmpSuccess = snmpSuccess && SetAllChannelsParameters(t, cxValue, mbValue, dbValue, irValue, uvValue, epValue, saValue, abValue, pbValue);
+                            bool written = SetAllChannelsParameters(t, cxValue, mbValue, dbValue, irValue, uvValue, epValue, saValue, abValue, pbValue);
+                            snmpSuccess = written && snmpSuccess;
                             //Update cached settings, only if the updates succeeded
-                            if (snmpSuccess && deviceRegistry.TryGetCharger(t, out Device d))
+                            if (written && deviceRegistry.TryGetCharger(t, out Device d))
                             {
                                 foreach (DeviceRecord nD in d.Entries.Values)
                                 {
@@ -272,6 +274,7 @@ namespace BoltConfig
                 else if (setting8Level3RadioButton.Checked) { ab = 3; }
 
                 bool snmpSuccess = true;               //Did the updates complete
+                bool allSuccess = true;                //Did all devices complete
 
                 //Loop through device list
                 for (int index = 0; index < TertiaryColumnList.Items.Count; index++)
@@ -362,13 +365,14 @@ namespace BoltConfig
                                 }
                             }
                         }
+                        if (!snmpSuccess) { allSuccess = false; }
                     }
                 }
 
                 Cursor.Current = Cursors.Default;
                 Application.UseWaitCursor = false;
 
-                if (snmpSuccess) { MessageBox.Show(ResourceStrings.LookupString(1217), ResourceStrings.LookupString(1189), MessageBoxButtons.OK, MessageBoxIcon.Information); }
+                if (allSuccess) { MessageBox.Show(ResourceStrings.LookupString(1217), ResourceStrings.LookupString(1189), MessageBoxButtons.OK, MessageBoxIcon.Information); }
                 else { MessageBox.Show(ResourceStrings.LookupString(1192), ResourceStrings.LookupString(1189), MessageBoxButtons.OK, MessageBoxIcon.Warning); }
             }
             catch (Exception ex)
