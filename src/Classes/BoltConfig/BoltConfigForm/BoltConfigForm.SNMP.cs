@@ -73,6 +73,7 @@ namespace BoltConfig
 						catch (Exception ex)
 						{
 							Cursor.Current = Cursors.Default;
+							lSNMPSuccessful = false;
 							MessageBox.Show(ResourceStrings.LookupString(176844) + chargerIP + ResourceStrings.LookupString(176889) + ex.Message, ResourceStrings.LookupString(176894), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 					}
