@@ -20,9 +20,9 @@ namespace BoltConfig
 		/// <summary>SNMPv3 (USM) user of the devices</summary>
 		public static string SNMPUser = "uniteadmin";
 		/// <summary>SNMPv3 authentication password of SNMPUser</summary>
-		public static string SNMPPassword = "UniteAuth#2016";
+		public static string SNMPPassword = ConfigurationManager.AppSettings["SNMPPassword"];
 		/// <summary>SNMPv3 privacy (encryption) password of SNMPUser</summary>
-		public static string SNMPEncryptionPassword = "UnitePriv#2016";
+		public static string SNMPEncryptionPassword = ConfigurationManager.AppSettings["SNMPEncryptionPassword"];
 		/// <summary>SNMPv3 authentication protocol</summary>
 		public static SnmpmgrAuthenticationProtocols SNMPAuthenticationProtocol = SnmpmgrAuthenticationProtocols.authpHMACSHA96;
 		/// <summary>SNMPv3 privacy protocol</summary>
@@ -89,8 +89,8 @@ namespace BoltConfig
 		/// <summary>Compression offered to the device</summary>
 		public static string SSHCompressionAlgorithms = "none";
 
-		private const string DeviceUser = "uniteservice";
-		private const string DevicePassword = "Unite#Service16";
+		private static readonly string DeviceUser = ConfigurationManager.AppSettings["DeviceUser"];
+		private static readonly string DevicePassword = ConfigurationManager.AppSettings["DevicePassword"];
 
 		/// <summary>
 		/// Built-in account for file transfers to a device
