@@ -144,8 +144,8 @@ class UpdateManager
 		{
 			using (var client = new TcpClient())
 			{
-				var result = client.BeginConnect(strHost, timeout, null, null); //host,port
-				var success = result.AsyncWaitHandle.WaitOne(nPort); //wait waiting time
+				var result = client.BeginConnect(strHost, nPort, null, null); //host,port
+				var success = result.AsyncWaitHandle.WaitOne(timeout); //wait waiting time
 				if (!success)
 				{
 					return (false);
@@ -682,7 +682,15 @@ class UpdateManager
 				File.Delete(currentAppNameNewExtension);
 			}
 			File.Move(currentAppPath, currentAppNameNewExtension); 
-			File.Copy(newfilename, currentAppPath);
+			try
+			{
+				File.Copy(newfilename, currentAppPath);
+			}
+			catch
+			{
+				File.Move(currentAppNameNewExtension, currentAppPath);
+				throw;
+			}
 			MessageBox.Show("Downloaded file: " + newfilename + " Moved file:" + currentAppPath + " to:" +
 			                currentAppNameNewExtension, "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			result = MessageBox.Show("Run the new application automatically?", "Message",
