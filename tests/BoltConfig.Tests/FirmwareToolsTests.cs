@@ -169,7 +169,7 @@ namespace BoltConfig.Tests
 			}
 		}
 
-		/// <summary>Commands typed or read from a script run on the device and their output shows in the console; history and Esc</summary>
+		/// <summary>Once the user trusts the host key, commands typed or read from a script run on the device and their output shows in the console; history and Esc</summary>
 		[Fact]
 		public void SshCommandOutputReachesTheConsole()
 		{
@@ -182,6 +182,7 @@ namespace BoltConfig.Tests
 				try
 				{
 					h.Get<TextBox>("po").Text = "127.0.0.22";
+					h.Boxes.Answer = DialogResult.Yes;
 					h.Get<Button>("ajf").PerformClick();
 					Assert.True(h.Get<Button>("aje").Enabled);
 
@@ -202,7 +203,7 @@ namespace BoltConfig.Tests
 
 					h.Get<Button>("aje").PerformClick();
 					Assert.False(h.Get<Button>("ajg").Enabled);
-					Assert.Empty(h.Boxes.Shown);
+					Assert.StartsWith("SSH host key: The server presented a host key that is not known", Assert.Single(h.Boxes.Shown));
 				}
 				finally
 				{

@@ -650,7 +650,11 @@ namespace BoltConfig
 
         private void OnServerAuthentication(object sender, nsoftware.IPWorksSSH.SshellSSHServerAuthenticationEventArgs e)
         {
-            e.Accept = true;
+            if (!e.Accept)
+            {
+                System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show("The server presented a host key that is not known:\r\n" + e.Fingerprint + "\r\n\r\nTrust this key and continue connecting?", "SSH host key", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                e.Accept = answer == System.Windows.Forms.DialogResult.Yes;
+            }
         }
 
         private void OnStderrReceived(object sender, nsoftware.IPWorksSSH.SshellStderrEventArgs e)
