@@ -393,7 +393,7 @@ namespace BoltConfig
 
                     for (ushort usChannel = 1; usChannel <= usChannelCount; usChannel++)
                     {
-                        if (usChannel == usChannelCount && usChannel != devChgInfo.MappedCode)
+                        if (usChannel == usChannelCount && usChannel < devChgInfo.MappedCode)
                         {
                             usChannel = devChgInfo.MappedCode;
                         }
