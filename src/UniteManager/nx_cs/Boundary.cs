@@ -29,7 +29,7 @@ class AuxiliaryDevice : DeviceRecord
 		}
 		set
 		{
-			_name = "";
+			_name = value;
 		}
 	}
 
