@@ -153,7 +153,7 @@ class DeviceRegistry : IEnumerable
 			record = null;
 			bool found = false;
 			Device charger;
-			if (TryGetCharger(key, out charger))
+			if (TryGetCharger(key, out charger) && charger != null)
 			{
 				found = charger.Entries.TryGetValue((ushort)channel, out record);
 			}
