@@ -30,7 +30,7 @@ class LabeledDevice : ExtendedDevice
 		}
 		set
 		{
-			_name = "";
+			_name = value;
 		}
 	}
 
