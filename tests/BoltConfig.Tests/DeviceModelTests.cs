@@ -69,6 +69,9 @@ namespace BoltConfig.Tests
 			Assert.Equal(5, charger.MappedCode);
 			charger.Title = "CS8-TX Lab";
 			Assert.Equal(37, charger.MappedCode);
+			charger.Code = 1;
+			charger.Title = "CS12-H Lab";
+			Assert.Equal(13, charger.MappedCode);
 		}
 
 		[Fact]

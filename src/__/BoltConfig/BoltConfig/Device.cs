@@ -103,7 +103,7 @@ internal class Device : ExtendedDevice
 			}
 			if (title.StartsWith(ResourceStrings.LookupString(239818)))
 			{
-				return 9;
+				return 13;
 			}
 			return 37;
 		}
