@@ -427,19 +427,19 @@ namespace BoltConfig {
                         }
                         channelGrid2.Rows[i].Cells[7].Tag = channelGrid2.Rows[i].Cells[7].Value;
 
-                        success &= SetUnitNumber(serverHostname /*hostname*/, autoactivate /* isactive */);
+                        bool rowSuccess = SetUnitNumber(serverHostname /*hostname*/, autoactivate /* isactive */);
 
-                        if (!success)
+                        if (!rowSuccess)
                             MessageBox.Show(
                               "Error updating audio path '" + serverHostname,
                               "BOLT Config",
                               MessageBoxButtons.OK,
                               MessageBoxIcon.Warning);
                         else {
-                            success = ReadSwitchState(serverHostname /*hostname*/, out ushort read_activate);
-                            if (success) {
-                                if (autoactivate != read_activate) success = false;
-                                if (!success) {
+                            rowSuccess = ReadSwitchState(serverHostname /*hostname*/, out ushort read_activate);
+                            if (rowSuccess) {
+                                if (autoactivate != read_activate) rowSuccess = false;
+                                if (!rowSuccess) {
                                     MessageBox.Show(
                                       "The BOLT server instance wasn't restarted. Restart the server and try again.");
                                     Cursor.Current = Cursors.Default;
@@ -480,6 +480,7 @@ namespace BoltConfig {
                                 }
                             }
                         }
+                        success &= rowSuccess;
                     }
                 }
 
