@@ -70,9 +70,10 @@ namespace BoltConfig
                     if (ReceiverSelection.Items[i].SubItems.Count > 1)
                     {
                         x = ReceiverSelection.Items[i].SubItems[1].Text;
-                        success &= WriteChargerSettingsAtIndex(x, itemId, addrStr, netStr, nodeStr, baud, enStatus);
+                        bool written = WriteChargerSettingsAtIndex(x, itemId, addrStr, netStr, nodeStr, baud, enStatus);
+                        success &= written;
                         Device d;
-                        if (success && deviceRegistry.TryGetCharger(x, out d))
+                        if (written && deviceRegistry.TryGetCharger(x, out d))
                         {
                             foreach (DeviceRecord r in d.Entries.Values)
                             {
@@ -241,10 +242,11 @@ namespace BoltConfig
                     if (ChargerSelection.Items[i].SubItems.Count > 1)
                     {
                         x = ChargerSelection.Items[i].SubItems[1].Text;
-                        success &= WriteChargerSettingsByValue(x, addrStr, netStr, nodeStr, baud, enStatus);
+                        bool written = WriteChargerSettingsByValue(x, addrStr, netStr, nodeStr, baud, enStatus);
+                        success &= written;
 
                         Device d;
-                        if (success && deviceRegistry.TryGetCharger(x, out d))
+                        if (written && deviceRegistry.TryGetCharger(x, out d))
                         {
                             foreach (DeviceRecord r in d.Entries.Values)
                             {
