@@ -1399,7 +1399,7 @@ namespace BoltConfig
 			this.browseFirmwareButton = new Button();
 			this.akc = new Button();
 			this.aon = new Button();
-			this.checkSftpButton = new Button();
+			this.cancelTransferButton = new Button();
 			this.toolsTab = new TabPage();
 			this.archiveGroup = new GroupBox();
 			this.passwordBoxCaption = new Label();
@@ -1445,7 +1445,7 @@ namespace BoltConfig
 			this.pnCaption = new Label();
 			this.pn = new TextBox();
 			this.mj = new Button();
-			this.checkSftpConnectionButton = new Button();
+			this.cancelFileTransferButton = new Button();
 			this.aiyCaption = new Label();
 			this.aiy = new TextBox();
 			this.aix = new Button();
@@ -8894,7 +8894,7 @@ namespace BoltConfig
 			this.browseTab.Controls.Add(this.browseFirmwareButton);
 			this.browseTab.Controls.Add(this.akc);
 			this.browseTab.Controls.Add(this.aon);
-			this.browseTab.Controls.Add(this.checkSftpButton);
+			this.browseTab.Controls.Add(this.cancelTransferButton);
 			this.browseTab.Name = "browseTab";
 			this.browseTab.Text = "Firmware update";
 			this.browseTab.UseVisualStyleBackColor = true;
@@ -8975,11 +8975,11 @@ namespace BoltConfig
 			this.aon.Size = new Size(111, 23);
 			this.aon.Text = "Cancel update";
 			this.aon.UseVisualStyleBackColor = true;
-			this.checkSftpButton.Location = new Point(235, 645);
-			this.checkSftpButton.Name = "checkSftpButton";
-			this.checkSftpButton.Size = new Size(132, 23);
-			this.checkSftpButton.Text = "Cancel transfer";
-			this.checkSftpButton.UseVisualStyleBackColor = true;
+			this.cancelTransferButton.Location = new Point(235, 645);
+			this.cancelTransferButton.Name = "cancelTransferButton";
+			this.cancelTransferButton.Size = new Size(132, 23);
+			this.cancelTransferButton.Text = "Cancel transfer";
+			this.cancelTransferButton.UseVisualStyleBackColor = true;
 			// page toolsTab (Tools)
 			this.toolsTab.Controls.Add(this.archiveGroup);
 			this.toolsTab.Controls.Add(this.downloadGroup);
@@ -9199,7 +9199,7 @@ namespace BoltConfig
 			this.fileTransferGroup.Controls.Add(this.pnCaption);
 			this.fileTransferGroup.Controls.Add(this.pn);
 			this.fileTransferGroup.Controls.Add(this.mj);
-			this.fileTransferGroup.Controls.Add(this.checkSftpConnectionButton);
+			this.fileTransferGroup.Controls.Add(this.cancelFileTransferButton);
 			this.fileTransferGroup.Controls.Add(this.aiyCaption);
 			this.fileTransferGroup.Controls.Add(this.aiy);
 			this.fileTransferGroup.Controls.Add(this.aix);
@@ -9219,11 +9219,11 @@ namespace BoltConfig
 			this.mj.Size = new Size(120, 23);
 			this.mj.Text = "Upload files...";
 			this.mj.UseVisualStyleBackColor = true;
-			this.checkSftpConnectionButton.Location = new Point(547, 24);
-			this.checkSftpConnectionButton.Name = "checkSftpConnectionButton";
-			this.checkSftpConnectionButton.Size = new Size(130, 23);
-			this.checkSftpConnectionButton.Text = "Cancel transfer";
-			this.checkSftpConnectionButton.UseVisualStyleBackColor = true;
+			this.cancelFileTransferButton.Location = new Point(547, 24);
+			this.cancelFileTransferButton.Name = "cancelFileTransferButton";
+			this.cancelFileTransferButton.Size = new Size(130, 23);
+			this.cancelFileTransferButton.Text = "Cancel transfer";
+			this.cancelFileTransferButton.UseVisualStyleBackColor = true;
 			this.aiyCaption.AutoSize = true;
 			this.aiyCaption.Location = new Point(12, 54);
 			this.aiyCaption.Name = "aiyCaption";
@@ -9768,8 +9768,8 @@ namespace BoltConfig
 			this.SecondaryColumnList.SelectedIndexChanged += new EventHandler(this.OnDeviceListSelectionChanged);
 			this.browseFirmwareButton.Click += new EventHandler(this.OnBrowseFirmwareClick);
 			this.akc.Click += new EventHandler(this.OnRescanClick);
-			this.aon.Click += new EventHandler(this.OnOverwriteClick);
-			this.checkSftpButton.Click += new EventHandler(this.OnSftpProgress);
+			this.aon.Click += new EventHandler(this.OnCancelUpdateClick);
+			this.cancelTransferButton.Click += new EventHandler(this.OnCancelTransferClick);
 			this.createArchiveButton.Click += new EventHandler(this.OnCreateZipClick);
 			this.extractArchiveButton.Click += new EventHandler(this.OnExtractArchiveButtonClick);
 			this.verifyArchiveButton.Click += new EventHandler(this.OnVerifyArchiveButtonClick);
@@ -9790,7 +9790,7 @@ namespace BoltConfig
 			this.ajc.KeyDown += new KeyEventHandler(this.OnCommandKeyDown);
 			this.ajc.KeyUp += new KeyEventHandler(this.OnCommandKeyHandled);
 			this.mj.Click += new EventHandler(this.OnUploadFilesClick);
-			this.checkSftpConnectionButton.Click += new EventHandler(this.OnSftpProgressClick);
+			this.cancelFileTransferButton.Click += new EventHandler(this.OnCancelFileTransferClick);
 			this.aix.Click += new EventHandler(this.OnUploadFirmwareClick);
 			this.startManagerButton.Click += new EventHandler(this.OnManagerStartClick);
 			this.stopManagerButton.Click += new EventHandler(this.OnManagerStopClick);
@@ -11485,7 +11485,7 @@ namespace BoltConfig
 		private Button browseFirmwareButton;
 		private Button akc;
 		private Button aon;
-		private Button checkSftpButton;
+		private Button cancelTransferButton;
 		private TabPage toolsTab;
 		private GroupBox archiveGroup;
 		private Label passwordBoxCaption;
@@ -11531,7 +11531,7 @@ namespace BoltConfig
 		private Label pnCaption;
 		private TextBox pn;
 		private Button mj;
-		private Button checkSftpConnectionButton;
+		private Button cancelFileTransferButton;
 		private Label aiyCaption;
 		private TextBox aiy;
 		private Button aix;
@@ -11614,15 +11614,13 @@ namespace BoltConfig
 		private bool cancelRequested;
 		private bool channelsTabPending;
 		private bool dataLoaded;
-		private bool downloadSucceeded;
+		private bool transferCancelled;
 		private bool formReady;
 		private bool hx;
 		private bool isBasicDevice;
 		private bool isStopped = true;
 		private bool jl;
 		private bool jn;
-		/// <summary>The cancel request of the firmware update under its other name (set by Start/Cancel update, read by UpdateDevices)</summary>
-		private bool kc { get { return cancelRequested; } set { cancelRequested = value; } }
 		private bool pyTabPending;
 		private System.Collections.Generic.List<string> channelNames;
 		private ListViewColumnSorter columnSorter2;

@@ -61,12 +61,12 @@ namespace BoltConfig
 
                 this.sftpClient.LocalFile = localFile;
                 this.sftpClient.RemoteFile = Path.GetFileName(fileName);
-                this.downloadSucceeded = false;
+                this.transferCancelled = false;
                 this.sftpClient.Download();
-                if(this.downloadSucceeded) {
+                if(this.transferCancelled) {
                     Application.UseWaitCursor = false;
                     Cursor.Current = Cursors.Default;
-                    this.downloadSucceeded = false;
+                    this.transferCancelled = false;
                     if(File.Exists(localFile))
                         File.Delete(localFile);
 
@@ -103,10 +103,10 @@ namespace BoltConfig
             }
         }
 
-        private void HandleSftpProgress(object sender, EventArgs e) {
+        private void CancelSftpTransfer(object sender, EventArgs e) {
             try {
                 if(this.sftpClient.Connected) {
-                    this.downloadSucceeded = true;
+                    this.transferCancelled = true;
                 }
             }
             catch(System.Exception ex) {

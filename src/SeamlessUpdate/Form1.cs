@@ -440,9 +440,9 @@ namespace BoltConfig
         {
           sftpClient.DeleteFile(sftpClient.RemoteFile);
         }
-        downloadSucceeded = false;
+        transferCancelled = false;
         sftpClient.Upload();
-        if(downloadSucceeded)
+        if(transferCancelled)
         {
           Application.UseWaitCursor = false;
           Cursor.Current = Cursors.Default;
@@ -450,7 +450,7 @@ namespace BoltConfig
           {
             sftpClient.DeleteFile(sftpClient.RemoteFile);
           }
-          downloadSucceeded = false;
+          transferCancelled = false;
           MessageBox.Show(ResourceStrings.LookupString(96862), ResourceStrings.LookupString(96877), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
           sftpClient.SSHLogoff();
           Application.UseWaitCursor = false;
@@ -544,7 +544,7 @@ namespace BoltConfig
         {
           sftpClient.RemotePath = Globals.SSHRemoteDevicesFirmwareUpdatePath;
         }
-        downloadSucceeded = false;
+        transferCancelled = false;
         foreach( string localFile in localFiles )
         {
           sftpClient.LocalFile = localFile;
@@ -554,7 +554,7 @@ namespace BoltConfig
             sftpClient.DeleteFile(sftpClient.RemoteFile);
           }
           sftpClient.Upload();
-          if(downloadSucceeded)
+          if(transferCancelled)
           {
             Application.UseWaitCursor = false;
             Cursor.Current = Cursors.Default;
@@ -562,7 +562,7 @@ namespace BoltConfig
             {
               sftpClient.DeleteFile(sftpClient.RemoteFile);
             }
-            downloadSucceeded = false;
+            transferCancelled = false;
             MessageBox.Show(ResourceStrings.LookupString(96551), ResourceStrings.LookupString(96566), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             sftpClient.SSHLogoff();
             Application.UseWaitCursor = false;

@@ -382,9 +382,9 @@ namespace BoltConfig
             }
         }
 
-        private void OnSftpProgress(object sender, EventArgs e)
+        private void OnCancelTransferClick(object sender, EventArgs e)
         {
-            HandleSftpProgress(sender, e);
+            CancelSftpTransfer(sender, e);
         }
 
         private void OnDeviceUpdateButtonClick(object sender, EventArgs e)
@@ -402,9 +402,9 @@ namespace BoltConfig
             HandleSftpTransfer(sender, e);
         }
 
-        private void OnSftpProgressClick(object sender, EventArgs e)
+        private void OnCancelFileTransferClick(object sender, EventArgs e)
         {
-            HandleSftpProgress(sender, e);
+            CancelSftpTransfer(sender, e);
         }
 
         private void OnTrapStartClick(object sender, EventArgs e)
@@ -621,7 +621,7 @@ namespace BoltConfig
 
                 Cursor.Current = wc;
 
-                kc = false;
+                cancelRequested = false;
 
                 foreach (ListViewItem lvi in SecondaryColumnList.Items)
                 {
@@ -647,12 +647,12 @@ namespace BoltConfig
             }
         }
 
-        private void OnOverwriteClick(object sender, EventArgs e)
+        private void OnCancelUpdateClick(object sender, EventArgs e)
         {
             try
             {
-                kc = true;
-                HandleSftpProgress(sender, e);
+                cancelRequested = true;
+                CancelSftpTransfer(sender, e);
             }
             catch (Exception ex)
             {
