@@ -40,7 +40,7 @@ namespace BoltConfig
 
 		#endregion
 
-		#region OIDs written by the node configuration (BoltConfigForm.10.cs; the same objects as the string table's)
+		#region OIDs written by the node configuration (BoltConfigForm.NodeConfig.cs; the same objects as the string table's)
 
 		public static string OID_gCmMacAdd = "1.3.6.1.4.1.4991.5.5.10.0";
 		public static string OID_gCmData0 = "1.3.6.1.4.1.4991.5.5.1.10.0";

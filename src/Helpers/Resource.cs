@@ -3,7 +3,7 @@ using System.IO;
 namespace BoltConfig
 {
 	/// <summary>
-	/// Texts of the main window's firmware update, device list and backup archive (BoltConfigMainForm.cs).
+	/// Texts of the main window's firmware update, device list and backup archive (BoltConfigForm.FirmwareUpdate.cs).
 	/// IMAGE_KEY_* are the keys of the device images in the device list's ImageList; Label_IP is the model/mode code
 	/// "device address is in SerialNumber".
 	/// </summary>
