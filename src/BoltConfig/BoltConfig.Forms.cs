@@ -100,7 +100,7 @@ namespace BoltConfig
                         return;
                     }
                     primary = primaryBox.Text;
-                    secondary = buf.Text;
+                    secondary = keyCheckTextBox.Text;
                     if (IdNumeric.Text == "")
                     {
                         MessageBox.Show(StringTable.LookupString(22996), warningTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

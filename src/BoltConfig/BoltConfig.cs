@@ -353,7 +353,7 @@ namespace BoltConfig
                 channelTextBox2.Text = channelName;
 
                 primaryBox.Text = encryptionKeyInfo;
-                buf.Text = encryptionKeyCheck;
+                keyCheckTextBox.Text = encryptionKeyCheck;
 
                 string toolTipText = ResourceStrings.LookupString(28949) + channelName + ResourceStrings.LookupString(28980) +
                     groupId + ResourceStrings.LookupString(28868) + systemModeString;
@@ -385,7 +385,7 @@ namespace BoltConfig
                 toolTip.SetToolTip(fileOneInfoLabel, "");
                 fileOneInfoLabel.Text = "";
                 primaryBox.Text = "";
-                buf.Text = "";
+                keyCheckTextBox.Text = "";
                 newValueBox.Text = "";
                 channelTextBox2.Text = "";
             }

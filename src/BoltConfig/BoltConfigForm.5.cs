@@ -406,7 +406,7 @@ namespace BoltConfig
                 Application.UseWaitCursor = true;
                 var newId = MultichannelDevice.ParseIndex(newValueBox.Text);
                 var address = primaryBox.Text;
-                var secondary = buf.Text;
+                var secondary = keyCheckTextBox.Text;
                 if (!int.TryParse(newId, out var parsedId))
                 {
                     Cursor.Current = Cursors.Default;
@@ -661,7 +661,7 @@ namespace BoltConfig
                 Application.UseWaitCursor = true;
                 var newId = MultichannelDevice.ParseIndex(newValueBox.Text);
                 var address = primaryBox.Text;
-                var secondary = buf.Text;
+                var secondary = keyCheckTextBox.Text;
                 if (!int.TryParse(newId, out var parsedId))
                 {
                     Cursor.Current = Cursors.Default;

@@ -291,7 +291,7 @@ namespace BoltConfig
 			groupIdTextBox.Text = device.Gain.ToString();
 			groupNameTextBox.Text = device.Comment;
 			modeCombo.SelectedIndex = device.Solo < modeCombo.Items.Count ? device.Solo : -1;
-			arg.Text = device.ChannelCount.ToString();
+			channelCountTextBox.Text = device.ChannelCount.ToString();
 			channelIdTextBox.Text = device.Priority.ToString();
 			channelNameTextBox.Text = device.Description2;
 			speedCombo.SelectedIndex = device.ChannelMode < speedCombo.Items.Count ? device.ChannelMode : -1;
@@ -644,7 +644,7 @@ namespace BoltConfig
 		{
 			refreshTimer.Stop();
 			isStopped = true;
-			jl = true;
+			autoRefreshStopRequested = true;
 			alv.Stop();
 		}
 
@@ -711,27 +711,27 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Tick of the automatic refresh (alv): re-reads the devices each interval until Stop sets jl;
-		/// jn tells Stop that a round is still running
+		/// Tick of the automatic refresh (alv): re-reads the devices each interval until Stop sets autoRefreshStopRequested;
+		/// autoRefreshRoundRunning tells Stop that a round is still running
 		/// </summary>
 		private void OnAutoRefreshTick(object sender, EventArgs e)
 		{
-			if (jl)
+			if (autoRefreshStopRequested)
 			{
 				alv.Stop();
 				return;
 			}
-			jn = true;
+			autoRefreshRoundRunning = true;
 			try
 			{
 				RefreshView(true);
-				jm++;
-				amd.Text = jm.ToString();
-				amb.Text = deviceRegistry.Count.ToString();
+				autoRefreshRounds++;
+				roundsBox.Text = autoRefreshRounds.ToString();
+				deviceCountBox.Text = deviceRegistry.Count.ToString();
 			}
 			finally
 			{
-				jn = false;
+				autoRefreshRoundRunning = false;
 			}
 		}
 

@@ -138,7 +138,7 @@ namespace BoltConfig.Tests
 					Assert.Equal("Rack 2 charger", h.Get<ListView>("TertiaryColumnList").Items[0].SubItems[2].Text);
 
 					// the charger read again (the discovery page re-reads the known hosts) keeps the name
-					ShowPage(h, "mainTabs", "ns");
+					ShowPage(h, "mainTabs", "networkDiscoveryTab");
 					Assert.Contains(h.Get<ListView>("deviceList2").Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == "Rack 2 charger");
 				}
 				finally
@@ -218,7 +218,7 @@ namespace BoltConfig.Tests
 				Assert.Equal("1", Held("1.3.6.1.4.1.4991.5.1.2.2.1.14.3"));
 
 				// read the charger again (the discovery page re-reads the known hosts), then show it
-				ShowPage(h, "mainTabs", "ns");
+				ShowPage(h, "mainTabs", "networkDiscoveryTab");
 				ShowPage(h, "mainTabs", "chargerSettingsTab");
 				h.Get<RadioButton>("readOnlyRadioButton").Checked = true;
 				h.Get<RadioButton>("channelRadio10").Checked = true;

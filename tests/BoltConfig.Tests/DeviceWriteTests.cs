@@ -23,9 +23,9 @@ namespace BoltConfig.Tests
 			DeviceRegistry cache = h.Get<DeviceRegistry>("deviceRegistry");
 			string[] hosts = { Charger, Multichannel, Stationary };
 			object[] before = hosts.Select(host => cache.Contains(host) ? (object)cache[host] : null).ToArray();
-			h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("ns");
+			h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("networkDiscoveryTab");
 			h.Pump(200);
-			h.Get<Button>("amk").PerformClick();
+			h.Get<Button>("broadcastGetButton").PerformClick();
 			Assert.True(h.PumpUntil(() => Enumerable.Range(0, 3).All(i => cache.Contains(hosts[i]) && cache[hosts[i]] != before[i])
 				&& h.Get<ListView>("deviceList2").Items.Count == 8, 15000));
 			h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("devicesTab");

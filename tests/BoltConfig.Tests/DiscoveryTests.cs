@@ -32,7 +32,7 @@ namespace BoltConfig.Tests
 		/// <summary>Clicks a button of the discovery page and waits until the cache holds the given number of devices</summary>
 		private static void Discover(FormHarness h, string button, int devices)
 		{
-			ShowPage(h, "ns");
+			ShowPage(h, "networkDiscoveryTab");
 			h.Get<Button>(button).PerformClick();
 			Assert.True(h.PumpUntil(() => Cache(h).Count == devices && h.Get<ListView>("deviceList2").Items.Count > 0, 15000), "devices found: " + Cache(h).Count);
 			h.Pump(300);
@@ -58,7 +58,7 @@ namespace BoltConfig.Tests
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "amk", 3);
+				Discover(h, "broadcastGetButton", 3);
 
 				DeviceRegistry cache = Cache(h);
 				Assert.Equal(DeviceType.Charger, cache["127.0.0.21"].Kind);
@@ -86,7 +86,7 @@ namespace BoltConfig.Tests
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "alz", 3);
+				Discover(h, "v3DiscoveryButton", 3);
 
 				Assert.Equal(DeviceType.Charger, Cache(h)["127.0.0.21"].Kind);
 				Assert.Equal(DeviceType.Multichannel, Cache(h)["127.0.0.22"].Kind);
@@ -111,10 +111,10 @@ namespace BoltConfig.Tests
 			{
 				using (FormHarness h = new FormHarness())
 				{
-					ShowPage(h, "ns");
-					h.Get<Button>("kk").PerformClick();
-					Discover(h, "aot", 3);
-					h.Get<Button>("kg").PerformClick();
+					ShowPage(h, "networkDiscoveryTab");
+					h.Get<Button>("startMdnsButton").PerformClick();
+					Discover(h, "sendMdnsQueryButton", 3);
+					h.Get<Button>("stopMdnsButton").PerformClick();
 
 					Assert.Equal(new[] { "127.0.0.21", "127.0.0.22", "127.0.0.23" }, Cache(h).Keys.OrderBy(key => key));
 					Assert.Equal("Multichannel", Row(h, "MC-0001").Text);
@@ -138,7 +138,7 @@ namespace BoltConfig.Tests
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "amk", 3);
+				Discover(h, "broadcastGetButton", 3);
 				ShowPage(h, "devicesTab");
 				TabControl pages = h.Get<TabControl>("detailTabs");
 
@@ -186,14 +186,14 @@ namespace BoltConfig.Tests
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "amk", 3);
+				Discover(h, "broadcastGetButton", 3);
 				ExtendedDevice charger = Cache(h)["127.0.0.21"];
 				ToolStripButton demo = h.Get<ToolStripButton>("lockButton");
 
 				demo.PerformClick();
 				h.Pump(300);
 				ShowPage(h, "devicesTab");
-				ShowPage(h, "ns");
+				ShowPage(h, "networkDiscoveryTab");
 				Assert.True(demo.Checked);
 				Assert.Equal(20, h.Get<ListView>("deviceList2").Items.Count);
 				Assert.Equal("Training Room 1", h.Get<ListView>("deviceList2").Items[0].SubItems[1].Text);
@@ -218,7 +218,7 @@ namespace BoltConfig.Tests
 		{
 			using (FormHarness h = new FormHarness())
 			{
-				Discover(h, "amk", 3);
+				Discover(h, "broadcastGetButton", 3);
 				ExtendedDevice charger = Cache(h)["127.0.0.21"];
 
 				ShowPage(h, "devicesTab");
@@ -226,14 +226,14 @@ namespace BoltConfig.Tests
 				ShowPage(h, "discoveryTab");
 				Assert.NotSame(charger, Cache(h)["127.0.0.21"]);
 
-				ShowPage(h, "ns");
-				h.Get<DateTimePicker>("bww").Value = new DateTime(2000, 1, 1, 0, 0, 1);
+				ShowPage(h, "networkDiscoveryTab");
+				h.Get<DateTimePicker>("refreshIntervalPicker").Value = new DateTime(2000, 1, 1, 0, 0, 1);
 				h.Get<Button>("startAutoRefreshButton").PerformClick();
 				charger = Cache(h)["127.0.0.21"];
-				Assert.True(h.PumpUntil(() => h.Get<TextBox>("amd").Text == "2", 10000), "rounds: " + h.Get<TextBox>("amd").Text);
-				h.Get<Button>("amj").PerformClick();
+				Assert.True(h.PumpUntil(() => h.Get<TextBox>("roundsBox").Text == "2", 10000), "rounds: " + h.Get<TextBox>("roundsBox").Text);
+				h.Get<Button>("stopAutoRefreshButton").PerformClick();
 				Assert.NotSame(charger, Cache(h)["127.0.0.21"]);
-				Assert.Equal("3", h.Get<TextBox>("amb").Text);
+				Assert.Equal("3", h.Get<TextBox>("deviceCountBox").Text);
 				Assert.Equal(8, h.Get<ListView>("deviceList2").Items.Count);
 				Assert.Empty(h.Boxes.Shown);
 			}

@@ -29,7 +29,7 @@ namespace BoltConfig.Tests
 				{
 					ChooseFile(h, "openFileDialog", package, "browseFirmwareButton");
 					Assert.Equal(package, h.Get<TextBox>("firmwarePathBox").Text);
-					h.Get<Button>("akc").PerformClick();
+					h.Get<Button>("startUpdateButton").PerformClick();
 
 					Assert.Equal("Done", Row(h, "127.0.0.22").SubItems[3].Text);
 					Assert.True(File.ReadAllBytes(package).SequenceEqual(File.ReadAllBytes("/run/boltconfig-devices/multichannel/update/antenna/" + Path.GetFileName(package))));
@@ -61,8 +61,8 @@ namespace BoltConfig.Tests
 				try
 				{
 					ChooseFile(h, "openFileDialog", package, "browseFirmwareButton");
-					h.Get<Button>("aon").PerformClick();
-					h.Get<Button>("akc").PerformClick();
+					h.Get<Button>("cancelUpdateButton").PerformClick();
+					h.Get<Button>("startUpdateButton").PerformClick();
 					Assert.Equal("Done", Row(h, "127.0.0.21").SubItems[3].Text);
 					Assert.True(File.Exists(remote));
 
@@ -75,11 +75,11 @@ namespace BoltConfig.Tests
 							if (seen.EndsWith("%") && seen != "100%")
 							{
 								user.Stop();
-								h.Get<Button>("aon").PerformClick();
+								h.Get<Button>("cancelUpdateButton").PerformClick();
 							}
 						};
 						user.Start();
-						h.Get<Button>("akc").PerformClick();
+						h.Get<Button>("startUpdateButton").PerformClick();
 					}
 					Assert.NotEqual("100%", seen);
 					Assert.Equal("Failed", Row(h, "127.0.0.21").SubItems[3].Text);
@@ -101,18 +101,18 @@ namespace BoltConfig.Tests
 			{
 				h.Boxes.Answer = DialogResult.Yes;
 				h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("connectTab");
-				h.Get<TextBox>("po").Text = "127.0.0.21";
+				h.Get<TextBox>("sshHostBox").Text = "127.0.0.21";
 				string first = Package("UniteRegCode.txt");
 				string second = Package("unite.rx.1.7.grp");
 				string downloaded = Path.Combine(AppUtils.GetDataRoot(), "Settings", Path.GetFileName(second));
 				try
 				{
-					ChooseFile(h, "ku", "\"" + first + "\" \"" + second + "\"", "mj");
+					ChooseFile(h, "sshOpenFileDialog", "\"" + first + "\" \"" + second + "\"", "uploadFilesButton");
 					Assert.Contains("SFTP: Upload completed", h.Boxes.Shown);
 					Assert.True(File.ReadAllBytes(first).SequenceEqual(File.ReadAllBytes(ChargerRoot + "/update/devices/" + Path.GetFileName(first))));
 
-					h.Get<TextBox>("aiy").Text = Path.GetFileName(second);
-					h.Get<Button>("aix").PerformClick();
+					h.Get<TextBox>("firmwareFileNameBox").Text = Path.GetFileName(second);
+					h.Get<Button>("downloadFirmwareButton").PerformClick();
 					Assert.True(File.ReadAllBytes(second).SequenceEqual(File.ReadAllBytes(downloaded)));
 				}
 				finally
@@ -176,15 +176,15 @@ namespace BoltConfig.Tests
 			using (FormHarness h = new FormHarness())
 			{
 				h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("connectTab");
-				TextBox console = h.Get<TextBox>("lq");
-				TextBox command = h.Get<TextBox>("ajc");
+				TextBox console = h.Get<TextBox>("consoleBox");
+				TextBox command = h.Get<TextBox>("commandBox");
 				string script = Path.Combine(AppUtils.GetScriptDirectory(), "list" + Guid.NewGuid().ToString("N") + ".txt");
 				try
 				{
-					h.Get<TextBox>("po").Text = "127.0.0.22";
+					h.Get<TextBox>("sshHostBox").Text = "127.0.0.22";
 					h.Boxes.Answer = DialogResult.Yes;
-					h.Get<Button>("ajf").PerformClick();
-					Assert.True(h.Get<Button>("aje").Enabled);
+					h.Get<Button>("connectButton").PerformClick();
+					Assert.True(h.Get<Button>("disconnectButton").Enabled);
 
 					command.Text = "echo typed-$((6*7)); echo to-stderr >&2";
 					Key(command, "OnKeyPress", new KeyPressEventArgs('\r'));
@@ -198,11 +198,11 @@ namespace BoltConfig.Tests
 					Assert.Equal("echo typed-$((6*7)); echo to-stderr >&2", command.Text);
 
 					File.WriteAllText(script, "# lists the firmware folders\nls /update\n");
-					ChooseFile(h, "ku", script, "buz");
+					ChooseFile(h, "sshOpenFileDialog", script, "runSshScriptButton");
 					Assert.True(h.PumpUntil(() => console.Text.Contains("antenna-atomic"), 5000), console.Text);
 
-					h.Get<Button>("aje").PerformClick();
-					Assert.False(h.Get<Button>("ajg").Enabled);
+					h.Get<Button>("disconnectButton").PerformClick();
+					Assert.False(h.Get<Button>("sendCommandButton").Enabled);
 					Assert.StartsWith("SSH host key: The server presented a host key that is not known", Assert.Single(h.Boxes.Shown));
 				}
 				finally

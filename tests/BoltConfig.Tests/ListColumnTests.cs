@@ -52,7 +52,7 @@ namespace BoltConfig.Tests
 			using (FormHarness h = new FormHarness())
 			{
 				ListView list = h.Get<ListView>("deviceList");
-				h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("ns");
+				h.Get<TabControl>("mainTabs").SelectedTab = h.Get<TabPage>("networkDiscoveryTab");
 				h.Get<ToolStripMenuItem>("fillDeviceListMenuItem").PerformClick();
 				h.Pump(100);
 				Assert.Equal(800, list.Items.Count);

@@ -55,8 +55,8 @@ namespace BoltConfig.Tests
 			using (FormHarness h = new FormHarness())
 			using (ModalDialogs dialogs = new ModalDialogs())
 			{
-				ShowPage(h, "ns");
-				h.Get<Button>("amk").PerformClick();
+				ShowPage(h, "networkDiscoveryTab");
+				h.Get<Button>("broadcastGetButton").PerformClick();
 				Assert.True(h.PumpUntil(() => h.Get<ListView>("sourceList").Items.Count == 2 && h.Get<ListView>("channelList").Items.Count == 1, 15000));
 				ShowPage(h, "systemTab");
 				h.Get<ComboBox>("modeCombo2").SelectedIndex = 0;
@@ -93,7 +93,7 @@ namespace BoltConfig.Tests
 				dialogs.Password("backup-pw");
 				h.Get<CheckBox>("confirmCheck").Checked = true;
 				h.Pump(200);
-				Assert.Equal(new[] { "200", key, keyCheck }, new[] { "newValueBox", "primaryBox", "buf" }.Select(box => h.Get<TextBox>(box).Text));
+				Assert.Equal(new[] { "200", key, keyCheck }, new[] { "newValueBox", "primaryBox", "keyCheckTextBox" }.Select(box => h.Get<TextBox>(box).Text));
 
 				DeviceWriteTests.Discover(h);
 				ShowPage(h, "systemTab");
@@ -115,7 +115,7 @@ namespace BoltConfig.Tests
 				keyCheck = h.Get<TextBox>("secondaryBox").Text;
 				DeviceWriteTests.Discover(h);
 				DeviceWriteTests.Select(h, DeviceTypeName.Multichannel);
-				Assert.Equal(new[] { "201", keyCheck }, new[] { "arg", "levelTextBox" }.Select(box => h.Get<TextBox>(box).Text));
+				Assert.Equal(new[] { "201", keyCheck }, new[] { "channelCountTextBox", "levelTextBox" }.Select(box => h.Get<TextBox>(box).Text));
 				ShowPage(h, "systemTab");
 				Assert.All(stations.Items.Cast<ListViewItem>(), row => Assert.Equal("201", row.SubItems[5].Text));
 			}
@@ -149,7 +149,7 @@ namespace BoltConfig.Tests
 				h.Pump(100);
 				Assert.Equal(Path.GetFileName(file), h.Get<Label>("fileOneInfoLabel").Text);
 				Assert.Equal(new[] { "180", "STAGE", "0F1E2D3C4B5A69788796A5B4C3D2E1F0", "4711" },
-					new[] { "newValueBox", "channelTextBox2", "primaryBox", "buf" }.Select(box => h.Get<TextBox>(box).Text));
+					new[] { "newValueBox", "channelTextBox2", "primaryBox", "keyCheckTextBox" }.Select(box => h.Get<TextBox>(box).Text));
 				Assert.Equal(180, h.Get<NumericUpDown>("IdNumeric").Value);
 				Assert.Empty(h.Boxes.Shown);
 
@@ -160,7 +160,7 @@ namespace BoltConfig.Tests
 				h.Pump(100);
 				Assert.Equal(new[] { "File Password: The password is wrong. Type it again or cancel.", "Warning: 密码输入错误，登录取消。" }, h.Boxes.Shown);
 				Assert.False(h.Get<CheckBox>("confirmCheck").Checked);
-				Assert.All(new[] { "newValueBox", "channelTextBox2", "primaryBox", "buf" }, box => Assert.Equal("", h.Get<TextBox>(box).Text));
+				Assert.All(new[] { "newValueBox", "channelTextBox2", "primaryBox", "keyCheckTextBox" }, box => Assert.Equal("", h.Get<TextBox>(box).Text));
 				Assert.True(dialogs.Done);
 			}
 			File.Delete(file);
@@ -177,8 +177,8 @@ namespace BoltConfig.Tests
 			string[] receiver = { "3.2", "9.2", "10.2", "11.2.1", "12.2.1" };
 			using (FormHarness h = new FormHarness())
 			{
-				ShowPage(h, "ns");
-				h.Get<Button>("amk").PerformClick();
+				ShowPage(h, "networkDiscoveryTab");
+				h.Get<Button>("broadcastGetButton").PerformClick();
 				Assert.True(h.PumpUntil(() => h.Get<ListView>("ItemList").Items.Count == 1 && h.Get<ListView>("SixthColumnList").Items.Count == 2, 15000));
 				ShowPage(h, "rxPairingTab");
 				h.Get<ListView>("ItemList").Items[0].Checked = true;

@@ -98,14 +98,14 @@ namespace BoltConfig
 
                 if (this.categoryComboBox.SelectedIndex == 0)
                 {
-                    if (this.bar.Width == 0)
+                    if (this.subsystemVersionsColumn.Width == 0)
                     {
-                        this.bar.Width = 200;
+                        this.subsystemVersionsColumn.Width = 200;
                     }
                 }
                 else
                 {
-                    this.bar.Width = 0;
+                    this.subsystemVersionsColumn.Width = 0;
                 }
 
                 if (this.lockButton.Checked)

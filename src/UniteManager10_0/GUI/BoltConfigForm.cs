@@ -410,14 +410,14 @@ namespace BoltConfig
 
 				if (categoryComboBox.SelectedIndex == 0)
 				{
-					if (bar.Width == 0)
+					if (subsystemVersionsColumn.Width == 0)
 					{
-						bar.Width = 200;
+						subsystemVersionsColumn.Width = 200;
 					}
 				}
 				else
 				{
-					bar.Width = 0;
+					subsystemVersionsColumn.Width = 0;
 				}
 
 				if (categoryComboBox.SelectedIndex >= 0)

@@ -661,9 +661,9 @@ namespace BoltConfig
         {
             try
             {
-                if (!hx)
+                if (!consoleMuted)
                 {
-                    lq.AppendText(e.Text);
+                    consoleBox.AppendText(e.Text);
                 }
             }
             catch (System.Exception ex)
@@ -678,9 +678,9 @@ namespace BoltConfig
             {
                 string text = e.Text;
                 text = text.Replace(ResourceStrings.LookupString(65189), "");
-                if (!hx)
+                if (!consoleMuted)
                 {
-                    lq.AppendText(text);
+                    consoleBox.AppendText(text);
                 }
             }
             catch (System.Exception ex)

@@ -30,33 +30,33 @@ namespace BoltConfig
                 }
 
                 Application.UseWaitCursor = true;
-                ajf.Enabled = false;
-                str = po.Text;
+                connectButton.Enabled = false;
+                str = sshHostBox.Text;
                 bool connected = Connect(str);
                 Application.UseWaitCursor = false;
-                ajf.Enabled = true;
+                connectButton.Enabled = true;
 
                 if (connected)
                 {
-                    ajf.Enabled = false;
-                    aje.Enabled = true;
-                    ajg.Enabled = true;
-                    buz.Enabled = true;
-                    ajc.Enabled = true;
+                    connectButton.Enabled = false;
+                    disconnectButton.Enabled = true;
+                    sendCommandButton.Enabled = true;
+                    runSshScriptButton.Enabled = true;
+                    commandBox.Enabled = true;
 
-                    lq.BackColor = System.Drawing.Color.Black;
-                    lq.ForeColor = Color.White;
+                    consoleBox.BackColor = System.Drawing.Color.Black;
+                    consoleBox.ForeColor = Color.White;
 
-                    if (!hx)
-                        lq.AppendText(ResourceStrings.LookupString(64963));
+                    if (!consoleMuted)
+                        consoleBox.AppendText(ResourceStrings.LookupString(64963));
 
-                    ajc.Focus();
+                    commandBox.Focus();
                 }
             }
             catch (Exception ex)
             {
                 Application.UseWaitCursor = false;
-                ajf.Enabled = true;
+                connectButton.Enabled = true;
                 MessageBox.Show(ResourceStrings.LookupString(64960) + str + ResourceStrings.LookupString(64963) + ex.Message, ResourceStrings.LookupString(64999), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -67,17 +67,17 @@ namespace BoltConfig
             {
                 bool dis = Disconnect();
 
-                ajf.Enabled = true;
-                aje.Enabled = false;
-                ajg.Enabled = false;
-                buz.Enabled = false;
-                ajc.Enabled = false;
+                connectButton.Enabled = true;
+                disconnectButton.Enabled = false;
+                sendCommandButton.Enabled = false;
+                runSshScriptButton.Enabled = false;
+                commandBox.Enabled = false;
 
-                lq.BackColor = System.Drawing.SystemColors.Control;
-                lq.ForeColor = System.Drawing.SystemColors.WindowText;
+                consoleBox.BackColor = System.Drawing.SystemColors.Control;
+                consoleBox.ForeColor = System.Drawing.SystemColors.WindowText;
 
-                if (!hx)
-                    lq.AppendText(ResourceStrings.LookupString(65001));
+                if (!consoleMuted)
+                    consoleBox.AppendText(ResourceStrings.LookupString(65001));
             }
             catch (Exception ex)
             {
@@ -89,7 +89,7 @@ namespace BoltConfig
         {
             try
             {
-                OpenFileDialog od = ku;
+                OpenFileDialog od = sshOpenFileDialog;
                 string filn = "";
 
                 od.FileName = filn;
@@ -98,10 +98,10 @@ namespace BoltConfig
 
                 od.Filter = ResourceStrings.LookupString(64922);
 
-                if (ku.ShowDialog() != DialogResult.OK)
+                if (sshOpenFileDialog.ShowDialog() != DialogResult.OK)
                     return;
 
-                string fn = ku.FileName;
+                string fn = sshOpenFileDialog.FileName;
 
                 if (Path.GetExtension(fn).ToUpper() != ResourceStrings.LookupString(64932))
                 {
@@ -111,7 +111,7 @@ namespace BoltConfig
 
                 Application.UseWaitCursor = true;
 
-                string tk = po.Text;
+                string tk = sshHostBox.Text;
 
                 using (StreamReader fh = new StreamReader(fn))
                 {
@@ -147,7 +147,7 @@ namespace BoltConfig
         {
             try
             {
-                string cmd = ajc.Text;
+                string cmd = commandBox.Text;
                 ExecuteCommand(cmd);
 
                 if (iq.Count >= 10)
@@ -155,7 +155,7 @@ namespace BoltConfig
 
                 iq.Add(cmd);
 
-                it = iq.Count - 1;
+                commandHistoryIndex = iq.Count - 1;
             }
             catch (Exception ex)
             {
@@ -173,7 +173,7 @@ namespace BoltConfig
                     {
                         e.Handled = true;
 
-                        string cmd = ajc.Text;
+                        string cmd = commandBox.Text;
 
                         ExecuteCommand(cmd);
 
@@ -187,16 +187,16 @@ namespace BoltConfig
                             iq.Add(cmd);
                         }
 
-                        ajc.Text = "";
+                        commandBox.Text = "";
 
-                        it = iq.Count;
+                        commandHistoryIndex = iq.Count;
 
                         return;
                     }
                     else if (e.KeyChar == 27) // check for "Esc"
                     {
                         e.Handled = true;
-                        ajc.Text = "";
+                        commandBox.Text = "";
                         return;
                     }
                 }
@@ -215,23 +215,23 @@ namespace BoltConfig
                 {
                     if (e.KeyCode == Keys.Up)
                     {
-                        if (it < (iq.Count - 1))
+                        if (commandHistoryIndex < (iq.Count - 1))
                         {
-                            it++;
+                            commandHistoryIndex++;
 
-                            ajc.Text = iq[it];
+                            commandBox.Text = iq[commandHistoryIndex];
 
-                            ajc.Select(ajc.Text.Length, 0);
+                            commandBox.Select(commandBox.Text.Length, 0);
                         }
                     }
-                    else if (e.KeyCode == Keys.Down && it >= 0 && it <= iq.Count)
+                    else if (e.KeyCode == Keys.Down && commandHistoryIndex >= 0 && commandHistoryIndex <= iq.Count)
                     {
-                        if (it > 0)
-                            it--;
+                        if (commandHistoryIndex > 0)
+                            commandHistoryIndex--;
 
-                        ajc.Text = iq[it];
+                        commandBox.Text = iq[commandHistoryIndex];
 
-                        ajc.Select(ajc.Text.Length, 0);
+                        commandBox.Select(commandBox.Text.Length, 0);
                     }
                 }
             }
@@ -271,28 +271,28 @@ namespace BoltConfig
                     return;
                 }
 
-                ku.Multiselect = true;
+                sshOpenFileDialog.Multiselect = true;
 
-                ku.FileName = "";
+                sshOpenFileDialog.FileName = "";
 
-                ku.InitialDirectory = hz;
+                sshOpenFileDialog.InitialDirectory = uploadFilesDirectory;
 
-                ku.Filter = ResourceStrings.LookupString(64596);
+                sshOpenFileDialog.Filter = ResourceStrings.LookupString(64596);
 
-                if (ku.ShowDialog() != DialogResult.OK)
+                if (sshOpenFileDialog.ShowDialog() != DialogResult.OK)
                 {
-                    ku.Filter = "";
+                    sshOpenFileDialog.Filter = "";
 
-                    ku.Multiselect = false;
+                    sshOpenFileDialog.Multiselect = false;
 
                     return;
                 }
 
-                string[] fns = ku.FileNames;
+                string[] fns = sshOpenFileDialog.FileNames;
 
-                ku.Filter = "";
+                sshOpenFileDialog.Filter = "";
 
-                ku.Multiselect = false;
+                sshOpenFileDialog.Multiselect = false;
 
                 if (fns.Length == 0)
                     return;
@@ -308,27 +308,27 @@ namespace BoltConfig
 
                 string ph;
 
-                if (pn.Text == "")
+                if (remoteFolderBox.Text == "")
                     ph = Globals.SSHRemoteDevicesFirmwareUpdatePath;
                 else
-                    ph = pn.Text;
+                    ph = remoteFolderBox.Text;
 
                 Application.UseWaitCursor = true;
 
-                mj.Enabled = false;
+                uploadFilesButton.Enabled = false;
 
-                tk = po.Text;
+                tk = sshHostBox.Text;
 
                 UploadFirmwareFiles(tk, fns, ph);
 
                 Application.UseWaitCursor = false;
 
-                mj.Enabled = true;
+                uploadFilesButton.Enabled = true;
             }
             catch (Exception ex)
             {
                 Application.UseWaitCursor = false;
-                mj.Enabled = true;
+                uploadFilesButton.Enabled = true;
                 MessageBox.Show(ResourceStrings.LookupString(64516) + tk + ResourceStrings.LookupString(64555) + ex.Message, ResourceStrings.LookupString(64552), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -347,7 +347,7 @@ namespace BoltConfig
                     return;
                 }
 
-                string fn = aiy.Text;
+                string fn = firmwareFileNameBox.Text;
 
                 if (fn == "")
                 {
@@ -357,27 +357,27 @@ namespace BoltConfig
 
                 string ph;
 
-                if (pn.Text == "")
+                if (remoteFolderBox.Text == "")
                     ph = Globals.SSHRemoteDevicesFirmwareUpdatePath;
                 else
-                    ph = pn.Text;
+                    ph = remoteFolderBox.Text;
 
                 Application.UseWaitCursor = true;
 
-                aix.Enabled = false;
+                downloadFirmwareButton.Enabled = false;
 
-                tk = po.Text;
+                tk = sshHostBox.Text;
 
                 DownloadFirmware(tk, fn, ph);
 
                 Application.UseWaitCursor = false;
 
-                aix.Enabled = true;
+                downloadFirmwareButton.Enabled = true;
             }
             catch (Exception ex)
             {
                 Application.UseWaitCursor = false;
-                aix.Enabled = true;
+                downloadFirmwareButton.Enabled = true;
                 MessageBox.Show(ResourceStrings.LookupString(58261) + tk + ResourceStrings.LookupString(58298) + ex.Message, ResourceStrings.LookupString(58303), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -613,9 +613,9 @@ namespace BoltConfig
                 if (lockButton.Checked)
                     return;
 
-                aon.Focus();
+                cancelUpdateButton.Focus();
 
-                akc.Enabled = false;
+                startUpdateButton.Enabled = false;
 
                 Cursor wc = Cursors.WaitCursor;
 
@@ -631,18 +631,18 @@ namespace BoltConfig
                         lvi.SubItems[3].Text = "";
                 }
 
-                aon.Focus();
+                cancelUpdateButton.Focus();
 
                 StartFirmwareUpdate(sender, e);
 
                 Cursor.Current = Cursors.Default;
 
-                akc.Enabled = true;
+                startUpdateButton.Enabled = true;
             }
             catch (Exception ex)
             {
                 Cursor.Current = Cursors.Default;
-                akc.Enabled = true;
+                startUpdateButton.Enabled = true;
                 MessageBox.Show(ResourceStrings.LookupString(58153) + ex.Message, ResourceStrings.LookupString(58052), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -693,7 +693,7 @@ namespace BoltConfig
 
                 if (ps != null)
                 {
-                    if (mainTabs.SelectedTab.Name == ns.Name)
+                    if (mainTabs.SelectedTab.Name == networkDiscoveryTab.Name)
                     {
                         RefreshView(true);
                     }
@@ -719,37 +719,37 @@ namespace BoltConfig
         {
             try
             {
-                amj.Enabled = true;
+                stopAutoRefreshButton.Enabled = true;
 
                 if (lockButton.Checked)
                 {
-                    nt.Items.Clear();
-                    amd.Text = ResourceStrings.LookupString(57856);
-                    amb.Text = ResourceStrings.LookupString(57856);
+                    foundDevicesCombo.Items.Clear();
+                    roundsBox.Text = ResourceStrings.LookupString(57856);
+                    deviceCountBox.Text = ResourceStrings.LookupString(57856);
                     PopulateDeviceList(sender, e);
                     return;
                 }
 
-                if (jn)
+                if (autoRefreshRoundRunning)
                     alv.Enabled = false;
 
-                jl = false;
-                jm = 0;
-                amb.Text = ResourceStrings.LookupString(57856);
-                amd.Text = ResourceStrings.LookupString(57856);
+                autoRefreshStopRequested = false;
+                autoRefreshRounds = 0;
+                deviceCountBox.Text = ResourceStrings.LookupString(57856);
+                roundsBox.Text = ResourceStrings.LookupString(57856);
 
-                int minutes = bww.Value.Minute;
-                int seconds = bww.Value.Second;
+                int minutes = refreshIntervalPicker.Value.Minute;
+                int seconds = refreshIntervalPicker.Value.Second;
                 int interval = (minutes * 60 + seconds) * 1000;
                 alv.Interval = interval;
 
-                amk.Enabled = false;
-                alz.Enabled = false;
-                kk.Enabled = false;
-                kg.Enabled = false;
-                bww.Enabled = false;
-                aot.Enabled = false;
-                bcq.Enabled = false;
+                broadcastGetButton.Enabled = false;
+                v3DiscoveryButton.Enabled = false;
+                startMdnsButton.Enabled = false;
+                stopMdnsButton.Enabled = false;
+                refreshIntervalPicker.Enabled = false;
+                sendMdnsQueryButton.Enabled = false;
+                pingButton.Enabled = false;
 
                 RefreshView(true);
 
@@ -765,11 +765,11 @@ namespace BoltConfig
         {
             try
             {
-                jl = true;
+                autoRefreshStopRequested = true;
 
                 alv.Stop();
 
-                while (jn)
+                while (autoRefreshRoundRunning)
                 {
                     alv.Enabled = false;
                     Application.UseWaitCursor = true;
@@ -781,13 +781,13 @@ namespace BoltConfig
                     Cursor.Current = Cursors.Default;
                 }
 
-                amk.Enabled = true;
-                alz.Enabled = true;
-                kk.Enabled = true;
-                kg.Enabled = true;
-                bww.Enabled = true;
-                aot.Enabled = true;
-                bcq.Enabled = true;
+                broadcastGetButton.Enabled = true;
+                v3DiscoveryButton.Enabled = true;
+                startMdnsButton.Enabled = true;
+                stopMdnsButton.Enabled = true;
+                refreshIntervalPicker.Enabled = true;
+                sendMdnsQueryButton.Enabled = true;
+                pingButton.Enabled = true;
             }
             catch (Exception ex)
             {

@@ -142,7 +142,7 @@ namespace BoltConfig
                     }
                 }
 
-                device.channelCount = Convert.ToUInt16(MultichannelDevice.ParseIndex(arg.Text));
+                device.channelCount = Convert.ToUInt16(MultichannelDevice.ParseIndex(channelCountTextBox.Text));
 
                 device.selectedName = locationTextBox.Text;
 
