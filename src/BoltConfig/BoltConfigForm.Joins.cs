@@ -645,7 +645,7 @@ namespace BoltConfig
 			refreshTimer.Stop();
 			isStopped = true;
 			autoRefreshStopRequested = true;
-			alv.Stop();
+			autoRefreshTimer.Stop();
 		}
 
 		/// <summary>
@@ -711,14 +711,14 @@ namespace BoltConfig
 		}
 
 		/// <summary>
-		/// Tick of the automatic refresh (alv): re-reads the devices each interval until Stop sets autoRefreshStopRequested;
+		/// Tick of the automatic refresh (autoRefreshTimer): re-reads the devices each interval until Stop sets autoRefreshStopRequested;
 		/// autoRefreshRoundRunning tells Stop that a round is still running
 		/// </summary>
 		private void OnAutoRefreshTick(object sender, EventArgs e)
 		{
 			if (autoRefreshStopRequested)
 			{
-				alv.Stop();
+				autoRefreshTimer.Stop();
 				return;
 			}
 			autoRefreshRoundRunning = true;

@@ -150,12 +150,12 @@ namespace BoltConfig
                 string cmd = commandBox.Text;
                 ExecuteCommand(cmd);
 
-                if (iq.Count >= 10)
-                    iq.RemoveAt(0);
+                if (commandHistory.Count >= 10)
+                    commandHistory.RemoveAt(0);
 
-                iq.Add(cmd);
+                commandHistory.Add(cmd);
 
-                commandHistoryIndex = iq.Count - 1;
+                commandHistoryIndex = commandHistory.Count - 1;
             }
             catch (Exception ex)
             {
@@ -167,7 +167,7 @@ namespace BoltConfig
         {
             try
             {
-                if (ajh.Connected)
+                if (sshShell.Connected)
                 {
                     if (e.KeyChar == Convert.ToChar(13))
                     {
@@ -177,19 +177,19 @@ namespace BoltConfig
 
                         ExecuteCommand(cmd);
 
-                        int m_n = iq.Count;
+                        int m_n = commandHistory.Count;
 
-                        if (m_n == 0 || cmd != iq.Last())
+                        if (m_n == 0 || cmd != commandHistory.Last())
                         {
                             if (m_n >= 10)
-                                iq.RemoveAt(0);
+                                commandHistory.RemoveAt(0);
 
-                            iq.Add(cmd);
+                            commandHistory.Add(cmd);
                         }
 
                         commandBox.Text = "";
 
-                        commandHistoryIndex = iq.Count;
+                        commandHistoryIndex = commandHistory.Count;
 
                         return;
                     }
@@ -211,25 +211,25 @@ namespace BoltConfig
         {
             try
             {
-                if (ajh.Connected)
+                if (sshShell.Connected)
                 {
                     if (e.KeyCode == Keys.Up)
                     {
-                        if (commandHistoryIndex < (iq.Count - 1))
+                        if (commandHistoryIndex < (commandHistory.Count - 1))
                         {
                             commandHistoryIndex++;
 
-                            commandBox.Text = iq[commandHistoryIndex];
+                            commandBox.Text = commandHistory[commandHistoryIndex];
 
                             commandBox.Select(commandBox.Text.Length, 0);
                         }
                     }
-                    else if (e.KeyCode == Keys.Down && commandHistoryIndex >= 0 && commandHistoryIndex <= iq.Count)
+                    else if (e.KeyCode == Keys.Down && commandHistoryIndex >= 0 && commandHistoryIndex <= commandHistory.Count)
                     {
                         if (commandHistoryIndex > 0)
                             commandHistoryIndex--;
 
-                        commandBox.Text = iq[commandHistoryIndex];
+                        commandBox.Text = commandHistory[commandHistoryIndex];
 
                         commandBox.Select(commandBox.Text.Length, 0);
                     }
@@ -245,7 +245,7 @@ namespace BoltConfig
         {
             try
             {
-                if (ajh.Connected)
+                if (sshShell.Connected)
                 {
                     if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
                         e.Handled = true;
@@ -731,7 +731,7 @@ namespace BoltConfig
                 }
 
                 if (autoRefreshRoundRunning)
-                    alv.Enabled = false;
+                    autoRefreshTimer.Enabled = false;
 
                 autoRefreshStopRequested = false;
                 autoRefreshRounds = 0;
@@ -741,7 +741,7 @@ namespace BoltConfig
                 int minutes = refreshIntervalPicker.Value.Minute;
                 int seconds = refreshIntervalPicker.Value.Second;
                 int interval = (minutes * 60 + seconds) * 1000;
-                alv.Interval = interval;
+                autoRefreshTimer.Interval = interval;
 
                 broadcastGetButton.Enabled = false;
                 v3DiscoveryButton.Enabled = false;
@@ -753,7 +753,7 @@ namespace BoltConfig
 
                 RefreshView(true);
 
-                alv.Start();
+                autoRefreshTimer.Start();
             }
             catch (Exception ex)
             {
@@ -767,11 +767,11 @@ namespace BoltConfig
             {
                 autoRefreshStopRequested = true;
 
-                alv.Stop();
+                autoRefreshTimer.Stop();
 
                 while (autoRefreshRoundRunning)
                 {
-                    alv.Enabled = false;
+                    autoRefreshTimer.Enabled = false;
                     Application.UseWaitCursor = true;
                     Cursor.Current = Cursors.WaitCursor;
                     Application.DoEvents();
