@@ -301,14 +301,14 @@ namespace BoltConfig
                         {
                             if (dvice.SerialNumber == aMac)
                             {
-                                ((DeviceBase)dvice).Id = curAntName;
+                                dvice.Id = curAntName;
                                 break;
                             }
                             continue;
                         }
                         if (dvice.Owner == aMac)
                         {
-                            ((DeviceBase)dvice).Id = curAntName;
+                            dvice.Id = curAntName;
                             break;
                         }
                     }

@@ -38,7 +38,7 @@ namespace BoltConfig {
 							worker = unit.Owner;
 						}
 
-						_ = chargerListView.Items.Add(((Device) (object) unit).Id).SubItems.Add(worker);
+						_ = chargerListView.Items.Add(unit.Id).SubItems.Add(worker);
 					} else if (unit.Kind == DeviceType.Multichannel || unit.Kind == DeviceType.Stationary) {
 						string worker2;
 						if (unit.Model == ResourceStrings.LookupString(8052)) {
@@ -47,7 +47,7 @@ namespace BoltConfig {
 							worker2 = unit.Owner;
 						}
 
-						_ = multichannelListView.Items.Add(((MultichannelDevice) (object) unit).Id).SubItems.Add(worker2);
+						_ = multichannelListView.Items.Add(unit.Id).SubItems.Add(worker2);
 					}
 				}
 

@@ -148,7 +148,7 @@ namespace BoltConfig
                     {
                         if (d.Kind == BoltConfig.Devices.DeviceType.Charger)
                         {
-                            lvi = SecondaryColumnList.Items.Add(((ChannelDevice)(object)d).DescribeState());
+                            lvi = SecondaryColumnList.Items.Add(((ChannelDevice)d).DescribeState());
                             lvi.ImageKey = Resource.IMAGE_KEY_ADR;
                             lvi.SubItems.Add(((Device)d).Id);
 
@@ -166,33 +166,33 @@ namespace BoltConfig
                             lvi.SubItems.Add(((Device)d).Description);
                             lvi.SubItems.Add(((Device)d).Title);
 
-                            TypeSubsystemID = ChannelDevice.NormalizeVersion(((ChannelDevice)(object)d).Serial);
-                            TypeSubsystemIDBackup = ChannelDevice.NormalizeVersion(((ChannelDevice)(object)d).Title3);
-                            TypeSubsystemIDBounadry = ChannelDevice.NormalizeVersion(((ChannelDevice)(object)d).Model2);
-                            TypeSubsystemIDPremier = ChannelDevice.NormalizeVersion(((ChannelDevice)(object)d).Firmware);
-                            TypeSubsystemIDLocation = ChannelDevice.NormalizeVersion(((ChannelDevice)(object)d).Location2);
+                            TypeSubsystemID = ChannelDevice.NormalizeVersion(((ChannelDevice)d).Serial);
+                            TypeSubsystemIDBackup = ChannelDevice.NormalizeVersion(((ChannelDevice)d).Title3);
+                            TypeSubsystemIDBounadry = ChannelDevice.NormalizeVersion(((ChannelDevice)d).Model2);
+                            TypeSubsystemIDPremier = ChannelDevice.NormalizeVersion(((ChannelDevice)d).Firmware);
+                            TypeSubsystemIDLocation = ChannelDevice.NormalizeVersion(((ChannelDevice)d).Location2);
 
                             if (this.currentMode == Resource.Label_IP)
                             {
-                                if (((ChannelDevice)(object)d).Serial != "")
+                                if (((ChannelDevice)d).Serial != "")
                                 {
-                                    TypeSubsystemID += Resource.Label_Bracket_Open + ((ChannelDevice)(object)d).Serial + Resource.Label_Bracket_Close;
+                                    TypeSubsystemID += Resource.Label_Bracket_Open + ((ChannelDevice)d).Serial + Resource.Label_Bracket_Close;
                                 }
-                                if (((ChannelDevice)(object)d).Title3 != "")
+                                if (((ChannelDevice)d).Title3 != "")
                                 {
-                                    TypeSubsystemIDBackup += Resource.Label_Bracket_Open + ((ChannelDevice)(object)d).Title3 + Resource.Label_Bracket_Close;
+                                    TypeSubsystemIDBackup += Resource.Label_Bracket_Open + ((ChannelDevice)d).Title3 + Resource.Label_Bracket_Close;
                                 }
-                                if (((ChannelDevice)(object)d).Model2 != "")
+                                if (((ChannelDevice)d).Model2 != "")
                                 {
-                                    TypeSubsystemIDBounadry += Resource.Label_Bracket_Open + ((ChannelDevice)(object)d).Model2 + Resource.Label_Bracket_Close;
+                                    TypeSubsystemIDBounadry += Resource.Label_Bracket_Open + ((ChannelDevice)d).Model2 + Resource.Label_Bracket_Close;
                                 }
-                                if (((ChannelDevice)(object)d).Firmware != "")
+                                if (((ChannelDevice)d).Firmware != "")
                                 {
-                                    TypeSubsystemIDPremier += Resource.Label_Bracket_Open + ((ChannelDevice)(object)d).Firmware + Resource.Label_Bracket_Close;
+                                    TypeSubsystemIDPremier += Resource.Label_Bracket_Open + ((ChannelDevice)d).Firmware + Resource.Label_Bracket_Close;
                                 }
-                                if (((ChannelDevice)(object)d).Location2 != "")
+                                if (((ChannelDevice)d).Location2 != "")
                                 {
-                                    TypeSubsystemIDLocation += Resource.Label_Bracket_Open + ((ChannelDevice)(object)d).Location2 + Resource.Label_Bracket_Close;
+                                    TypeSubsystemIDLocation += Resource.Label_Bracket_Open + ((ChannelDevice)d).Location2 + Resource.Label_Bracket_Close;
                                 }
                             }
 
@@ -324,7 +324,7 @@ namespace BoltConfig
                     {
                         if (d.Kind == Devices.DeviceType.Charger)
                         {
-                            foreach (Channel sub_d in ((ChannelDevice)(object)d).Entries.Values)
+                            foreach (Channel sub_d in ((ChannelDevice)d).Entries.Values)
                             {
                                 if (sub_d.Kind == Devices.DeviceType.PocketReceiver)
                                 {
@@ -342,8 +342,8 @@ namespace BoltConfig
                                     }
 
                                     lvi.SubItems.Add("");
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).Level.ToString());
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).FullCode);
+                                    lvi.SubItems.Add(sub_d.Level.ToString());
+                                    lvi.SubItems.Add(sub_d.FullCode);
                                     lvi.SubItems.Add(sub_d.Title);
                                     lvi.SubItems.Add("");
                                     num_pr++;
@@ -364,8 +364,8 @@ namespace BoltConfig
                                     }
 
                                     lvi.SubItems.Add("");
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).Level.ToString());
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).FullCode);
+                                    lvi.SubItems.Add(sub_d.Level.ToString());
+                                    lvi.SubItems.Add(sub_d.FullCode);
                                     lvi.SubItems.Add(sub_d.Title);
                                     lvi.SubItems.Add("");
                                     num_pt++;
@@ -386,8 +386,8 @@ namespace BoltConfig
                                     }
 
                                     lvi.SubItems.Add("");
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).Level.ToString());
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).FullCode);
+                                    lvi.SubItems.Add(sub_d.Level.ToString());
+                                    lvi.SubItems.Add(sub_d.FullCode);
                                     lvi.SubItems.Add(sub_d.Title);
                                     lvi.SubItems.Add("");
                                     num_hhm++;
@@ -408,8 +408,8 @@ namespace BoltConfig
                                     }
 
                                     lvi.SubItems.Add("");
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).Level.ToString());
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).FullCode);
+                                    lvi.SubItems.Add(sub_d.Level.ToString());
+                                    lvi.SubItems.Add(sub_d.FullCode);
                                     lvi.SubItems.Add(sub_d.Title);
                                     lvi.SubItems.Add("");
                                     num_mm++;
@@ -430,8 +430,8 @@ namespace BoltConfig
                                     }
 
                                     lvi.SubItems.Add("");
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).Level.ToString());
-                                    lvi.SubItems.Add(((Channel)(object)sub_d).FullCode);
+                                    lvi.SubItems.Add(sub_d.Level.ToString());
+                                    lvi.SubItems.Add(sub_d.FullCode);
                                     lvi.SubItems.Add(sub_d.Title);
                                     lvi.SubItems.Add("");
                                     num_b++;

@@ -169,7 +169,7 @@ namespace BoltConfig
                                 Devices.DeviceType.Stationary)
                             {
                                 var multichannel =
-                                    (MultichannelDevice) (object) device;
+                                    (MultichannelDevice) device;
                                 CodeBox.Text = multichannel.selectedName;
                                 address = multichannel.selectedName;
                                 NameBox.Text = multichannel.lastChannelIndex.ToString();
@@ -286,9 +286,9 @@ namespace BoltConfig
                                             if (deviceRegistry.TryGetDevice(
                                                     itemId,
                                                     out var listDevice) &&
-                                                (object) listDevice is MultichannelDevice)
+                                                listDevice is MultichannelDevice)
                                             {
-                                                if (((object) listDevice as MultichannelDevice)
+                                                if ((listDevice as MultichannelDevice)
                                                     .Solo == 1)
                                                 {
                                                     item.SubItems[4]
@@ -302,7 +302,7 @@ namespace BoltConfig
                                                 }
 
                                                 item.SubItems[5].Text =
-                                                    ((object) listDevice as MultichannelDevice)
+                                                    (listDevice as MultichannelDevice)
                                                     .ChannelCount.ToString();
                                             }
                                         }

@@ -17,7 +17,7 @@ namespace BoltConfig
                 DeviceType type = boltDevice.Kind;
                 if (type != DeviceType.Handheld)
                 {
-                    DialogResult result = MessageBox.Show("ERROR: Unhandled DeviceType: " + remoteIP + ": " + ((DeviceBase)boltDevice).Id + ": " + boltDevice.Kind.ToString(), "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    DialogResult result = MessageBox.Show("ERROR: Unhandled DeviceType: " + remoteIP + ": " + boltDevice.Id + ": " + boltDevice.Kind.ToString(), "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
                 Cursor.Current = Cursors.WaitCursor;
@@ -35,7 +35,7 @@ namespace BoltConfig
                 {
                     ushort IPPropertyValue = boltDevice.Level;
                     DeviceProfile = 0;
-                    ushort.TryParse(((DeviceBase)boltDevice).Description, out DeviceProfile);
+                    ushort.TryParse(boltDevice.Description, out DeviceProfile);
                     snmpManager.Objects.Add(new SNMPObject { Oid = ResourceStrings.LookupString(145305) + IPPropertyValue.ToString(), Value = boltDevice.Rank.ToString(), ObjectType = SNMPObjectTypes.otInteger });
                     snmpManager.Objects.Add(new SNMPObject { Oid = ResourceStrings.LookupString(145332) + IPPropertyValue.ToString(), Value = boltDevice.Name, ObjectType = SNMPObjectTypes.otOctetString });
                     if (!isBasicDevice)

@@ -276,7 +276,7 @@ namespace BoltConfig
 			slotLabel.Text = repeatLabel.Text = "";
 			primaryLabel.Text = secondaryLabel.Text = tertiaryLabel.Text = quaternaryLabel.Text = valueLabel.Text = "";
 
-			FilePathTextBox.Text = ((DeviceBase)device).Id;
+			FilePathTextBox.Text = device.Id;
 			if (device.Level < SourceComboBox.Items.Count)
 			{
 				SourceComboBox.SelectedIndex = device.Level;
@@ -488,7 +488,7 @@ namespace BoltConfig
 					string unitId = id ?? unit.Ordinals[0].ToString();
 					string unitName = name ?? unit.Labels[0];
 					ushort unitEnable = enable ?? unit.Checksum;
-					if (!WriteChargerSettingsAtIndex(row.SubItems[2].Text, ((DeviceBase)unit).Id, unitId, unitName, key, keyCheck, unitEnable))
+					if (!WriteChargerSettingsAtIndex(row.SubItems[2].Text, unit.Id, unitId, unitName, key, keyCheck, unitEnable))
 					{
 						success = false;
 						continue;

@@ -203,7 +203,7 @@ namespace BoltConfig
                     {
                         if (device.Kind == DeviceType.Multichannel || device.Kind == DeviceType.Stationary)
                         {
-                            multi = (MultichannelDevice)(object)device;
+                            multi = (MultichannelDevice)device;
                             CodeBox.Text = multi.selectedName;
                             NameBox.Text = multi.lastChannelIndex.ToString();
                             if (gridRow.Cells.Count > 5)
@@ -287,9 +287,9 @@ namespace BoltConfig
                             continue;
                         }
                         string itemName = sourceItem.SubItems[2].Text;
-                        if (itemName == deviceName && deviceRegistry.TryGetDevice(itemName, out device) && (object)device is MultichannelDevice)
+                        if (itemName == deviceName && deviceRegistry.TryGetDevice(itemName, out device) && device is MultichannelDevice)
                         {
-                            MultichannelDevice found = (MultichannelDevice)(object)device;
+                            MultichannelDevice found = (MultichannelDevice)device;
                             if (found.Solo == 1)
                             {
                                 sourceItem.SubItems[4].Text = StringTable.LookupString(24021);

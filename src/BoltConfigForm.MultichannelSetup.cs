@@ -379,7 +379,7 @@ namespace BoltConfig
 						Application.UseWaitCursor = false;
 						return;
 					}
-					((DeviceBase)device).Id = name;
+					device.Id = name;
 					device.Level = source;
 					device.matrixOffset = target;
 					device.Mute = mode;
@@ -397,7 +397,7 @@ namespace BoltConfig
 					CountUpDown.Text = "";
 					SecondValueTextBox.Text = "";
 					FirstValueTextBox.Text = "";
-					LabelTextBox.Text = ((DeviceBase)device).Id;
+					LabelTextBox.Text = device.Id;
 					if (device.Level == 0)
 						StatusLabel2.Text = ResourceStrings.LookupString(18899);
 					else if (device.Level == 1)

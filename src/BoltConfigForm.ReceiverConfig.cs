@@ -20,7 +20,7 @@ namespace BoltConfig
                     case DeviceType.PocketReceiver:
                         break;
                     default:
-                        System.Windows.Forms.DialogResult end_result = System.Windows.Forms.MessageBox.Show(ResourceStrings.LookupString(133191) + host + ResourceStrings.LookupString(133147) + ((DeviceBase)device).Id + ResourceStrings.LookupString(133147) + device.Kind, ResourceStrings.LookupString(133144), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.DialogResult end_result = System.Windows.Forms.MessageBox.Show(ResourceStrings.LookupString(133191) + host + ResourceStrings.LookupString(133147) + device.Id + ResourceStrings.LookupString(133147) + device.Kind, ResourceStrings.LookupString(133144), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return false;
                 }
 
@@ -47,7 +47,7 @@ namespace BoltConfig
                 {
                     deviceIndex = device.Level;
                     firmwareVersion = 0;
-                    ushort.TryParse(((DeviceBase)device).Description, out firmwareVersion);
+                    ushort.TryParse(device.Description, out firmwareVersion);
 
                     snmpManager.Objects.Add(new SNMPObject { Oid = ResourceStrings.LookupString(133152) + deviceIndex.ToString(), Value = device.Rank.ToString(), ObjectType = SNMPObjectTypes.otInteger });
                     snmpManager.Objects.Add(new SNMPObject { Oid = ResourceStrings.LookupString(135107) + deviceIndex.ToString(), Value = device.Name, ObjectType = SNMPObjectTypes.otOctetString });

@@ -109,7 +109,7 @@ namespace BoltConfig
                             {
                                 if ((bankFile.Kind == Devices.DeviceType.Multichannel) || (bankFile.Kind == Devices.DeviceType.Stationary))
                                 {
-                                    bankDevice = (MultichannelDevice)(object)bankFile;
+                                    bankDevice = (MultichannelDevice)bankFile;
                                     if (GridView.Rows[i].Cells.Count > 5)
                                     {
                                         PathBox.Text = GridView.Rows[i].Cells[5].Value.ToString();

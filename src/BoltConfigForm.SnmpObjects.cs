@@ -703,7 +703,7 @@ namespace BoltConfig
 				foreach (DeviceRecord pChannel in ((global::Device)pDeviceInfo).Entries.Values)
 				{
 					if (pChannel.Kind == BoltConfig.Devices.DeviceType.PocketTransmitter || pChannel.Kind == BoltConfig.Devices.DeviceType.Handheld ||
-						((DeviceBase)pChannel).Id != serialNum)
+						pChannel.Id != serialNum)
 					{
 						continue;
 					}

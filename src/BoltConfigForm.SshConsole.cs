@@ -840,13 +840,13 @@ namespace BoltConfig
                                 if (device.SerialNumber != serial)
                                     continue;
 
-                                ((DeviceBase)device).Id = newName;
+                                device.Id = newName;
                                 break;
                             }
 
                             if (device.Owner == serial)
                             {
-                                ((DeviceBase)device).Id = newName;
+                                device.Id = newName;
                                 break;
                             }
                         }

@@ -11,7 +11,7 @@ namespace BoltConfig {
                     case DeviceType.PocketTransmitter:
                         break;
                     default:
-                        DialogResult result = System.Windows.Forms.MessageBox.Show(ResourceStrings.LookupString(131454) + host + ResourceStrings.LookupString(131284) + ((DeviceBase) (device)).Id + ResourceStrings.LookupString(131284) + device.Kind.ToString(), ResourceStrings.LookupString(131289), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        DialogResult result = System.Windows.Forms.MessageBox.Show(ResourceStrings.LookupString(131454) + host + ResourceStrings.LookupString(131284) + device.Id + ResourceStrings.LookupString(131284) + device.Kind.ToString(), ResourceStrings.LookupString(131289), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return false;
                 }
                 Cursor waitCursor = Cursors.WaitCursor;
@@ -26,7 +26,7 @@ namespace BoltConfig {
                 if ((device.Kind == DeviceType.PocketTransmitter)) {
                     ushort oidIndex = device.Level;
                     ushort firmware = 0;
-                    ushort.TryParse(((DeviceBase) (device)).Description, out firmware);
+                    ushort.TryParse(device.Description, out firmware);
                     this.snmpManager.Objects.Add(new nsoftware.IPWorksSNMP.SNMPObject { Oid = ResourceStrings.LookupString(131297) + oidIndex.ToString(), Value = device.Rank.ToString(), ObjectType = nsoftware.IPWorksSNMP.SNMPObjectTypes.otInteger });
                     this.snmpManager.Objects.Add(new nsoftware.IPWorksSNMP.SNMPObject { Oid = ResourceStrings.LookupString(131324) + oidIndex.ToString(), Value = device.Name, ObjectType = nsoftware.IPWorksSNMP.SNMPObjectTypes.otOctetString });
                     if ((this.isBasicDevice == false)) {

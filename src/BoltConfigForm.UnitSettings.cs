@@ -77,7 +77,7 @@ namespace BoltConfig
                         {
                             foreach (DeviceRecord r in d.Entries.Values)
                             {
-                                if ((r.Kind == DeviceType.PocketReceiver) && (((DeviceBase)r).Id == itemId))
+                                if ((r.Kind == DeviceType.PocketReceiver) && (r.Id == itemId))
                                 {
                                     PocketReceiverDevice pr = r as PocketReceiverDevice;
                                     pr.Ordinals[0] = Convert.ToUInt16(addr);
@@ -311,7 +311,7 @@ namespace BoltConfig
                         }
 
                         Device c = d as Device;
-                        ChargerList.Items.Add(((DeviceBase)c).Id).SubItems.Add(model);
+                        ChargerList.Items.Add(c.Id).SubItems.Add(model);
                         foreach (DeviceBase m2 in c.Entries.Values)
                         {
                             if (m2.Kind == DeviceType.PocketTransmitter)
@@ -319,7 +319,7 @@ namespace BoltConfig
                                 PocketTransmitterDevice pt = m2 as PocketTransmitterDevice;
                                 if (pt.Rank == 255)
                                 {
-                                    TransmitterList.Items.Add(((DeviceBase)pt).Id).SubItems.Add(model);
+                                    TransmitterList.Items.Add(pt.Id).SubItems.Add(model);
                                 }
                             }
                             else if (m2.Kind == DeviceType.Handheld)
@@ -327,13 +327,13 @@ namespace BoltConfig
                                 HandheldDevice h = m2 as HandheldDevice;
                                 if (h.Rank == 255)
                                 {
-                                    TransmitterList.Items.Add(((DeviceBase)h).Id).SubItems.Add(model);
+                                    TransmitterList.Items.Add(h.Id).SubItems.Add(model);
                                 }
                             }
                             else if (m2.Kind == DeviceType.PocketReceiver)
                             {
                                 PocketReceiverDevice pr = m2 as PocketReceiverDevice;
-                                ReceiverList.Items.Add(((DeviceBase)pr).Id).SubItems.Add(model);
+                                ReceiverList.Items.Add(pr.Id).SubItems.Add(model);
                             }
                         }
                     }

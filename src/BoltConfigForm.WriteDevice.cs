@@ -15,7 +15,7 @@ namespace BoltConfig
             {
                 if (device.Kind != DeviceType.Charger)
                 {
-                    System.Windows.Forms.MessageBox.Show("WriteCharger: Device " + deviceAddress + " of type " + ((DeviceBase)device).Id + " of type " + device.Kind, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBox.Show("WriteCharger: Device " + deviceAddress + " of type " + device.Id + " of type " + device.Kind, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return false;
                 }
 
@@ -145,15 +145,15 @@ namespace BoltConfig
                 switch (device.Kind)
                 {
                     case DeviceType.PocketTransmitter:
-                        SendDeviceConfig(deviceAddress, (PocketTransmitterDevice)(object)device);
+                        SendDeviceConfig(deviceAddress, (PocketTransmitterDevice)device);
                         break;
 
                     case DeviceType.PocketReceiver:
-                        SaveDeviceSettings(deviceAddress, (PocketReceiverDevice)(object)device);
+                        SaveDeviceSettings(deviceAddress, (PocketReceiverDevice)device);
                         break;
 
                     case DeviceType.Handheld:
-                        SendDeviceConfig(deviceAddress, (HandheldDevice)(object)device);
+                        SendDeviceConfig(deviceAddress, (HandheldDevice)device);
                         break;
 
                     case DeviceType.Boundary:
@@ -165,7 +165,7 @@ namespace BoltConfig
                         break;
 
                     default:
-                        System.Windows.Forms.MessageBox.Show("WriteDevice: Device " + deviceAddress + " of type " + ((DeviceBase)device).Id + " of type " + device.Kind, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        System.Windows.Forms.MessageBox.Show("WriteDevice: Device " + deviceAddress + " of type " + device.Id + " of type " + device.Kind, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         break;
                     
                 }

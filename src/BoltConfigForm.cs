@@ -408,10 +408,10 @@ namespace BoltConfig
                             if (pt.Rank == 255)
                             {
                                 ListViewItem li = SelectedDeviceList.Items.Add(pt.Label);
-                                li.SubItems.Add(((DeviceBase)pt).Id);
-                                li.SubItems.Add(((DeviceBase)cgr).Id);
+                                li.SubItems.Add(pt.Id);
+                                li.SubItems.Add(cgr.Id);
                                 li.SubItems.Add(ip);
-                                li.SubItems.Add(((DeviceBase)cgr).Title);
+                                li.SubItems.Add(cgr.Title);
                                 li.SubItems.Add(pt.Level.ToString());
                             }
                         }
@@ -421,10 +421,10 @@ namespace BoltConfig
                             if (hh.Rank == 255)
                             {
                                 ListViewItem li = SelectedDeviceList.Items.Add(hh.Label);
-                                li.SubItems.Add(((DeviceBase)hh).Id);
-                                li.SubItems.Add(((DeviceBase)cgr).Id);
+                                li.SubItems.Add(hh.Id);
+                                li.SubItems.Add(cgr.Id);
                                 li.SubItems.Add(ip);
-                                li.SubItems.Add(((DeviceBase)cgr).Title);
+                                li.SubItems.Add(cgr.Title);
                                 li.SubItems.Add(hh.Level.ToString());
                             }
                         }
@@ -456,9 +456,9 @@ namespace BoltConfig
                         if (d.Model == ResourceStrings.LookupString(1063)) { ip = d.SerialNumber; } else { ip = d.Owner; }
                         Device cgr = (Device)d;
                         ListViewItem li = ItemList.Items.Add(cgr.Label);
-                        li.SubItems.Add(((DeviceBase)cgr).Id);
+                        li.SubItems.Add(cgr.Id);
                         li.SubItems.Add(ip);
-                        li.SubItems.Add(((DeviceBase)cgr).Title);
+                        li.SubItems.Add(cgr.Title);
                         li.SubItems.Add(cgr.Comment);
                         if (cgr.NextIndex < 150) { li.SubItems.Add(cgr.NextIndex.ToString() + ResourceStrings.LookupString(1061)); } else { li.SubItems.Add(cgr.NextIndex.ToString()); }
                         if (cgr.Level == 0) { li.SubItems.Add(ResourceStrings.LookupString(1074)); }
@@ -492,9 +492,9 @@ namespace BoltConfig
                         if (d.Model == ResourceStrings.LookupString(3057)) { ip = d.SerialNumber; } else { ip = d.Owner; }
                         Device cgr = (Device)d;
                         ListViewItem li = ChannelList.Items.Add(cgr.Label);
-                        li.SubItems.Add(((DeviceBase)cgr).Id);
+                        li.SubItems.Add(cgr.Id);
                         li.SubItems.Add(ip);
-                        li.SubItems.Add(((DeviceBase)cgr).Title);
+                        li.SubItems.Add(cgr.Title);
                         li.SubItems.Add(cgr.Comment);
                         if (cgr.NextIndex < 150) { li.SubItems.Add(cgr.NextIndex.ToString() + ResourceStrings.LookupString(3063)); } else { li.SubItems.Add(cgr.NextIndex.ToString()); }
                         if (cgr.Level == 0) { li.SubItems.Add(ResourceStrings.LookupString(3068)); }
@@ -527,9 +527,9 @@ namespace BoltConfig
                     if (d.Model == ResourceStrings.LookupString(2882)) { ip = d.SerialNumber; } else { ip = d.Owner; }
                     MultichannelDevice snr = (MultichannelDevice)d;
                     ListViewItem li = SixthColumnList.Items.Add(snr.Label);
-                    li.SubItems.Add(((DeviceBase)snr).Id);
+                    li.SubItems.Add(snr.Id);
                     li.SubItems.Add(ip);
-                    li.SubItems.Add(((DeviceBase)snr).Title);
+                    li.SubItems.Add(snr.Title);
                     if (snr.Solo == 1) { li.SubItems.Add(ResourceStrings.LookupString(2880)); } else { li.SubItems.Add(""); }
                     li.SubItems.Add(snr.ChannelCount.ToString());
                     li.SubItems.Add(snr.ownerName);
@@ -566,9 +566,9 @@ namespace BoltConfig
                     else { ip = d.Owner; }
                     MultichannelDevice s = (MultichannelDevice)d;
                     ListViewItem li = sourceList.Items.Add(s.Label);
-                    li.SubItems.Add(((DeviceBase)s).Id);
+                    li.SubItems.Add(s.Id);
                     li.SubItems.Add(ip);
-                    li.SubItems.Add(((DeviceBase)s).Title);
+                    li.SubItems.Add(s.Title);
                     if (s.Solo == 1) { li.SubItems.Add(ResourceStrings.LookupString(2834)); } else { li.SubItems.Add(""); }
                     li.SubItems.Add(s.ChannelCount.ToString());
                     li.SubItems.Add(s.ownerName);

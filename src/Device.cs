@@ -53,7 +53,7 @@ internal class Device : ExtendedDevice
 
 	public Device(string title, string serialNumber)
 	{
-		((DeviceBase)this).Title = title;
+		this.Title = title;
 		base.SerialNumber = serialNumber;
 	}
 
@@ -131,7 +131,7 @@ internal class Device : ExtendedDevice
 	{
 		get
 		{
-			return Device.MapCode(this.Code, ((DeviceBase)this).Title);
+			return Device.MapCode(this.Code, this.Title);
 		}
 	}
 
@@ -206,7 +206,7 @@ internal class Device : ExtendedDevice
 				{
 					return this.label;
 				}
-				string title = ((DeviceBase)this).Title;
+				string title = this.Title;
 				string text = "";
 				switch (this.Code)
 				{

@@ -55,7 +55,7 @@ internal class MultichannelDevice : ExtendedDevice
 	public MultichannelDevice(string mac, string ip) {
 		try
 		{
-			((DeviceBase)this).Title = mac;
+			this.Title = mac;
 			SerialNumber = ip;
 			for (int i = 0; i < InputChannels.Length; i++) {
 				InputChannels[i] = new InputChannel(0);
