@@ -359,7 +359,7 @@ namespace BoltConfig
 					return;
 				}
 				eventLog.Clear();
-				byr();
+				ResetSlotBoard();
 				walkButton.Enabled = false;
 				settingsButton.Enabled = false;
 				hostComboBox2.Enabled = false;
@@ -439,7 +439,7 @@ namespace BoltConfig
 							controls = this.Controls.Find(ResourceStrings.LookupString(94309) + intSlot.ToString(), true);
 							if (controls.Length == 1) {
 								controls[0].BackColor = Color.LimeGreen;
-								controls[0].Text = InputValidator.ds(strChannelName.Trim(), 8);
+								controls[0].Text = AppUtils.Truncate(strChannelName.Trim(), 8);
 								controls[0].Tag = strChannelName;
 							}
 						} else {
@@ -485,7 +485,7 @@ namespace BoltConfig
 						controls = this.Controls.Find(ResourceStrings.LookupString(94309) + intTopSlot.ToString(), true);
 						if (controls.Length == 1) {
 							controls[0].BackColor = Color.LimeGreen;
-							controls[0].Text = InputValidator.ds(strChannelName.Trim(), 8);
+							controls[0].Text = AppUtils.Truncate(strChannelName.Trim(), 8);
 							controls[0].Tag = strChannelName;
 						}
 					} else {
@@ -572,8 +572,8 @@ namespace BoltConfig
 		private void OnMulticastStartClick(object e, EventArgs m)
 		{
 			try {
-				string strAdapter = NetworkHelper.dog();
-				if (!NetworkHelper.doq(strAdapter, true)) {
+				string strAdapter = NetworkHelper.GetSelectedAdapter();
+				if (!NetworkHelper.LoadAdapter(strAdapter, true)) {
 					MessageBox.Show(ResourceStrings.LookupString(96028) + strAdapter, ResourceStrings.LookupString(95963), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
@@ -581,10 +581,10 @@ namespace BoltConfig
 					multicastSocket.Active = false;
 				}
 				string strLocalAddress;
-				if (NetworkHelper.doi()) {
-					strLocalAddress = NetworkHelper.doo(strAdapter).esf + ResourceStrings.LookupString(95971) + NetworkHelper.doo(strAdapter).esg;
+				if (NetworkHelper.IsIPv6ForDevice()) {
+					strLocalAddress = NetworkHelper.Find(strAdapter).IPv6Address + ResourceStrings.LookupString(95971) + NetworkHelper.Find(strAdapter).IPv6ScopeId;
 				} else {
-					strLocalAddress = NetworkHelper.doo(strAdapter).esc;
+					strLocalAddress = NetworkHelper.Find(strAdapter).IPv4Address;
 				}
 				multicastSocket.LocalHost = strLocalAddress;
 				multicastSocket.SendInterface = strLocalAddress;
@@ -626,8 +626,8 @@ namespace BoltConfig
 		private void OnMulticastSendClick(object e, EventArgs m)
 		{
 			try {
-				string strAdapter = NetworkHelper.dog();
-				if (!NetworkHelper.doq(strAdapter, true)) {
+				string strAdapter = NetworkHelper.GetSelectedAdapter();
+				if (!NetworkHelper.LoadAdapter(strAdapter, true)) {
 					MessageBox.Show(ResourceStrings.LookupString(95718) + strAdapter, ResourceStrings.LookupString(95645), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}

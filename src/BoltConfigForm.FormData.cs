@@ -932,7 +932,7 @@ namespace BoltConfig
         {
             try
             {
-                AppUtils.dp(outputBox.Text);
+                AppUtils.TraceOutput(outputBox.Text);
             }
             catch (Exception ex)
             {

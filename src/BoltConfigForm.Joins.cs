@@ -697,7 +697,7 @@ namespace BoltConfig
 		/// <summary>
 		/// Resets the slot board before a walk
 		/// </summary>
-		private void byr()
+		private void ResetSlotBoard()
 		{
 			ResetGridColors(this, null);
 		}

@@ -548,7 +548,7 @@ internal class Device : ExtendedDevice
 		public HeaderData(short SafetyCode, string EVSEStatus)
 		{
 			this.Id = SafetyCode;
-			this.Count = (short)@as.eba(EVSEStatus);
+			this.Count = (short)StatusText.Number(EVSEStatus);
 			this.Flags = 0;
 			this.Spare = 0;
 			this.Mode = 0;

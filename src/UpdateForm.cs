@@ -261,7 +261,7 @@ internal class UpdateForm : Form
 		try
 		{
 			string bdDownloadURL = BoltConfig.Globals.bdDownloadURL;
-			string text = InputValidator.cq() + "\\" + BoltConfig.Globals.localDownloadPath;
+			string text = InputValidator.GetMyTempPath() + "\\" + BoltConfig.Globals.localDownloadPath;
 			if (!Directory.Exists(text))
 			{
 				Directory.CreateDirectory(text);
@@ -383,7 +383,7 @@ internal class UpdateForm : Form
 		try
 		{
 			string bdDownloadURL = BoltConfig.Globals.bdDownloadURL;
-			string text = InputValidator.cq() + "\\" + BoltConfig.Globals.localDownloadPath;
+			string text = InputValidator.GetMyTempPath() + "\\" + BoltConfig.Globals.localDownloadPath;
 			if (!Directory.Exists(text))
 			{
 				Directory.CreateDirectory(text);
@@ -569,7 +569,7 @@ internal class UpdateForm : Form
 					string message;
 					if (UpdateManager.DownloadFileToLocal(bdDownloadURL, text, out message, false))
 					{
-						string localPath = InputValidator.cq() + "\\" + BoltConfig.Globals.localDownloadPath + "\\" + text;
+						string localPath = InputValidator.GetMyTempPath() + "\\" + BoltConfig.Globals.localDownloadPath + "\\" + text;
 						if (File.Exists(localPath))
 						{
 							try
@@ -810,7 +810,7 @@ internal class UpdateForm : Form
 				DialogResult dialogResult = MessageBox.Show("Download new driver config : " + this.driverConfigName, "Download New Driver Config", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 				if (dialogResult == DialogResult.OK)
 				{
-					string text = InputValidator.cq() + "\\" + Path.GetFileName(this.driverConfigName);
+					string text = InputValidator.GetMyTempPath() + "\\" + Path.GetFileName(this.driverConfigName);
 					if (!File.Exists(text))
 					{
 						MessageBox.Show("New driver config file not found : " + text + ".\r\r\rPlease download from the server manually.", "File Not Found", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -843,7 +843,7 @@ internal class UpdateForm : Form
 			{
 				return "";
 			}
-			string text = InputValidator.cq() + "\\" + Path.GetFileName(this.driverConfigName);
+			string text = InputValidator.GetMyTempPath() + "\\" + Path.GetFileName(this.driverConfigName);
 			if (File.Exists(text))
 			{
 				return text;

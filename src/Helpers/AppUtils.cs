@@ -64,7 +64,7 @@ internal static class AppUtils
 	/// <summary>
 	/// Passes the text of the output box on to the debug output (trace listeners)
 	/// </summary>
-	public static void dp(string text)
+	public static void TraceOutput(string text)
 	{
 		if (!string.IsNullOrEmpty(text))
 		{

@@ -18,9 +18,9 @@ internal static class ConstantSource
 /// <summary>
 /// Number held in a device status text (Device.HeaderData); a text without a number counts 0
 /// </summary>
-internal static class @as
+internal static class StatusText
 {
-	public static int eba(string text)
+	public static int Number(string text)
 	{
 		int value;
 		return int.TryParse((text ?? "").Trim(), out value) ? value : 0;

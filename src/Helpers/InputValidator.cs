@@ -177,11 +177,6 @@ internal static class InputValidator
 		return Encoding.BigEndianUnicode.GetBytes(text ?? "");
 	}
 
-	public static string ds(string text, int maxLength)
-	{
-		return AppUtils.Truncate(text, maxLength);
-	}
-
 	#endregion
 
 	#region Controls and folders
@@ -220,11 +215,6 @@ internal static class InputValidator
 		string tempPath = Path.Combine(Path.GetTempPath(), "UniteManager");
 		Directory.CreateDirectory(Path.Combine(tempPath, BoltConfig.Globals.localDownloadPath));
 		return tempPath;
-	}
-
-	public static string cq()
-	{
-		return GetMyTempPath();
 	}
 
 	#endregion

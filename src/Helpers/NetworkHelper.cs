@@ -24,7 +24,7 @@ internal class NetworkHelper
 		this.Description = adapter.Description;
 		this.IPv4Address = "";
 		this.IPv6Address = "";
-		this.esg = "";
+		this.IPv6ScopeId = "";
 		IPAddress ipv6 = null;
 		foreach (UnicastIPAddressInformation unicast in adapter.GetIPProperties().UnicastAddresses)
 		{
@@ -41,7 +41,7 @@ internal class NetworkHelper
 		if (ipv6 != null)
 		{
 			this.IPv6Address = new IPAddress(ipv6.GetAddressBytes()).ToString();
-			this.esg = ipv6.ScopeId.ToString();
+			this.IPv6ScopeId = ipv6.ScopeId.ToString();
 		}
 		this.MacAddress = string.Join("-", adapter.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
 	}
@@ -53,18 +53,8 @@ internal class NetworkHelper
 	public string IPv6Address { get; private set; }
 	public string MacAddress { get; private set; }
 
-	public string esc
-	{
-		get { return this.IPv4Address; }
-	}
-
-	public string esf
-	{
-		get { return this.IPv6Address; }
-	}
-
 	/// <summary>Zone (scope id) of IPv6Address</summary>
-	public string esg { get; private set; }
+	public string IPv6ScopeId { get; private set; }
 
 	private static bool IsUp(NetworkInterface adapter, bool unknownIsUp)
 	{
@@ -98,11 +88,6 @@ internal class NetworkHelper
 		return null;
 	}
 
-	public static NetworkHelper doo(string adapterName)
-	{
-		return Find(adapterName);
-	}
-
 	public static bool IsAdapterUp(string adapterName, bool unknownIsUp)
 	{
 		NetworkHelper found = Find(adapterName);
@@ -118,22 +103,12 @@ internal class NetworkHelper
 		return Settings.Default.NicAdapterName;
 	}
 
-	public static string dog()
-	{
-		return GetSelectedAdapter();
-	}
-
 	/// <summary>
 	/// True when the devices are reached over IPv6
 	/// </summary>
 	public static bool IsIPv6ForDevice()
 	{
 		return Settings.Default.UseIPv6;
-	}
-
-	public static bool doi()
-	{
-		return IsIPv6ForDevice();
 	}
 
 	/// <summary>
@@ -167,11 +142,6 @@ internal class NetworkHelper
 	public static bool LoadAdapter(string adapterName, bool unknownIsUp)
 	{
 		return GetAdapterProblem(adapterName, unknownIsUp) == "";
-	}
-
-	public static bool doq(string adapterName, bool unknownIsUp)
-	{
-		return LoadAdapter(adapterName, unknownIsUp);
 	}
 
 	/// <summary>
