@@ -169,15 +169,15 @@ namespace BoltConfig
                             //Update cached settings, only if the updates succeeded
                             if (written && deviceRegistry.TryGetCharger(t, out Device d))
                             {
-                                d.Header.Mode = (short)cxValue;
-                                d.Header.Id = (short)mbValue;
-                                d.Header.Flags = (short)irValue;
-                                d.Header.Checksum = (short)pbValue;
-                                d.Header.Status = (short)epValue;
-                                d.Header.Spare = (short)uvValue;
-                                d.Header.Count = (short)dbValue;
-                                d.Header.Reserved = (short)saValue;
-                                d.Header.Pad = (short)abValue;
+                                d.Header.Mode = (short)(cxValue + 1);
+                                d.Header.Id = (short)(mbValue + 1);
+                                d.Header.Flags = (short)(irValue + 1);
+                                d.Header.Checksum = (short)(pbValue + 1);
+                                d.Header.Status = (short)(epValue + 1);
+                                d.Header.Spare = (short)(uvValue + 1);
+                                d.Header.Count = (short)(dbValue + 1);
+                                d.Header.Reserved = (short)(saValue + 1);
+                                d.Header.Pad = (short)(abValue + 1);
                             }
                         }
                         else

@@ -213,6 +213,10 @@ namespace BoltConfig.Tests
 				h.Get<Button>("applySingleButton").PerformClick();
 				h.Pump(200);
 				Assert.Equal("2", Held("1.3.6.1.4.1.4991.5.1.1.2.5.0"));
+				chargers.Items[0].Selected = false;
+				chargers.Items[0].Selected = true;
+				h.Pump(200);
+				Assert.True(h.Get<CheckBox>("authAdminCheckBox").Checked);
 				h.Get<Button>("applyButton2").PerformClick();
 				h.Pump(200);
 				Assert.Equal("1", Held("1.3.6.1.4.1.4991.5.1.2.2.1.14.3"));
