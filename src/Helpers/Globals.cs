@@ -129,7 +129,7 @@ namespace BoltConfig
 		/// <summary>Name of the backup archive</summary>
 		public static string zipFilename = "UniteBackup.zip";
 		/// <summary>Password of a backup archive when none is typed</summary>
-		public static string zipPassword = "Unite#Backup16";
+		public static string zipPassword = ConfigurationManager.AppSettings["ZipPassword"];
 		/// <summary>Encryption of a backup archive: 3 = AES-256</summary>
 		public static int zipEncryption = 3;
 
