@@ -667,8 +667,8 @@ namespace BoltConfig
         }
 
         /*
-        This procedure walks the requested OID on a host and hands the results to the poll or the probe routine, depending
-        on the current mode. A host that cannot be reached or whose walk fails is removed from the lists.
+        This procedure walks the requested OID on a host and hands the results to the poll routine, in every mode.
+        A host that cannot be reached or whose walk fails is removed from the lists.
         */
         private void ReadDeviceOids(string xhost, string requestoid)
         {
